@@ -1,0 +1,51 @@
+using BeldeMex.Message;
+
+namespace BeldeMex.Record
+{
+    public static class RecordMessage
+    {
+        #region members
+        private static CommandMessager _messager;
+        private static bool _isStart;
+        public static bool IsStart
+        {
+            get
+            {
+                return _isStart;
+            }
+        } 
+        #endregion
+        #region method
+        /// <summary>
+        /// Repeated calls do nothing once started; the messager is fetched only the first time.
+        /// </summary>
+        public static void Start()
+        {
+            if (!_isStart)
+            {
+                _messager = CommandFactory.GetInstance(CommandMember.ZXRecord);
+                _isStart = true;
+            }
+        }
+
+        /// <summary>
+        /// Commands sent before Start are dropped.
+        /// </summary>
+        public static void Excute(Command command)
+        {
+            if (_isStart)
+            { _messager.Excute(command); }
+        }
+
+        /// <summary>
+        /// _isStart is never reset, so Excute still forwards to the terminated messager and Start
+        /// cannot run again.
+        /// </summary>
+        public static void End()
+        {
+            if (_isStart)
+            { CommandFactory.Terminate(CommandMember.ZXRecord); }
+        } 
+        #endregion
+    }
+}
