@@ -42,7 +42,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
         {
             // A "~Load" broadcast with no specific receiver triggers command registration;
             // anything addressed to CustomDraw is forwarded.
-            if (command.Receiver == CommandMember.Unknown && command.CommandKey == "~Load")
+            if (command.Receiver == CommandMember.All && command.CommandKey == "~Load")
             {
                 //加载
                 this.AddCommand();
@@ -90,7 +90,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
             for (Int32 i = 0; i < this._customNames.Count; i++)
             {
                 Command command = new Command();
-                command.Sender = CommandMember.UI;
+                command.Sender = CommandMember.MainForm;
                 command.Receiver = CommandMember.CustomDraw;
                 // Keys are positional, so "u0" maps to Moon; reordering the lists changes which
                 // key means which shape.
@@ -105,14 +105,14 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
 
         private void ExcuteCommand(Command command)
         {
-            // Forwarded as a new command to DrawingManage with this object as sender, so the
+            // Forwarded as a new command to DrawGuide with this object as sender, so the
             // original addressing is not reused.
             Command command_1 = new Command();
             command_1.CommandKey = command.CommandKey;
             command_1.CommandText = command.CommandText;
             command_1.CommandComment = command.CommandComment;
             command_1.CommandType = command.CommandType;
-            command_1.Receiver = CommandMember.DrawingManage;
+            command_1.Receiver = CommandMember.DrawGuide;
             command_1.Sender = CommandMember.CustomDraw;
             this._messager.Excute(command_1);
         }

@@ -124,8 +124,8 @@ namespace BeldeMex.Record
                 command.CommandObject = new object[] { msg, retMsg };
                 command.CommandText = ProjectName;
                 command.CommandType = method.MethodName;
-                command.Receiver = CommandMember.BeldeMexControl;
-                command.Sender = CommandMember.ZXRecord;
+                command.Receiver = CommandMember.Recorder;
+                command.Sender = CommandMember.RecordLine;
                 RecordMessage.Excute(command);
             }
         }

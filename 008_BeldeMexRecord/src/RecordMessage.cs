@@ -23,7 +23,7 @@ namespace BeldeMex.Record
         {
             if (!_isStart)
             {
-                _messager = CommandFactory.GetInstance(CommandMember.ZXRecord);
+                _messager = CommandFactory.GetInstance(CommandMember.RecordLine);
                 _isStart = true;
             }
         }
@@ -44,7 +44,7 @@ namespace BeldeMex.Record
         public static void End()
         {
             if (_isStart)
-            { CommandFactory.Terminate(CommandMember.ZXRecord); }
+            { CommandFactory.Terminate(CommandMember.RecordLine); }
         } 
         #endregion
     }

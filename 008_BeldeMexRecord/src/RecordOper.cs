@@ -38,7 +38,7 @@ namespace BeldeMex.Record
             _projectName = projectName;
             _container = container;
             _setting = setting;
-            _messager = CommandFactory.GetInstance(CommandMember.BeldeMexControl);
+            _messager = CommandFactory.GetInstance(CommandMember.Recorder);
             _messager.onReceived += new ReceiveMessager(_messager_onReceived);
             IniReord();
         }
@@ -65,7 +65,7 @@ namespace BeldeMex.Record
         private void _messager_onReceived(Command command)
         {
             // Only reports for this project carrying the call and return messages are recorded.
-            if (command.Receiver == CommandMember.BeldeMexControl
+            if (command.Receiver == CommandMember.Recorder
                 && command.CommandText == _projectName
                 && (object[])command.CommandObject != null
                 && ((object[])command.CommandObject).Length == 2)
@@ -77,7 +77,7 @@ namespace BeldeMex.Record
         public void Dispose()
         {
             _messager.onReceived -= new ReceiveMessager(_messager_onReceived);
-            CommandFactory.Terminate(CommandMember.BeldeMexControl);
+            CommandFactory.Terminate(CommandMember.Recorder);
         }
 
         public RecordContext Records

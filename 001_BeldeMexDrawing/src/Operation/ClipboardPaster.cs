@@ -3,7 +3,6 @@ using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using BeldeMex.Model;
 using BeldeMex.Mathematics;
-using BeldeMex.Service;
 
 namespace BeldeMex.Drawing.Operation
 {

@@ -44,7 +44,7 @@ namespace BeldeMex.Drawing.Operation
             // The handler is removed before the messenger is terminated, so no command reaches
             // this object after it is disposed.
             _commandMessage.onReceived -= new ReceiveMessager(_commandMessage_onReceived);
-            CommandFactory.Terminate(CommandMember.ANALYZE);
+            CommandFactory.Terminate(CommandMember.DrawGuide);
         }
     }
     #endregion
@@ -82,23 +82,23 @@ namespace BeldeMex.Drawing.Operation
             _selectPen = selectPen;
             _customBank = customBank;
 
-            _commandMessage = CommandFactory.GetInstance(CommandMember.ANALYZE);
+            _commandMessage = CommandFactory.GetInstance(CommandMember.DrawGuide);
             _commandMessage.onReceived += new ReceiveMessager(_commandMessage_onReceived);
         }
 
         private void _commandMessage_onReceived(Command command)
         {
-            // The ANALYZE messenger carries two kinds of message. The "~Load" message from the
-            // command bank registers this class's commands, and messages addressed to ANALYZE
+            // The DrawGuide messenger carries two kinds of message. The "~Load" message from the
+            // command bank registers this class's commands, and messages addressed to DrawGuide
             // start a drawing.
-            if (command.Receiver == CommandMember.COMMANDBANK)
+            if (command.Receiver == CommandMember.All)
             {
                 if (command.CommandKey == "~Load")
                 {
                     AddCommand();
                 }
             }
-            else if (command.Receiver == CommandMember.ANALYZE)
+            else if (command.Receiver == CommandMember.DrawGuide)
             {
                 ExcuteCommand(command);
             }
@@ -109,8 +109,8 @@ namespace BeldeMex.Drawing.Operation
             List<Command> commands = new List<Command>();
 
             Command commandLp = new Command();
-            commandLp.Sender = CommandMember.MENSTRIP;
-            commandLp.Receiver = CommandMember.ANALYZE;
+            commandLp.Sender = CommandMember.MainForm;
+            commandLp.Receiver = CommandMember.DrawGuide;
             commandLp.CommandKey = "lp";
             commandLp.CommandText = "PointToPoint";
             commandLp.CommandComment = "点到点的画线";
@@ -118,8 +118,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandLp);
 
             Command commandLa = new Command();
-            commandLa.Sender = CommandMember.MENSTRIP;
-            commandLa.Receiver = CommandMember.ANALYZE;
+            commandLa.Sender = CommandMember.MainForm;
+            commandLa.Receiver = CommandMember.DrawGuide;
             commandLa.CommandKey = "la";
             commandLa.CommandText = "AngleToPoint";
             commandLa.CommandComment = "角度和点画线";
@@ -127,8 +127,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandLa);
 
             Command commandlu = new Command();
-            commandlu.Sender = CommandMember.MENSTRIP;
-            commandlu.Receiver = CommandMember.ANALYZE;
+            commandlu.Sender = CommandMember.MainForm;
+            commandlu.Receiver = CommandMember.DrawGuide;
             commandlu.CommandKey = "lu";
             commandlu.CommandText = "Uprightness";
             commandlu.CommandComment = "画垂直线";
@@ -136,8 +136,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandlu);
 
             Command commandLl = new Command();
-            commandLl.Sender = CommandMember.MENSTRIP;
-            commandLl.Receiver = CommandMember.ANALYZE;
+            commandLl.Sender = CommandMember.MainForm;
+            commandLl.Receiver = CommandMember.DrawGuide;
             commandLl.CommandKey = "ll";
             commandLl.CommandText = "Parallel";
             commandLl.CommandComment = "画平行线";
@@ -145,8 +145,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandLl);
 
             Command commandLt = new Command();
-            commandLt.Sender = CommandMember.MENSTRIP;
-            commandLt.Receiver = CommandMember.ANALYZE;
+            commandLt.Sender = CommandMember.MainForm;
+            commandLt.Receiver = CommandMember.DrawGuide;
             commandLt.CommandKey = "lt";
             commandLt.CommandText = "Tangent";
             commandLt.CommandComment = "画切线";
@@ -154,8 +154,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandLt);
 
             Command commandLb = new Command();
-            commandLb.Sender = CommandMember.MENSTRIP;
-            commandLb.Receiver = CommandMember.ANALYZE;
+            commandLb.Sender = CommandMember.MainForm;
+            commandLb.Receiver = CommandMember.DrawGuide;
             commandLb.CommandKey = "lb";
             commandLb.CommandText = "Bisector";
             commandLb.CommandComment = "画角平分线";
@@ -164,8 +164,8 @@ namespace BeldeMex.Drawing.Operation
 
             
             Command commandrc = new Command();
-            commandrc.Sender = CommandMember.MENSTRIP;
-            commandrc.Receiver = CommandMember.ANALYZE;
+            commandrc.Sender = CommandMember.MainForm;
+            commandrc.Receiver = CommandMember.DrawGuide;
             commandrc.CommandKey = "re";
             commandrc.CommandText = "PointToPoint";
             commandrc.CommandComment = "点到点画长方行";
@@ -173,8 +173,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandrc);
 
             Command commandRp = new Command();
-            commandRp.Sender = CommandMember.MENSTRIP;
-            commandRp.Receiver = CommandMember.ANALYZE;
+            commandRp.Sender = CommandMember.MainForm;
+            commandRp.Receiver = CommandMember.DrawGuide;
             commandRp.CommandKey = "rp";
             commandRp.CommandText = "Parallelogram";
             commandRp.CommandComment = "画平行四边行";
@@ -183,8 +183,8 @@ namespace BeldeMex.Drawing.Operation
 
 
             Command commandAc = new Command();
-            commandAc.Sender = CommandMember.MENSTRIP;
-            commandAc.Receiver = CommandMember.ANALYZE;
+            commandAc.Sender = CommandMember.MainForm;
+            commandAc.Receiver = CommandMember.DrawGuide;
             commandAc.CommandKey = "ac";
             commandAc.CommandText = "CenterPointPoint";
             commandAc.CommandComment = "画圆弧";
@@ -193,8 +193,8 @@ namespace BeldeMex.Drawing.Operation
 
 
             Command commandpi = new Command();
-            commandpi.Sender = CommandMember.MENSTRIP;
-            commandpi.Receiver = CommandMember.ANALYZE;
+            commandpi.Sender = CommandMember.MainForm;
+            commandpi.Receiver = CommandMember.DrawGuide;
             commandpi.CommandKey = "pi";
             commandpi.CommandText = "CenterAndRadius";
             commandpi.CommandComment = "画饼图";
@@ -203,8 +203,8 @@ namespace BeldeMex.Drawing.Operation
 
 
             Command commandEc = new Command();
-            commandEc.Sender = CommandMember.MENSTRIP;
-            commandEc.Receiver = CommandMember.ANALYZE;
+            commandEc.Sender = CommandMember.MainForm;
+            commandEc.Receiver = CommandMember.DrawGuide;
             commandEc.CommandKey = "ec";
             commandEc.CommandText = "CenterAndRadius";
             commandEc.CommandComment = "圆心和半径画圆";
@@ -213,8 +213,8 @@ namespace BeldeMex.Drawing.Operation
 
 
             Command commandEp = new Command();
-            commandEp.Sender = CommandMember.MENSTRIP;
-            commandEp.Receiver = CommandMember.ANALYZE;
+            commandEp.Sender = CommandMember.MainForm;
+            commandEp.Receiver = CommandMember.DrawGuide;
             commandEp.CommandKey = "ep";
             commandEp.CommandText = "PointToPoint";
             commandEp.CommandComment = "点到点画圆";
@@ -223,8 +223,8 @@ namespace BeldeMex.Drawing.Operation
 
 
             Command commandEt = new Command();
-            commandEt.Sender = CommandMember.MENSTRIP;
-            commandEt.Receiver = CommandMember.ANALYZE;
+            commandEt.Sender = CommandMember.MainForm;
+            commandEt.Receiver = CommandMember.DrawGuide;
             commandEt.CommandKey = "et";
             commandEt.CommandText = "CenterAndTangent";
             commandEt.CommandComment = "圆心和切点画圆";
@@ -232,8 +232,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandEt);
 
             Command commandPl = new Command();
-            commandPl.Sender = CommandMember.MENSTRIP;
-            commandPl.Receiver = CommandMember.ANALYZE;
+            commandPl.Sender = CommandMember.MainForm;
+            commandPl.Receiver = CommandMember.DrawGuide;
             commandPl.CommandKey = "pl";
             commandPl.CommandText = "PointToPoint";
             commandPl.CommandComment = "画连续直线";
@@ -241,8 +241,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandPl);
 
             Command commandPg = new Command();
-            commandPg.Sender = CommandMember.MENSTRIP;
-            commandPg.Receiver = CommandMember.ANALYZE;
+            commandPg.Sender = CommandMember.MainForm;
+            commandPg.Receiver = CommandMember.DrawGuide;
             commandPg.CommandKey = "pg";
             commandPg.CommandText = "PointToPoint";
             commandPg.CommandComment = "画多边形";
@@ -250,8 +250,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandPg);
 
             Command commandCv = new Command();
-            commandCv.Sender = CommandMember.MENSTRIP;
-            commandCv.Receiver = CommandMember.ANALYZE;
+            commandCv.Sender = CommandMember.MainForm;
+            commandCv.Receiver = CommandMember.DrawGuide;
             commandCv.CommandKey = "cv";
             commandCv.CommandText = "PointToPoint";
             commandCv.CommandComment = "画连续曲线";
@@ -259,8 +259,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandCv);
 
             Command commandCc = new Command();
-            commandCc.Sender = CommandMember.MENSTRIP;
-            commandCc.Receiver = CommandMember.ANALYZE;
+            commandCc.Sender = CommandMember.MainForm;
+            commandCc.Receiver = CommandMember.DrawGuide;
             commandCc.CommandKey = "cc";
             commandCc.CommandText = "PointToPoint";
             commandCc.CommandComment = "画封闭曲线";
@@ -268,8 +268,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandCc);
 
             Command commandmm = new Command();
-            commandmm.Sender = CommandMember.MENSTRIP;
-            commandmm.Receiver = CommandMember.ANALYZE;
+            commandmm.Sender = CommandMember.MainForm;
+            commandmm.Receiver = CommandMember.DrawGuide;
             commandmm.CommandKey = "mm";
             commandmm.CommandText = "Mirror";
             commandmm.CommandComment = "平面镜像";
@@ -277,8 +277,8 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandmm);
 
             Command commandmr = new Command();
-            commandmr.Sender = CommandMember.MENSTRIP;
-            commandmr.Receiver = CommandMember.ANALYZE;
+            commandmr.Sender = CommandMember.MainForm;
+            commandmr.Receiver = CommandMember.DrawGuide;
             commandmr.CommandKey = "mr";
             commandmr.CommandText = "RoundMirror";
             commandmr.CommandComment = "球形镜像";
@@ -286,14 +286,14 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(commandmr);
 
             Command commandRs = new Command();
-            commandRs.Sender = CommandMember.MENSTRIP;
-            commandRs.Receiver = CommandMember.ANALYZE;
+            commandRs.Sender = CommandMember.MainForm;
+            commandRs.Receiver = CommandMember.DrawGuide;
             commandRs.CommandKey = "rs";
             commandRs.CommandText = "RegularShape";
             commandRs.CommandComment = "画正多边行";
             commandRs.CommandType = "Draw";
             commands.Add(commandRs);
-            // Every command is sent with ANALYZE as receiver, so choosing one of them later comes
+            // Every command is sent with DrawGuide as receiver, so choosing one of them later comes
             // back through _commandMessage_onReceived into ExcuteCommand. The first letters of
             // each key decide the branch there, and CommandText is parsed as the step enum name.
             CommandBank.AddCommandByOtherObject(commands);
@@ -3165,7 +3165,7 @@ namespace BeldeMex.Drawing.Operation
             }
             // In Screw direction the arc goes the long way round. A sweep of 120 becomes 240 when
             // the cursor is on the same side, and -240 when it is not.
-            if (_direction == ArcDirection.Screw)
+            if (_direction == ArcDirection.Obtuse)
             { 
                 if (op4Symmetry.IsVisible(pointNow))
                 {

@@ -30,9 +30,9 @@ namespace BeldeMex.Drawing.Operation
         public FillDecorator(DrawUseObjects useObject)
         {
             _useObject = useObject;
-            // The messager is taken per CommandMember.FillDecorator, and Dispose terminates it. A
+            // The messager is taken per CommandMember.FillOper, and Dispose terminates it. A
             // second live instance would share and then end the same channel.
-            _messager = CommandFactory.GetInstance(CommandMember.FillDecorator);
+            _messager = CommandFactory.GetInstance(CommandMember.FillOper);
             _messager.onReceived+=new ReceiveMessager(_messager_onReceived);
             _monitor=new FillMonitorInternal();
         }
@@ -40,7 +40,7 @@ namespace BeldeMex.Drawing.Operation
         #region CommandMessager
         /// <summary>
         /// A "~Load" broadcast to All registers this tool's commands. Anything addressed to
-        /// FillDecorator is passed on. Every other command is ignored.
+        /// FillOper is passed on. Every other command is ignored.
         /// </summary>
         void _messager_onReceived(Command command)
         {
@@ -48,29 +48,29 @@ namespace BeldeMex.Drawing.Operation
             {
                 AddCommand(); 
             }
-            else if(command.Receiver==CommandMember.FillDecorator)
+            else if(command.Receiver==CommandMember.FillOper)
             {
                 ExcuteCommand(command);
             }
         }
         /// <summary>
-        /// Registers two commands, "ff" (Fill) and "fd" (DelFill). The sender is CommandUI and the
+        /// Registers two commands, "ff" (Fill) and "fd" (DelFill). The sender is MainForm and the
         /// receiver is this tool, so the UI issues them back to this handler.
         /// </summary>
         private void AddCommand()
         {
             List<Command> commands = new List<Command>();          
             Command temp = new Command();
-            temp.Sender = CommandMember.CommandUI;
-            temp.Receiver = CommandMember.FillDecorator;
+            temp.Sender = CommandMember.MainForm;
+            temp.Receiver = CommandMember.FillOper;
             temp.CommandKey = "ff";
             temp.CommandText = "Fill";
             temp.CommandComment = "进行填充";
             temp.CommandType = "Fill";
             commands.Add(temp);
             Command temp2 = new Command();
-            temp2.Sender = CommandMember.CommandUI;
-            temp2.Receiver = CommandMember.FillDecorator;
+            temp2.Sender = CommandMember.MainForm;
+            temp2.Receiver = CommandMember.FillOper;
             temp2.CommandKey = "fd";
             temp2.CommandText = "DelFill";
             temp2.CommandComment = "删除填充";
@@ -79,7 +79,7 @@ namespace BeldeMex.Drawing.Operation
             CommandBank.AddCommandByOtherObject(commands);
         }
         /// <summary>
-        /// Sends a copy of the command with the receiver set to DrawDecorator and this tool as
+        /// Sends a copy of the command with the receiver set to MainForm and this tool as
         /// sender. The drawing side, not this handler, then acts on it. Only key, text, comment and
         /// type are carried over.
         /// </summary>
@@ -90,8 +90,8 @@ namespace BeldeMex.Drawing.Operation
             temp.CommandText = command.CommandText;
             temp.CommandComment = command.CommandComment;
             temp.CommandType = command.CommandType;
-            temp.Receiver = CommandMember.DrawDecorator;
-            temp.Sender = CommandMember.FillDecorator;
+            temp.Receiver = CommandMember.MainForm;
+            temp.Sender = CommandMember.FillOper;
             _messager.Excute(temp);
         }
         #endregion
@@ -1010,7 +1010,7 @@ namespace BeldeMex.Drawing.Operation
         public void Dispose()
         {
             _messager.onReceived -= new ReceiveMessager(_messager_onReceived);
-            CommandFactory.Terminate(CommandMember.FillDecorator);
+            CommandFactory.Terminate(CommandMember.FillOper);
         }
 
         #endregion

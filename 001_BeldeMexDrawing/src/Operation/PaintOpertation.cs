@@ -2,12 +2,9 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using BeldeMex.Mathematics;
 using System.Windows.Forms;
-using BeldeMex.Drawing.Controler;
 using System.Drawing.Imaging;
-using BeldeMex.Drawing.Serialization;
 using BeldeMex.Model;
 using BeldeMex.Record;
-using BeldeMex.Picture;
 
 namespace BeldeMex.Drawing.Operation
 {

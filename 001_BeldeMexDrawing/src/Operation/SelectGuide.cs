@@ -89,7 +89,7 @@ namespace BeldeMex.Drawing.Operation
 
             // Subscribing here means the menu commands are registered when a "~Load" broadcast
             // arrives. Dispose must unsubscribe and terminate this messager.
-            _messager = CommandFactory.GetInstance(CommandMember.Select);
+            _messager = CommandFactory.GetInstance(CommandMember.SelectGuide);
             _messager.onReceived += new ReceiveMessager(_messager_onReceived);
         }
 
@@ -102,7 +102,7 @@ namespace BeldeMex.Drawing.Operation
                     AddCommand();
                 }
             }
-            else if (command.Receiver == CommandMember.Select)
+            else if (command.Receiver == CommandMember.SelectGuide)
             {
                 ExcuteCommand(command);
             }
@@ -114,8 +114,8 @@ namespace BeldeMex.Drawing.Operation
             List<Command> commandList = new List<Command>();
 
             Command c1 = new Command();
-            c1.Sender = CommandMember.GUIMenu;
-            c1.Receiver = CommandMember.Select;
+            c1.Sender = CommandMember.MainForm;
+            c1.Receiver = CommandMember.SelectGuide;
             c1.CommandKey = "ss";
             c1.CommandText = "SelectShape";
             c1.CommandComment = "对象选择";
@@ -123,8 +123,8 @@ namespace BeldeMex.Drawing.Operation
             commandList.Add(c1);
 
             Command c2 = new Command();
-            c2.Sender = CommandMember.GUIMenu;
-            c2.Receiver = CommandMember.Select;
+            c2.Sender = CommandMember.MainForm;
+            c2.Receiver = CommandMember.SelectGuide;
             c2.CommandKey = "sd";
             c2.CommandText = "SelectScale";
             c2.CommandComment = "区域选择";
@@ -132,8 +132,8 @@ namespace BeldeMex.Drawing.Operation
             commandList.Add(c2);
 
             Command c3 = new Command();
-            c3.Sender = CommandMember.GUIMenu;
-            c3.Receiver = CommandMember.Select;
+            c3.Sender = CommandMember.MainForm;
+            c3.Receiver = CommandMember.SelectGuide;
             c3.CommandKey = "sq";
             c3.CommandText = "Move";
             c3.CommandComment = "移动对象";
@@ -141,8 +141,8 @@ namespace BeldeMex.Drawing.Operation
             commandList.Add(c3);
 
             Command c4 = new Command();
-            c4.Sender = CommandMember.GUIMenu;
-            c4.Receiver = CommandMember.Select;
+            c4.Sender = CommandMember.MainForm;
+            c4.Receiver = CommandMember.SelectGuide;
             c4.CommandKey = "sr";
             c4.CommandText = "Rotate";
             c4.CommandComment = "旋转对象";
@@ -150,8 +150,8 @@ namespace BeldeMex.Drawing.Operation
             commandList.Add(c4);
 
             Command c5 = new Command();
-            c5.Sender = CommandMember.GUIMenu;
-            c5.Receiver = CommandMember.Select;
+            c5.Sender = CommandMember.MainForm;
+            c5.Receiver = CommandMember.SelectGuide;
             c5.CommandKey = "sc";
             c5.CommandText = "Change";
             c5.CommandComment = "对象变形";
@@ -159,8 +159,8 @@ namespace BeldeMex.Drawing.Operation
             commandList.Add(c5);
 
             Command c6 = new Command();
-            c6.Sender = CommandMember.GUIMenu;
-            c6.Receiver = CommandMember.Select;
+            c6.Sender = CommandMember.MainForm;
+            c6.Receiver = CommandMember.SelectGuide;
             c6.CommandKey = "sw";
             c6.CommandText = "Scale";
             c6.CommandComment = "对象缩放";
@@ -181,8 +181,8 @@ namespace BeldeMex.Drawing.Operation
             c.CommandText = command.CommandText;
             c.CommandComment = command.CommandComment;
             c.CommandType = command.CommandType;
-            c.Receiver = CommandMember.GUIMenu;
-            c.Sender = CommandMember.Canavs;
+            c.Receiver = CommandMember.MainForm;
+            c.Sender = CommandMember.SelectGuide;
 
             _messager.Excute(c);
         }
@@ -1052,7 +1052,7 @@ namespace BeldeMex.Drawing.Operation
         public void Dispose()
         {
             _messager.onReceived -= new ReceiveMessager(_messager_onReceived);
-            CommandFactory.Terminate(CommandMember.Select);
+            CommandFactory.Terminate(CommandMember.SelectGuide);
         }
     }
 

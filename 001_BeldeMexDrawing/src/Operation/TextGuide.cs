@@ -51,9 +51,9 @@ namespace BeldeMex.Drawing.Operation
 
         void _messager_onReceived(Command command)
         {
-            // When the Designer sends "~Load", the text commands are registered; commands
-            // addressed to this guide are forwarded to the command line.
-            if (command.Receiver == CommandMember.Designer)
+            // When the command bank broadcasts "~Load", the text commands are registered; commands
+            // addressed to this guide are forwarded to the main window.
+            if (command.Receiver == CommandMember.All)
             {
                 if (command.CommandKey == "~Load")
                 {
@@ -69,7 +69,7 @@ namespace BeldeMex.Drawing.Operation
         {
             List<Command> commands = new List<Command>();
             Command tw = new Command();
-            tw.Sender = CommandMember.MainSystem;
+            tw.Sender = CommandMember.MainForm;
             tw.Receiver = CommandMember.TextGuide;
             tw.CommandKey = "tt";
             tw.CommandText = "TextWrite";
@@ -78,7 +78,7 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(tw);
 
             Command ts = new Command();
-            ts.Sender = CommandMember.MainSystem;
+            ts.Sender = CommandMember.MainForm;
             ts.Receiver = CommandMember.TextGuide;
             ts.CommandKey = "ts";
             ts.CommandText = "TextSelect";
@@ -87,7 +87,7 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(ts);
 
             Command tc = new Command();
-            tc.Sender = CommandMember.MainSystem;
+            tc.Sender = CommandMember.MainForm;
             tc.Receiver = CommandMember.TextGuide;
             tc.CommandKey = "tc";
             tc.CommandText = "TextChange";
@@ -96,7 +96,7 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(tc);
 
             Command tr = new Command();
-            tr.Sender = CommandMember.MainSystem;
+            tr.Sender = CommandMember.MainForm;
             tr.Receiver = CommandMember.TextGuide;
             tr.CommandKey = "tr";
             tr.CommandText = "TextRotate";
@@ -105,7 +105,7 @@ namespace BeldeMex.Drawing.Operation
             commands.Add(tr);
 
             Command tm = new Command();
-            tm.Sender = CommandMember.MainSystem;
+            tm.Sender = CommandMember.MainForm;
             tm.Receiver = CommandMember.TextGuide;
             tm.CommandKey = "tq";
             tm.CommandText = "TextMove";
@@ -124,7 +124,7 @@ namespace BeldeMex.Drawing.Operation
             com.CommandText = command.CommandText;
             com.CommandComment = command.CommandComment;
             com.CommandType = command.CommandType;
-            com.Receiver = CommandMember.CommandLine;
+            com.Receiver = CommandMember.MainForm;
             com.Sender = CommandMember.TextGuide;
             _messager.Excute(com);
         }

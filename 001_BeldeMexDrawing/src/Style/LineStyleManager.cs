@@ -89,7 +89,7 @@ namespace BeldeMex.Drawing.Style
         {
             // Builds a new Pen on each call; the caller owns it and must dispose of it.
             Pen pen = null;
-            if (_Pattern == LinePattern.SystemLine)
+            if (_Pattern == LinePattern.System)
             {
                 pen = new Pen(_Color, _Width);
                 pen.Alignment = PenAlignment.Center;

@@ -175,7 +175,7 @@ namespace BeldeMex.Drawing.Tool {
             // winding.
             DeasilOrAnticlockwise balanceWise = GeometryTool.DeasilOrAnticlockwiseOfPath(_useObject.Container.Paths[index].Path);//路径顺逆类型
             if (((balanceWise == DeasilOrAnticlockwise.Deasil && byPoints == false) ||
-                (balanceWise == DeasilOrAnticlockwise.Anticlockwise && byPoints == true))) {
+                (balanceWise == DeasilOrAnticlockwise.Anticlochwise && byPoints == true))) {
                 // Reverse changes the stored path in place even when the corner is not rounded
                 // later.
                 _useObject.Container.Paths[index].Path.Reverse();
@@ -286,7 +286,7 @@ namespace BeldeMex.Drawing.Tool {
             KnaggyType knaggyType = GeometryTool.ConfirmKnaggy(beforePath, pointFind);
             // Vertices that are neither convex nor concave, or that were already changed, are not
             // rounded.
-            if (knaggyType == KnaggyType.NoKnaggy || knaggyType == KnaggyType.Modified) {
+            if (knaggyType == KnaggyType.Line || knaggyType == KnaggyType.Error) {
                 return false;
             }
             if (knaggyType == KnaggyType.Nook) {//凹点
@@ -380,7 +380,7 @@ namespace BeldeMex.Drawing.Tool {
             float transitStart = 0f;
             // transitPoint tells which tangent point the clockwise sweep starts from; the order of
             // the edge pieces below follows it so the arc runs from one edge into the other.
-            float transitClamp = GeometryTool.DeasilClampAngle(pointIntersect, lastIntersectPoint, nextIntersectPoint, ref transitStart, ref transitPoint);//角度弧度顺时针方向，正式
+            float transitClamp = GeometryTool.DeasilClampAngle(pointIntersect, lastIntersectPoint, nextIntersectPoint, out transitStart, out transitPoint);//角度弧度顺时针方向，正式
             //转化路径
             path.StartFigure();
             // The arc is drawn in the square of side 2 * CornerValue centred on the arc centre.

@@ -208,7 +208,7 @@ namespace BeldeMex.Drawing.Tool
             // The brush and pen are created on every call.
             Brush fontBrush = new SolidBrush(_fontColor);
             Pen scalerPen = new Pen(_scaleColor, 0.1f);
-            if (_staffGuageType == StaffGuageType.HStaffGuage)
+            if (_staffGuageType == StaffGuageType.XAxis)
             {
                 // The tick count comes from the drawing width in the ruler unit, before the
                 // intervals are turned into pixels. For example, a width of 200 with interval1 10
@@ -333,7 +333,7 @@ namespace BeldeMex.Drawing.Tool
         {
             // Default precision: inches get 1-inch majors with 12 minors of 1/12 inch; other units
             // get majors every 10 with one minor at 5.
-            if (_precision == StaffGuagePrecision.Default)
+            if (_precision == StaffGuagePrecision.High)
             {
                 if (_paintSetting.Unit == GraphicsUnit.Inch)
                 {
@@ -377,7 +377,7 @@ namespace BeldeMex.Drawing.Tool
         /// </summary>
         internal void Scale()
         {
-            if (this._staffGuageType == StaffGuageType.HStaffGuage)
+            if (this._staffGuageType == StaffGuageType.XAxis)
             {
                 // This scales only along the ruler's own axis, on the graphics passed to the
                 // constructor.
@@ -393,7 +393,7 @@ namespace BeldeMex.Drawing.Tool
         /// </summary>
         internal void DrawPointLine(Graphics g)
         {
-            if (this._staffGuageType == StaffGuageType.HStaffGuage)
+            if (this._staffGuageType == StaffGuageType.XAxis)
             {
                 // The horizontal ruler's guide line is vertical at the current X, running down the
                 // current drawing height converted to pixels. The vertical ruler's guide line is

@@ -1,0 +1,420 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Globalization;
+using System.Windows.Forms;
+
+using BeldeMex.Drawing;
+using BeldeMex.Drawing.Operation;
+using BeldeMex.Drawing.Operation.CustomConcept;
+using BeldeMex.Drawing.Tool;
+using BeldeMex.Message;
+using BeldeMex.Model;
+using BeldeMex.Record;
+
+namespace BeldeMex.Designer
+{
+    /// <summary>
+    /// 双缓冲画布
+    /// </summary>
+    class DrawCanvas : Panel
+    {
+        public DrawCanvas()
+        {
+            DoubleBuffered = true;
+        }
+    }
+
+    /// <summary>
+    /// 主窗口：创建各个部件并把画布、命令行和菜单接到它们上
+    /// </summary>
+    public partial class MainForm : Form
+    {
+        internal PaintSetting Setting;
+        internal DrawContainer Container;
+        internal DrawCoordinate Coordinate;
+        internal AssistantLine Assistant;
+        internal StaffGuage GuageX;
+        internal StaffGuage GuageY;
+        internal DrawUseObjects UseObject;
+        internal ShapeDrawer Drawer;
+        internal CustomDrawBankConcept CustomBank;
+        internal DrawGuide Guide;
+        internal SelectGuide Selector;
+        internal TextWriter Writer;
+        internal TextGuide Texter;
+        internal FillDecorator Filler;
+        internal PaintOpertation Painter;
+        internal ClipboardPaster Paster;
+        internal RecordOper Recorder;
+        internal Pen DrawPen = new Pen(Color.Black, 1);
+        internal Font TextFont = new Font(FontFamily.GenericSansSerif, 12);
+        internal Color TextColor = Color.Black;
+        internal Brush FillBrush = new SolidBrush(Color.SkyBlue);
+
+        /// <summary>
+        /// 画布上点击与拖动的作用：Draw，或选择、文字、填充命令的 CommandText
+        /// </summary>
+        internal string Mode = "Draw";
+        internal PointF LastPoint;
+        internal DrawCanvas Canvas = new DrawCanvas();
+        internal Label Prompt = new Label();
+        internal TextBox CommandLine = new TextBox();
+        internal TextBox TextInput = new TextBox();
+        internal MenuStrip MainMenu = new MenuStrip();
+        private Panel _area = new Panel();
+        private DrawCanvas _rulerX = new DrawCanvas();
+        private DrawCanvas _rulerY = new DrawCanvas();
+        private CommandMessager _messager;
+        private BufferedGraphicsContext _context;
+        private Graphics _canvasGraphics;
+        private bool _inOper;
+
+        public MainForm()
+        {
+            Text = "BeldeMex";
+            Size = new Size(1000, 760);
+            KeyPreview = true;
+            _area.Dock = DockStyle.Fill;
+            _area.AutoScroll = true;
+            _rulerX.SetBounds(20, 0, 800, 20);
+            _rulerY.SetBounds(0, 20, 20, 600);
+            Canvas.SetBounds(20, 20, 800, 600);
+            Canvas.BackColor = Color.White;
+            Canvas.Controls.Add(TextInput);
+            _area.Controls.AddRange(new Control[] { _rulerX, _rulerY, Canvas });
+            Panel line = new Panel();
+            line.Dock = DockStyle.Bottom;
+            line.Height = 24;
+            CommandLine.Dock = DockStyle.Fill;
+            Prompt.Dock = DockStyle.Left;
+            Prompt.AutoSize = true;
+            Prompt.Text = "命令:";
+            line.Controls.AddRange(new Control[] { CommandLine, Prompt });
+            Controls.AddRange(new Control[] { _area, line, MainMenu });
+            MainMenuStrip = MainMenu;
+            CreateParts();
+            Canvas.Paint += (s, e) => PaintCanvas(e.Graphics);
+            _rulerX.Paint += (s, e) => GuageX.Display(e.Graphics);
+            _rulerY.Paint += (s, e) => GuageY.Display(e.Graphics);
+            Canvas.MouseDown += (s, e) => { Canvas.Focus(); CanvasDown(e.Location, e.Button); };
+            Canvas.MouseMove += (s, e) => CanvasMove(e.Location);
+            Canvas.MouseUp += (s, e) => CanvasUp(e.Location);
+            CommandLine.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Enter) { RunLine(CommandLine.Text); CommandLine.Clear(); e.SuppressKeyPress = true; }
+            };
+            TextInput.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Enter) { Texter.EndDraw(); Canvas.Invalidate(); e.SuppressKeyPress = true; }
+            };
+            KeyDown += (s, e) => PressKey(e.KeyData, true);
+            KeyUp += (s, e) => PressKey(e.KeyData, false);
+            FormClosed += (s, e) => DisposeParts();
+        }
+
+        /// <summary>
+        /// 按构造函数所需的顺序创建各部件，最后广播 "~Load" 让它们登记命令
+        /// </summary>
+        internal void CreateParts()
+        {
+            if (Setting == null)
+            {
+                Setting = new PaintSetting();
+                Setting.Width = Setting.NowWidth = Canvas.Width;
+                Setting.Height = Setting.NowHeight = Canvas.Height;
+                Setting.Scale = 1;
+                Setting.BackColor = Color.White;
+                Setting.Unit = GraphicsUnit.Pixel;
+                Setting.ProjectName = "NewProject";
+                Setting.ScaleSelectType = ScaleSelectType.OneInSelect.ToString();
+                Setting.SelectPenWidth = 6;
+                Setting.Smooth = SmoothingMode.AntiAlias;
+                Container = new DrawContainer();
+            }
+            _canvasGraphics = Canvas.CreateGraphics();
+            Setting.DpiX = _canvasGraphics.DpiX;
+            Setting.DpiY = _canvasGraphics.DpiY;
+            Coordinate = new DrawCoordinate(Setting);
+            Assistant = new AssistantLine(_canvasGraphics, Setting, Coordinate);
+            GuageX = new StaffGuage(_rulerX.CreateGraphics(), Setting, StaffGuageType.XAxis, Coordinate);
+            GuageY = new StaffGuage(_rulerY.CreateGraphics(), Setting, StaffGuageType.YAxis, Coordinate);
+            _context = new BufferedGraphicsContext();
+            UseObject = new DrawUseObjects(Container, _canvasGraphics, Setting, Assistant, GuageX, GuageY, _context, Coordinate);
+            Drawer = new ShapeDrawer(UseObject);
+            CustomBank = new CustomDrawBankConcept();
+            Pen selectPen = new Pen(Color.Blue, Setting.SelectPenWidth);
+            Guide = new DrawGuide(UseObject, new GraphicsPath(), Drawer, DrawPen, selectPen, CustomBank);
+            Guide.Announce += text => Prompt.Text = text;
+            Selector = new SelectGuide(UseObject, Drawer, new GraphicsPath(), DrawPen, selectPen);
+            Writer = new TextWriter(UseObject);
+            Texter = new TextGuide(UseObject, Writer, TextInput);
+            Filler = new FillDecorator(UseObject);
+            Painter = new PaintOpertation(UseObject, Drawer, Filler, Writer);
+            Paster = new ClipboardPaster(UseObject);
+            RecordMessage.Start();
+            CallTraceSink.ProjectName = Setting.ProjectName;
+            Recorder = new RecordOper(new RecordContext(), Setting.ProjectName, Container, Setting);
+            _messager = CommandFactory.GetInstance(CommandMember.MainForm);
+            _messager.onReceived += OnCommand;
+            CommandBank.LoadCommand();
+            BuildCommandMenus();
+            Mode = "Draw";
+        }
+
+        internal void DisposeParts()
+        {
+            _messager.onReceived -= OnCommand;
+            Guide.CancelOperation();
+            Guide.Dispose();
+            Selector.Dispose();
+            Texter.Dispose();
+            Filler.Dispose();
+            CustomBank.Dispose();
+            Recorder.Dispose();
+            UseObject.Invalidata();
+            CommandFactory.Terminate(CommandMember.MainForm);
+        }
+
+        /// <summary>
+        /// 选择、文字、填充部件把命令转回窗口，窗口据此切换画布的作用
+        /// </summary>
+        private void OnCommand(Command command)
+        {
+            if (command.Receiver != CommandMember.MainForm)
+            {
+                return;
+            }
+            if (command.Sender == CommandMember.SelectGuide || command.Sender == CommandMember.TextGuide
+                || command.Sender == CommandMember.FillOper)
+            {
+                Guide.CancelOperation();
+                Mode = command.CommandText;
+                Prompt.Text = command.CommandComment + DrawGuide.ANNOUNCE_SPLIT;
+            }
+        }
+
+        /// <summary>
+        /// 每个 CommandType 一个菜单，菜单项与命令行一样把命令交给消息器
+        /// </summary>
+        private void BuildCommandMenus()
+        {
+            foreach (Command command in CommandBank.GetSimlarCommands(""))
+            {
+                ToolStripMenuItem menu = null;
+                foreach (ToolStripMenuItem item in MainMenu.Items)
+                {
+                    if ((string)item.Tag == command.CommandType) menu = item;
+                }
+                if (menu == null)
+                {
+                    menu = new ToolStripMenuItem(command.CommandType);
+                    menu.Tag = command.CommandType;
+                    MainMenu.Items.Add(menu);
+                }
+                Command c = command;
+                menu.DropDownItems.Add(c.CommandKey + "  " + c.CommandText + "  " + c.CommandComment, null, (s, e) => Run(c));
+            }
+        }
+
+        /// <summary>
+        /// 执行命令库中的一条命令
+        /// </summary>
+        internal void Run(Command command)
+        {
+            if (command.Receiver == CommandMember.DrawGuide || command.Receiver == CommandMember.CustomDraw)
+            {
+                Mode = "Draw";
+                if (command.CommandKey == "mm" || command.CommandKey == "mr")
+                {
+                    Guide.MirrorMember = new List<PathMember>(Selector.UnitMembers);
+                }
+            }
+            _messager.Excute(command);
+            Canvas.Invalidate();
+        }
+
+        /// <summary>
+        /// 命令行：绘图进行中时输入交给 NextOne，否则按命令键执行
+        /// </summary>
+        internal void RunLine(string text)
+        {
+            text = text.Trim();
+            if (text == "")
+            {
+                return;
+            }
+            if (Mode == "Draw" && Guide.isStart)
+            {
+                Guide.NextOne(ParseInput(text));
+                Guide.DrawNow(LastPoint);
+                Canvas.Invalidate();
+                return;
+            }
+            foreach (Command command in CommandBank.GetSimlarCommands(text))
+            {
+                if (command.CommandKey == text.ToLower())
+                {
+                    Run(command);
+                    return;
+                }
+            }
+            Prompt.Text = "未知命令 " + text + DrawGuide.ANNOUNCE_SPLIT;
+        }
+
+        /// <summary>
+        /// "x,y" 为点，数字为数值，其余原样（如结束多边形的 "f"）
+        /// </summary>
+        internal static object ParseInput(string text)
+        {
+            string[] parts = text.Split(DrawGuide.POINT_SPLIY);
+            float x, y;
+            decimal value;
+            if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+            {
+                return new PointF(x, y);
+            }
+            if (decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                return value;
+            }
+            return text;
+        }
+
+        internal void CancelDraw()
+        {
+            Guide.CancelOperation();
+            Prompt.Text = "命令:";
+            Canvas.Invalidate();
+        }
+
+        internal void CanvasDown(PointF point, MouseButtons button)
+        {
+            LastPoint = point;
+            if (button == MouseButtons.Right)
+            {
+                CancelDraw();
+                return;
+            }
+            switch (Mode)
+            {
+                case "Draw":
+                    if (Guide.isStart)
+                    {
+                        Guide.NextOne(point);
+                        Guide.DrawNow(point);
+                    }
+                    break;
+                case "SelectShape":
+                    Selector.SelectShape(point);
+                    break;
+                case "TextWrite":
+                    if (Texter.IsStart) Texter.EndDraw();
+                    else Texter.Draw(point, TextFont, TextColor);
+                    break;
+                case "TextSelect":
+                    Texter.SelectText(point);
+                    break;
+                case "TextChange":
+                    if (Texter.IsStart) Texter.EndDraw();
+                    else if (Texter.WantChangeText(point)) Texter.Change();
+                    else Texter.SelectText(point);
+                    break;
+                case "TextRotate":
+                    _inOper = Texter.StartOper(TextOperation.RotateText, point);
+                    break;
+                case "TextMove":
+                    _inOper = Texter.StartOper(TextOperation.MoveText, point);
+                    break;
+                case "Fill":
+                    Filler.Fill(point, FillBrush);
+                    break;
+                case "DelFill":
+                    Filler.DeleteFill(point);
+                    break;
+                default:
+                    _inOper = Selector.StartOper(SelectOperationOf(Mode), point);
+                    break;
+            }
+            Canvas.Invalidate();
+        }
+
+        internal static SelectOperation SelectOperationOf(string mode)
+        {
+            switch (mode)
+            {
+                case "SelectScale": return SelectOperation.ScaleSelect;
+                case "Move": return SelectOperation.MoveShape;
+                case "Rotate": return SelectOperation.RotateShape;
+                case "Change": return SelectOperation.ChangeShape;
+                case "Scale": return SelectOperation.ChangeScale;
+            }
+            return SelectOperation.NoOperaion;
+        }
+
+        internal void CanvasMove(PointF point)
+        {
+            LastPoint = point;
+            GuageX.PointNow = point;
+            GuageY.PointNow = point;
+            _rulerX.Invalidate();
+            _rulerY.Invalidate();
+            if (Mode == "Draw")
+            {
+                if (Guide.isStart && Guide.DrawNow(point)) Canvas.Invalidate();
+                return;
+            }
+            if (Mode.StartsWith("Text"))
+            {
+                if (_inOper) { Texter.InOper(point); Canvas.Invalidate(); }
+                return;
+            }
+            if (Mode != "Fill" && Mode != "DelFill" && Mode != "SelectShape")
+            {
+                Canvas.Cursor = Selector.SmartChangCursor(point);
+                if (_inOper) { Selector.InOper(point); Canvas.Invalidate(); }
+            }
+        }
+
+        internal void CanvasUp(PointF point)
+        {
+            if (!_inOper)
+            {
+                return;
+            }
+            _inOper = false;
+            if (Mode.StartsWith("Text")) Texter.EndOper(point);
+            else Selector.EndOper(point);
+            Canvas.Invalidate();
+        }
+
+        private void PressKey(Keys key, bool down)
+        {
+            Guide.SpecialKeyPress = (Control.ModifierKeys & Keys.Shift) != 0;
+            Selector.SameScale = Guide.SpecialKeyPress;
+            Selector.SpecialKeyPress = (Control.ModifierKeys & Keys.Control) != 0;
+            Texter.SpecialKeyPress = Selector.SpecialKeyPress;
+            if (!down) return;
+            if (key == Keys.Escape) CancelDraw();
+            else if (key == (Keys.Control | Keys.A))
+            {
+                if (Mode.StartsWith("Text")) Texter.SelectAll(); else Selector.SelectAll();
+                Canvas.Invalidate();
+            }
+            else if (key == Keys.Delete && !CommandLine.Focused && !TextInput.Focused)
+            {
+                if (Mode.StartsWith("Text")) Texter.Delete(); else Selector.Delete();
+                Canvas.Invalidate();
+            }
+        }
+
+        private void PaintCanvas(Graphics g)
+        {
+            g.SmoothingMode = Setting.Smooth;
+            g.Clear(Setting.BackColor);
+            UseObject.UpdataDisplay(g);
+        }
+    }
+}
