@@ -318,13 +318,12 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                     //绘制第二个路径
                     float wid44 = (float)Math.Abs(this._pointMoon3.X - this._pointCenter.X);
                     _path.StartFigure();
-                    // The side of the second arc follows the live cursor, while its width comes
-                    // from the stored third point.
-                    if (pointNow.X > this._pointCenter.X)
+                    // The side and the width of the second arc come from the stored third point.
+                    if (this._pointMoon3.X > this._pointCenter.X)
                     {
                         _path.AddArc(this._pointCenter.X - wid44, this._pointCenter.Y - off4, wid44 * 2, off4 * 2, -90, 180);
                     }
-                    else if (pointNow.X < this._pointCenter.X)
+                    else if (this._pointMoon3.X < this._pointCenter.X)
                     {
                         _path.AddArc(this._pointCenter.X - wid44, this._pointCenter.Y - off4, wid44 * 2, off4 * 2, -90, -180);
                     }

@@ -310,9 +310,9 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
         {
             //计算起始角（点），保证某一个角必定位于pointAt
             float startAngle = GeometryTool.CalPosAngle(GeometryTool.LineSlope(this._pointStarCenter, pointAt));
-            // The slope-based angle cannot tell opposite directions apart, so a point below the
-            // centre in screen coordinates has its angle turned by 180 degrees.
-            if (pointAt.Y > this._pointStarCenter.Y)
+            // The slope-based angle cannot tell opposite directions apart and points below the
+            // centre in screen coordinates, so a point above it has its angle turned by 180 degrees.
+            if (pointAt.Y < this._pointStarCenter.Y)
             {
                 startAngle = 180 + startAngle;
             }

@@ -290,6 +290,19 @@ namespace BeldeMex.Designer
             Canvas.Invalidate();
         }
 
+        /// <summary>
+        /// 绘图进行中撤消一步输入
+        /// </summary>
+        internal void UndoStep()
+        {
+            if (Guide.isStart)
+            {
+                Guide.UndoOne();
+                Guide.DrawNow(LastPoint);
+                Canvas.Invalidate();
+            }
+        }
+
         internal void CanvasDown(PointF point, MouseButtons button)
         {
             LastPoint = point;
@@ -398,6 +411,7 @@ namespace BeldeMex.Designer
             Texter.SpecialKeyPress = Selector.SpecialKeyPress;
             if (!down) return;
             if (key == Keys.Escape) CancelDraw();
+            else if (key == (Keys.Control | Keys.Z)) UndoStep();
             else if (key == (Keys.Control | Keys.A))
             {
                 if (Mode.StartsWith("Text")) Texter.SelectAll(); else Selector.SelectAll();

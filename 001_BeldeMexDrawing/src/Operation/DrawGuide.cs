@@ -304,14 +304,14 @@ namespace BeldeMex.Drawing.Operation
             try
             {
                 // The prefix checks run before the exact-key checks, so any key that begins with
-                // l, r, e or a is routed by its first letter. The CommandText must be the name of
+                // l, r (but "rs"), e or a is routed by its first letter. The CommandText must be the name of
                 // a member of that shape's step enum.
                 if (command.CommandKey.StartsWith("l"))
                 {
                     LineStep Step = (LineStep)Enum.Parse(typeof(LineStep), command.CommandText);
                     DrawLine(Step, ref _operKey);
                 }
-                else if (command.CommandKey.StartsWith("r"))
+                else if (command.CommandKey.StartsWith("r") && command.CommandKey != "rs")
                 {
                     RectangleStep Step = (RectangleStep)Enum.Parse(typeof(RectangleStep), command.CommandText);
                     DrawRectangle(Step, ref _operKey);
@@ -1495,8 +1495,9 @@ namespace BeldeMex.Drawing.Operation
                         }
                         // The angle is taken at the intersection, between the far ends of the two
                         // chosen edges, and the line starts at the intersection.
-                        _lineAngel1 = GeometryTool.CalPosAngle(GeometryTool.SlopeOfAngleBisector(origin,
-                            _lineRefPoints1[1], _lineRefPoints2[1]));
+                        PointF far1 = GeometryTool.TwoPointDistance(origin, _lineRefPoints1[0]) > GeometryTool.TwoPointDistance(origin, _lineRefPoints1[1]) ? _lineRefPoints1[0] : _lineRefPoints1[1];
+                        PointF far2 = GeometryTool.TwoPointDistance(origin, _lineRefPoints2[0]) > GeometryTool.TwoPointDistance(origin, _lineRefPoints2[1]) ? _lineRefPoints2[0] : _lineRefPoints2[1];
+                        _lineAngel1 = GeometryTool.CalPosAngle(GeometryTool.SlopeOfAngleBisector(origin, far1, far2));
                         _linePoint1 = origin;
                         return;
                     }
@@ -1671,7 +1672,7 @@ namespace BeldeMex.Drawing.Operation
                     float addY = 0;
                     if (_linepoint2.X < _linePoint1.X) addX = -(drawPointNowX + drawPointNowY) / (float)2;
                     else addX = (drawPointNowX + drawPointNowY) / (float)2;
-                    if (pointNow.Y < _linePoint1.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
+                    if (_linepoint2.Y < _linePoint1.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
                     else addY = (drawPointNowX + drawPointNowY) / (float)2;
                     _path.AddLine(_linePoint1.X, _linePoint1.Y, _linePoint1.X + addX, _linePoint1.Y + addY);
                 }
@@ -1977,13 +1978,13 @@ namespace BeldeMex.Drawing.Operation
             {
                 drawPointNowY = 1;
             }
-            // The corner side is chosen by comparing the cursor with point 1, while the stored
-            // point 2 supplies the coordinates of the committed rectangle.
-            if (pointNow.X < _recPoint1.X)
+            // The corner side is chosen by comparing the stored point 2 with point 1, and point 2
+            // also supplies the coordinates of the committed rectangle.
+            if (_recPoint2.X < _recPoint1.X)
             {
                 startPoint.X = _recPoint2.X;
             }
-            if (pointNow.Y < _recPoint1.Y)
+            if (_recPoint2.Y < _recPoint1.Y)
             {
                 startPoint.Y = _recPoint2.Y;
             }
@@ -2300,6 +2301,10 @@ namespace BeldeMex.Drawing.Operation
                             float slopeFromCenter = GeometryTool.LineSlope(
                                 GeometryTool.BaryCenterOfPolygon(_useObject.Container.Paths[i].Path.PathPoints), _ellCenter);
                             float stepFromCenter = GeometryTool.CalLineStep(slopeFromCenter, _ellCenter);
+                            if (float.IsInfinity(stepFromCenter))
+                            {
+                                stepFromCenter = _ellCenter.X;
+                            }
                             List<PointF> result = GeometryTool.IntersectionInPath(_useObject.Container.Paths[i].Path,
                                 slopeFromCenter, stepFromCenter);
                             // Fewer than two cuts falls through to the next shape, and in the end
@@ -3583,7 +3588,7 @@ namespace BeldeMex.Drawing.Operation
             _returnType.Add(typeof(PointF));
 
             _steps.Add(DrawMirrorLine2);
-            _announceText.Add("请选择镜面点1" + ANNOUNCE_SPLIT);
+            _announceText.Add("请选择镜面点2" + ANNOUNCE_SPLIT);
             _returnType.Add(typeof(PointF));
 
             _announceText.Add("完成");
@@ -3734,7 +3739,7 @@ namespace BeldeMex.Drawing.Operation
 
             _steps.Add(DrawRoundMirrorNum);
             _announceText.Add("请输入镜像的个数" + ANNOUNCE_SPLIT);
-            _returnType.Add(typeof(PointF));
+            _returnType.Add(typeof(int));
 
             _steps.Add(DrawRoundMirrorLine1);
             _announceText.Add("请选择球镜圆心" + ANNOUNCE_SPLIT);
@@ -4029,11 +4034,9 @@ namespace BeldeMex.Drawing.Operation
                     _drawer.DeleteShapePath(_decorateKey);
                     _drawer.DrawSavePoint("RegularPolygon");
 
+                    _drawer.ChangeShape(_operKey, _path);
                     _operKey = -1;
                     _decorateKey = -1;
-                    // The keys are cleared before this call, so the polygon built above is passed
-                    // with key -1.
-                    _drawer.ChangeShape(_operKey, _path);
                     _canDynaDraw = true;
                     _operation = OperationType.NoDraw;
                     #endregion
@@ -4044,10 +4047,10 @@ namespace BeldeMex.Drawing.Operation
         private void RegularPolygonArithmetic(PointF center, float radius, PointF topAt)
         {
             // The first vertex points at the chosen start position. The angle is moved into the
-            // right half-turn for points below the centre, and the other vertices follow at steps
+            // right half-turn for points above the centre, and the other vertices follow at steps
             // of 360/n. For example, n = 6 gives steps of 60 degrees.
             float slope = GeometryTool.CalPosAngle(GeometryTool.LineSlope(center, topAt));
-            if (topAt.Y > center.Y)
+            if (topAt.Y < center.Y)
             {
                 slope = 180 + slope;
             }
