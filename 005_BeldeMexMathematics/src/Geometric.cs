@@ -165,7 +165,7 @@ namespace BeldeMex.Mathematics
             //直线1垂直
             if (float.IsInfinity(slope1) && !float.IsInfinity(slope2))
             {
-                cluma = 90 - CalPosAngle(slope2);
+                cluma = CalPosAngle(slope2) - 90;
                 return cluma;
             }
             //直线2垂直

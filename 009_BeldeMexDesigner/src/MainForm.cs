@@ -95,6 +95,13 @@ namespace BeldeMex.Designer
             Controls.AddRange(new Control[] { _area, line, MainMenu });
             MainMenuStrip = MainMenu;
             CreateParts();
+            ToolStripMenuItem edit = new ToolStripMenuItem("Edit");
+            edit.DropDownItems.Add(new ToolStripMenuItem("Undo", null, (s, e) => UndoStep(), Keys.Control | Keys.Z));
+            edit.DropDownItems.Add(new ToolStripMenuItem("Cut", null, (s, e) => Copy(true), Keys.Control | Keys.X));
+            edit.DropDownItems.Add(new ToolStripMenuItem("Copy", null, (s, e) => Copy(false), Keys.Control | Keys.C));
+            edit.DropDownItems.Add(new ToolStripMenuItem("Paste", null, (s, e) => Paste(), Keys.Control | Keys.V));
+            edit.DropDownItems.Add("Restyle", null, (s, e) => { Selector.ChangStyle(DrawPen); Canvas.Invalidate(); });
+            MainMenu.Items.Insert(0, edit);
             Canvas.Paint += (s, e) => PaintCanvas(e.Graphics);
             _rulerX.Paint += (s, e) => GuageX.Display(e.Graphics);
             _rulerY.Paint += (s, e) => GuageY.Display(e.Graphics);
@@ -148,6 +155,7 @@ namespace BeldeMex.Designer
             Guide = new DrawGuide(UseObject, new GraphicsPath(), Drawer, DrawPen, selectPen, CustomBank);
             Guide.Announce += text => Prompt.Text = text;
             Selector = new SelectGuide(UseObject, Drawer, new GraphicsPath(), DrawPen, selectPen);
+            Selector.ScaleSelectType = (ScaleSelectType)Enum.Parse(typeof(ScaleSelectType), Setting.ScaleSelectType);
             Writer = new TextWriter(UseObject);
             Texter = new TextGuide(UseObject, Writer, TextInput);
             Filler = new FillDecorator(UseObject);
@@ -303,6 +311,28 @@ namespace BeldeMex.Designer
             }
         }
 
+        /// <summary>
+        /// 把选中的路径或文字放入剪贴板，剪切时从图中移去
+        /// </summary>
+        internal void Copy(bool cut)
+        {
+            object data = Mode.StartsWith("Text") ? (object)new List<TextMember>(Texter.UnitMembers) : new List<PathMember>(Selector.UnitMembers);
+            SelfClipboard.SetData(data);
+            if (cut)
+            {
+                Paster.Cut(data);
+                Selector.UnitMembers.Clear();
+                Texter.UnitMembers.Clear();
+                Canvas.Invalidate();
+            }
+        }
+
+        internal void Paste()
+        {
+            Paster.Paste(SelfClipboard.GetLastData(), LastPoint);
+            Canvas.Invalidate();
+        }
+
         internal void CanvasDown(PointF point, MouseButtons button)
         {
             LastPoint = point;
@@ -403,7 +433,7 @@ namespace BeldeMex.Designer
             Canvas.Invalidate();
         }
 
-        private void PressKey(Keys key, bool down)
+        internal void PressKey(Keys key, bool down)
         {
             Guide.SpecialKeyPress = (Control.ModifierKeys & Keys.Shift) != 0;
             Selector.SameScale = Guide.SpecialKeyPress;
@@ -411,7 +441,6 @@ namespace BeldeMex.Designer
             Texter.SpecialKeyPress = Selector.SpecialKeyPress;
             if (!down) return;
             if (key == Keys.Escape) CancelDraw();
-            else if (key == (Keys.Control | Keys.Z)) UndoStep();
             else if (key == (Keys.Control | Keys.A))
             {
                 if (Mode.StartsWith("Text")) Texter.SelectAll(); else Selector.SelectAll();

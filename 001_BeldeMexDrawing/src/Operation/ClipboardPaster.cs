@@ -66,9 +66,9 @@ namespace BeldeMex.Drawing.Operation
                 for (int i = 0; i < paths.Count; i++)
                 {
                     PathMember pm = new PathMember();
-                    // The new key is the current count. Paths are only added after the loop, so
-                    // every pasted path gets the same key.
-                    pm.Key = _useObject.Container.Paths.Count;
+                    // Paths are only added after the loop, so each key is the current count plus
+                    // the path's place in the pasted list.
+                    pm.Key = _useObject.Container.Paths.Count + i;
                     // The pen is shared with the source, while the path geometry is cloned so that
                     // moving the copy leaves the source as it was.
                     pm.Pen = paths[i].Pen;
