@@ -102,6 +102,20 @@ namespace BeldeMex.Designer
             edit.DropDownItems.Add(new ToolStripMenuItem("Paste", null, (s, e) => Paste(), Keys.Control | Keys.V));
             edit.DropDownItems.Add("Restyle", null, (s, e) => { Selector.ChangStyle(DrawPen); Canvas.Invalidate(); });
             MainMenu.Items.Insert(0, edit);
+            ToolStripMenuItem format = new ToolStripMenuItem("Format");
+            format.DropDownItems.Add("Font...", null, (s, e) =>
+            {
+                FontDialog dialog = new FontDialog();
+                dialog.Font = TextFont;
+                if (dialog.ShowDialog(this) == DialogResult.OK) ChangeTextStyle(dialog.Font, TextColor);
+            });
+            format.DropDownItems.Add("Colour...", null, (s, e) =>
+            {
+                ColorDialog dialog = new ColorDialog();
+                dialog.Color = TextColor;
+                if (dialog.ShowDialog(this) == DialogResult.OK) ChangeTextStyle(TextFont, dialog.Color);
+            });
+            MainMenu.Items.Insert(1, format);
             Canvas.Paint += (s, e) => PaintCanvas(e.Graphics);
             _rulerX.Paint += (s, e) => GuageX.Display(e.Graphics);
             _rulerY.Paint += (s, e) => GuageY.Display(e.Graphics);
@@ -333,6 +347,21 @@ namespace BeldeMex.Designer
             Canvas.Invalidate();
         }
 
+        /// <summary>
+        /// 新文字与选中文字的字体和颜色
+        /// </summary>
+        internal void ChangeTextStyle(Font font, Color color)
+        {
+            TextFont = font;
+            TextColor = color;
+            Texter.ChangeStyle(font, color);
+            foreach (TextMember member in Texter.UnitMembers)
+            {
+                Writer.ChangeStyleText(member.Key, color, font);
+            }
+            Canvas.Invalidate();
+        }
+
         internal void CanvasDown(PointF point, MouseButtons button)
         {
             LastPoint = point;
@@ -356,6 +385,7 @@ namespace BeldeMex.Designer
                 case "TextWrite":
                     if (Texter.IsStart) Texter.EndDraw();
                     else Texter.Draw(point, TextFont, TextColor);
+                    TextInput.Focus();
                     break;
                 case "TextSelect":
                     Texter.SelectText(point);
@@ -364,6 +394,7 @@ namespace BeldeMex.Designer
                     if (Texter.IsStart) Texter.EndDraw();
                     else if (Texter.WantChangeText(point)) Texter.Change();
                     else Texter.SelectText(point);
+                    TextInput.Focus();
                     break;
                 case "TextRotate":
                     _inOper = Texter.StartOper(TextOperation.RotateText, point);
@@ -441,12 +472,13 @@ namespace BeldeMex.Designer
             Texter.SpecialKeyPress = Selector.SpecialKeyPress;
             if (!down) return;
             if (key == Keys.Escape) CancelDraw();
+            else if (CommandLine.Focused || TextInput.Focused) return;
             else if (key == (Keys.Control | Keys.A))
             {
                 if (Mode.StartsWith("Text")) Texter.SelectAll(); else Selector.SelectAll();
                 Canvas.Invalidate();
             }
-            else if (key == Keys.Delete && !CommandLine.Focused && !TextInput.Focused)
+            else if (key == Keys.Delete)
             {
                 if (Mode.StartsWith("Text")) Texter.Delete(); else Selector.Delete();
                 Canvas.Invalidate();

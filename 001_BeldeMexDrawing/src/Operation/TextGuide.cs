@@ -253,11 +253,11 @@ namespace BeldeMex.Drawing.Operation
                 _isInChange = false;
                 this._writer.ChangeText(_unitMembers[0].Key, _unitMembers[0].Text);
                 this._writer.ChangeStyleText(_unitMembers[0].Key, _textInput.ForeColor,_textInput.Font);
+                // TextRect is usually the selection list itself, so the text is kept before the
+                // list is cleared.
+                TextMember changed = _unitMembers[0];
                 _useObject.TextRect.Clear();
-                if (this._unitMembers.Count > 0)
-                {
-                    _useObject.TextRect.Add(_unitMembers[0]);
-                }
+                _useObject.TextRect.Add(changed);
                 this._writer.TextSavePoint("TextChange");
             }
             else
@@ -378,7 +378,12 @@ namespace BeldeMex.Drawing.Operation
             for (int i = 0; i < _unitMembers.Count; i++)
             {
                 _useObject.Container.Texts.Remove(_unitMembers[i]);
-                _unitMembers[0].Key = -1;
+                _unitMembers[i].Key = -1;
+            }
+            // The remaining texts are renumbered so that each key is again its index.
+            for (int i = 0; i < _useObject.Container.Texts.Count; i++)
+            {
+                _useObject.Container.Texts[i].Key = i;
             }
             _unitMembers.Clear();
             _writer.TextSavePoint("TextDelete");
