@@ -69,8 +69,7 @@ namespace BeldeMex.Tests
             Form.RunLine("ss");
             Click(50, 100);
             Form.DrawPen = new Pen(Color.Red, 3);
-            Form.MainMenu.Items[0].PerformClick();
-            ((ToolStripMenuItem)Form.MainMenu.Items[0]).DropDownItems[4].PerformClick();
+            Item("Edit", "Restyle").PerformClick();
             Assert.Equal(Color.Red.ToArgb(), Form.Container.Paths[0].Pen.Color.ToArgb());
             Form.PressKey(Keys.Delete, true);
             Assert.Single(Form.Container.Paths);

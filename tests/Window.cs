@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using BeldeMex.Designer;
 using Xunit;
@@ -14,6 +15,12 @@ namespace BeldeMex.Tests
     public abstract class Window : IDisposable
     {
         internal MainForm Form = new MainForm();
+
+        internal ToolStripItem Item(string menu, string text)
+        {
+            ToolStripMenuItem m = Form.MainMenu.Items.Cast<ToolStripMenuItem>().First(i => i.Text == menu);
+            return m.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == text);
+        }
 
         internal void Click(float x, float y)
         {

@@ -63,6 +63,7 @@ namespace BeldeMex.Designer
         internal TextBox CommandLine = new TextBox();
         internal TextBox TextInput = new TextBox();
         internal MenuStrip MainMenu = new MenuStrip();
+        internal ListBox History = new ListBox();
         private Panel _area = new Panel();
         private DrawCanvas _rulerX = new DrawCanvas();
         private DrawCanvas _rulerY = new DrawCanvas();
@@ -96,7 +97,8 @@ namespace BeldeMex.Designer
             MainMenuStrip = MainMenu;
             CreateParts();
             ToolStripMenuItem edit = new ToolStripMenuItem("Edit");
-            edit.DropDownItems.Add(new ToolStripMenuItem("Undo", null, (s, e) => UndoStep(), Keys.Control | Keys.Z));
+            edit.DropDownItems.Add(new ToolStripMenuItem("Undo", null, (s, e) => Undo(), Keys.Control | Keys.Z));
+            edit.DropDownItems.Add(new ToolStripMenuItem("Redo", null, (s, e) => StepHistory(1), Keys.Control | Keys.Y));
             edit.DropDownItems.Add(new ToolStripMenuItem("Cut", null, (s, e) => Copy(true), Keys.Control | Keys.X));
             edit.DropDownItems.Add(new ToolStripMenuItem("Copy", null, (s, e) => Copy(false), Keys.Control | Keys.C));
             edit.DropDownItems.Add(new ToolStripMenuItem("Paste", null, (s, e) => Paste(), Keys.Control | Keys.V));
@@ -116,9 +118,49 @@ namespace BeldeMex.Designer
                 if (dialog.ShowDialog(this) == DialogResult.OK) ChangeTextStyle(TextFont, dialog.Color);
             });
             MainMenu.Items.Insert(1, format);
+            ToolStripMenuItem view = new ToolStripMenuItem("View");
+            view.DropDownItems.Add("Zoom in", null, (s, e) => Zoom(Setting.Scale * 1.25f));
+            view.DropDownItems.Add("Zoom out", null, (s, e) => Zoom(Setting.Scale / 1.25f));
+            view.DropDownItems.Add("Actual size", null, (s, e) => Zoom(1));
+            foreach (int angle in new[] { 15, 45, 90, -90 })
+            {
+                int a = angle;
+                view.DropDownItems.Add("Rotate " + a, null, (s, e) => { Painter.Rotate(new PointF(Setting.NowWidth / 2, Setting.NowHeight / 2), a); Canvas.Invalidate(); });
+            }
+            view.DropDownItems.Add("Undo rotation", null, (s, e) => { Painter.Rerotate(); Canvas.Invalidate(); });
+            view.DropDownItems.Add("Reset all", null, (s, e) => { Painter.ResetAll(); Zoom(1); });
+            view.DropDownItems.Add("Back colour...", null, (s, e) =>
+            {
+                ColorDialog dialog = new ColorDialog();
+                dialog.Color = Setting.BackColor;
+                if (dialog.ShowDialog(this) == DialogResult.OK) { Painter.ChangeBackColor(dialog.Color); Canvas.Invalidate(); }
+            });
+            foreach (Size size in new[] { new Size(640, 480), new Size(800, 600), new Size(1024, 768) })
+            {
+                Size z = size;
+                view.DropDownItems.Add("Canvas " + z.Width + "x" + z.Height, null, (s, e) => ChangePaintSize(z.Width, z.Height));
+            }
+            foreach (AssistantLineType type in Enum.GetValues(typeof(AssistantLineType)))
+            {
+                AssistantLineType t = type;
+                view.DropDownItems.Add("Assistant line " + t, null, (s, e) => { Assistant.LineType = t; Canvas.Invalidate(); });
+            }
+            foreach (int interval in new[] { 1, 2, 5 })
+            {
+                int i = interval;
+                view.DropDownItems.Add("Assistant interval " + i, null, (s, e) => { Assistant.Inverval = i; Canvas.Invalidate(); });
+            }
+            MainMenu.Items.Insert(2, view);
+            History.Dock = DockStyle.Right;
+            History.Width = 160;
+            History.Click += (s, e) => { if (History.SelectedIndex >= 0) RunTo(History.SelectedIndex); };
+            Controls.Add(History);
+            History.BringToFront();
+            _area.BringToFront();
+            ShowHistory(true);
             Canvas.Paint += (s, e) => PaintCanvas(e.Graphics);
-            _rulerX.Paint += (s, e) => GuageX.Display(e.Graphics);
-            _rulerY.Paint += (s, e) => GuageY.Display(e.Graphics);
+            _rulerX.Paint += (s, e) => { GuageX.Display(e.Graphics); GuageX.DrawPointLine(e.Graphics); };
+            _rulerY.Paint += (s, e) => { GuageY.Display(e.Graphics); GuageY.DrawPointLine(e.Graphics); };
             Canvas.MouseDown += (s, e) => { Canvas.Focus(); CanvasDown(e.Location, e.Button); };
             Canvas.MouseMove += (s, e) => CanvasMove(e.Location);
             Canvas.MouseUp += (s, e) => CanvasUp(e.Location);
@@ -150,6 +192,7 @@ namespace BeldeMex.Designer
                 Setting.Unit = GraphicsUnit.Pixel;
                 Setting.ProjectName = "NewProject";
                 Setting.ScaleSelectType = ScaleSelectType.OneInSelect.ToString();
+                Setting.AssistantLineType = AssistantLineType.None.ToString();
                 Setting.SelectPenWidth = 6;
                 Setting.Smooth = SmoothingMode.AntiAlias;
                 Container = new DrawContainer();
@@ -178,6 +221,7 @@ namespace BeldeMex.Designer
             RecordMessage.Start();
             CallTraceSink.ProjectName = Setting.ProjectName;
             Recorder = new RecordOper(new RecordContext(), Setting.ProjectName, Container, Setting);
+            Recorder.onRecordOper += ShowHistory;
             _messager = CommandFactory.GetInstance(CommandMember.MainForm);
             _messager.onReceived += OnCommand;
             CommandBank.LoadCommand();
@@ -194,6 +238,7 @@ namespace BeldeMex.Designer
             Texter.Dispose();
             Filler.Dispose();
             CustomBank.Dispose();
+            Recorder.onRecordOper -= ShowHistory;
             Recorder.Dispose();
             UseObject.Invalidata();
             CommandFactory.Terminate(CommandMember.MainForm);
@@ -222,6 +267,10 @@ namespace BeldeMex.Designer
         /// </summary>
         private void BuildCommandMenus()
         {
+            for (int i = MainMenu.Items.Count - 1; i >= 0; i--)
+            {
+                if (MainMenu.Items[i].Tag != null) MainMenu.Items.RemoveAt(i);
+            }
             foreach (Command command in CommandBank.GetSimlarCommands(""))
             {
                 ToolStripMenuItem menu = null;
@@ -323,6 +372,93 @@ namespace BeldeMex.Designer
                 Guide.DrawNow(LastPoint);
                 Canvas.Invalidate();
             }
+        }
+
+        /// <summary>
+        /// 绘图进行中撤消一步输入，否则退回历史的上一步
+        /// </summary>
+        internal void Undo()
+        {
+            if (Guide.isStart) UndoStep();
+            else StepHistory(-1);
+        }
+
+        /// <summary>
+        /// 当前历史步骤：最后一个未被覆盖的记录
+        /// </summary>
+        internal int CurrentStep()
+        {
+            List<RecordItem> items = Recorder.Records.Operation;
+            int index = 0;
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i].Status == RecordStatus.UnCover) index = i;
+            }
+            return index;
+        }
+
+        internal void StepHistory(int offset)
+        {
+            int index = CurrentStep() + offset;
+            if (index >= 0 && index < Recorder.Records.Operation.Count) RunTo(index);
+        }
+
+        internal void RunTo(int index)
+        {
+            Recorder.RunTo(Recorder.Records.Operation[index].Key, true);
+            Selector.UnitMembers.Clear();
+            Texter.UnitMembers.Clear();
+            UseObject.RotateRefPoint = PointF.Empty;
+            FitCanvas();
+        }
+
+        private void ShowHistory(bool ifChangeStep)
+        {
+            History.BeginUpdate();
+            History.Items.Clear();
+            foreach (RecordItem item in Recorder.Records.Operation)
+            {
+                History.Items.Add((item.Status == RecordStatus.Cover ? "  " : "") + item.Comment + " " + item.MethodName);
+            }
+            History.EndUpdate();
+        }
+
+        /// <summary>
+        /// 缩放，画布与标尺随设置的 NowWidth x NowHeight
+        /// </summary>
+        internal void Zoom(float scale)
+        {
+            Painter.Scale(scale);
+            FitCanvas();
+        }
+
+        internal void ChangePaintSize(int width, int height)
+        {
+            Painter.ChangePaintSize(width, height);
+            Setting.NowWidth = width * Setting.Scale;
+            Setting.NowHeight = height * Setting.Scale;
+            Rebuild();
+        }
+
+        private void FitCanvas()
+        {
+            Canvas.Size = new Size((int)Setting.NowWidth, (int)Setting.NowHeight);
+            _rulerX.Width = Canvas.Width;
+            _rulerY.Height = Canvas.Height;
+            _rulerX.Invalidate();
+            _rulerY.Invalidate();
+            Canvas.Invalidate();
+        }
+
+        /// <summary>
+        /// 在当前的设置与容器上重建各部件（画布缓冲随之重建）
+        /// </summary>
+        internal void Rebuild()
+        {
+            DisposeParts();
+            FitCanvas();
+            CreateParts();
+            ShowHistory(true);
         }
 
         /// <summary>
@@ -485,10 +621,11 @@ namespace BeldeMex.Designer
             }
         }
 
-        private void PaintCanvas(Graphics g)
+        internal void PaintCanvas(Graphics g)
         {
             g.SmoothingMode = Setting.Smooth;
             g.Clear(Setting.BackColor);
+            Assistant.InnerDisplay(g);
             UseObject.UpdataDisplay(g);
         }
     }

@@ -137,11 +137,12 @@ namespace BeldeMex.Drawing.Tool
             int yNum = Convert.ToInt32(_setting.Height / step);
             _linePen.Width = _width;
             _linePen.Color = _lineColor;
+            _linePen.DashStyle = DashStyle.Solid;
             switch (_lineType)
             {
                 case AssistantLineType.DotLine:
-                    // DashStyle is set only here and never reset, so after a dotted pass the other
-                    // styles also draw dotted with this shared pen.
+                    // The shared pen is set back to solid before each pass, so only this style
+                    // draws dotted.
                     _linePen.DashStyle = DashStyle.Dot;
                     for (int i = 0; i < xNum; i++)
                     {
@@ -208,6 +209,7 @@ namespace BeldeMex.Drawing.Tool
             int yNum = Convert.ToInt32(_coordinate.ChangeValueToWantPixel(_setting.DpiY,_setting.Height) / step);
             _linePen.Width = _width;
             _linePen.Color = _lineColor;
+            _linePen.DashStyle = DashStyle.Solid;
             switch (_lineType)
             {
                 case AssistantLineType.DotLine:
