@@ -51,7 +51,6 @@ namespace BeldeMex.Designer
         internal Pen DrawPen = new Pen(Color.Black, 1);
         internal Font TextFont = new Font(FontFamily.GenericSansSerif, 12);
         internal Color TextColor = Color.Black;
-        internal Brush FillBrush = new SolidBrush(Color.SkyBlue);
 
         /// <summary>
         /// 画布上点击与拖动的作用：Draw，或选择、文字、填充命令的 CommandText
@@ -75,6 +74,7 @@ namespace BeldeMex.Designer
         public MainForm()
         {
             Text = "BeldeMex";
+            FillBanks();
             Size = new Size(1000, 760);
             KeyPreview = true;
             _area.Dock = DockStyle.Fill;
@@ -151,6 +151,7 @@ namespace BeldeMex.Designer
                 view.DropDownItems.Add("Assistant interval " + i, null, (s, e) => { Assistant.Inverval = i; Canvas.Invalidate(); });
             }
             MainMenu.Items.Insert(2, view);
+            BuildStyleMenus();
             History.Dock = DockStyle.Right;
             History.Width = 160;
             History.Click += (s, e) => { if (History.SelectedIndex >= 0) RunTo(History.SelectedIndex); };
@@ -539,7 +540,7 @@ namespace BeldeMex.Designer
                     _inOper = Texter.StartOper(TextOperation.MoveText, point);
                     break;
                 case "Fill":
-                    Filler.Fill(point, FillBrush);
+                    Filler.Fill(point, CurrentBrush(point));
                     break;
                 case "DelFill":
                     Filler.DeleteFill(point);

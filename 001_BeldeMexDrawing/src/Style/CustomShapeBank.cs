@@ -35,13 +35,13 @@ namespace BeldeMex.Drawing.Style
                 return null;
             }
 
-            if (!File.Exists(StartUpPath + @"\" + _CustomShape[value]))
+            if (!File.Exists(Path.Combine(StartUpPath, _CustomShape[value])))
             {
                 return null;
             }
 
-            // The stored value is a path relative to StartUpPath, joined with a backslash.
-            return StartUpPath + @"\" + _CustomShape[value];
+            // The stored value is a path relative to StartUpPath, joined in the way of this system.
+            return Path.Combine(StartUpPath, _CustomShape[value]);
 
         }
 

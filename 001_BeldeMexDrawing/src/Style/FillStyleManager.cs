@@ -127,7 +127,7 @@ namespace BeldeMex.Drawing.Style
             {
                 throw new CustomTextureException();
             }
-            _FilterImagePath = TextureStyleBank.CustomTexture[textureKey];
+            _FilterImagePath = Path.Combine(TextureStyleBank.StartUpPath, TextureStyleBank.CustomTexture[textureKey]);
             _FilterWrapMode = mode;
             return this;
         }

@@ -31,10 +31,10 @@ namespace BeldeMex.Drawing.Style
         public static Image GetImage(string value)
         {
             if (_CustomLine.ContainsKey(value) == false) return null;
-            if (System.IO.File.Exists(StartUpPath+"\\"+_CustomLine[value])==false) return null;
+            if (System.IO.File.Exists(System.IO.Path.Combine(StartUpPath, _CustomLine[value]))==false) return null;
             try
             {
-                Image image = Image.FromFile(StartUpPath + "\\" + _CustomLine[value]);
+                Image image = Image.FromFile(System.IO.Path.Combine(StartUpPath, _CustomLine[value]));
                 return image;
             }
             catch

@@ -116,10 +116,10 @@ namespace BeldeMex.Drawing.Style
             }
             else if (_Pattern == LinePattern.Merge)
             {
-                // Merge treats _TexturePath as a file path directly, unlike CustomTexture, which
-                // treats it as a bank key, and it also applies the dash settings.
-                if (!File.Exists(_TexturePath)) throw new CustomTextureException();
-                Image image = Image.FromFile(_TexturePath);
+                // Merge looks the texture key up through the bank, as CustomTexture does, and it
+                // also applies the dash settings.
+                Image image = LineStyleBank.GetImage(_TexturePath);
+                if (image == null) throw new CustomTextureException();
                 Brush brush = new TextureBrush(image, _TextureWrapMode);
                 pen = new Pen(brush, _Width);
                 pen.Alignment = PenAlignment.Center;

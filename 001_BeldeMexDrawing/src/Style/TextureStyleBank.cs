@@ -24,13 +24,13 @@ namespace BeldeMex.Drawing.Style
             {
                 return null;
             }
-            if (!File.Exists(StartUpPath + "\\" + _CustomTexture[key]))
+            if (!File.Exists(Path.Combine(StartUpPath, _CustomTexture[key])))
             {
                 return null;
             }
             try
             {
-                Image i = Image.FromFile(StartUpPath + "\\" + _CustomTexture[key]);
+                Image i = Image.FromFile(Path.Combine(StartUpPath, _CustomTexture[key]));
                 return i;
             }
             catch

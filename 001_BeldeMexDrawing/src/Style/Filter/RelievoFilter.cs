@@ -65,7 +65,7 @@ namespace BeldeMex.Drawing.Style.Filter
                     int r = 0, g = 0, b = 0;
                     color1 = image.GetPixel(x, y);
                     color2 = image.GetPixel(x - 1, y - 1);
-                    r = Math.Abs(color1.R + color2.R + 128);
+                    r = Math.Abs(color1.R + color2.R - 128);
                     g = Math.Abs(color1.G + color2.G - 128);
                     b = Math.Abs(color1.B + color2.B - 128);
                     if (r > 255)
