@@ -117,6 +117,11 @@ namespace BeldeMex.IO
                     }
 
                     member.Brush = ExplainBrushXml(listRegion[i]["Brush"], member.Bounds);
+                    // The region's gradient mode is saved with its linear gradient brush.
+                    if (member.Brush is LinearGradientBrush)
+                    {
+                        member.LinearGradientMode = (LinearGradientMode)Enum.Parse(typeof(LinearGradientMode), listRegion[i]["Brush"].Attributes["LinearGradientMode"].InnerText.Trim());
+                    }
 
                     container.Regions.Add(member);
                 }
@@ -170,8 +175,8 @@ namespace BeldeMex.IO
 
         #region 数据解析XML成对象
         /// <summary>
-        /// Returns null when the Pen element or its Color attribute is missing. Every other
-        /// attribute is optional and keeps the Pen default.
+        /// Returns null when the Pen element, or both its Color attribute and its Brush, are
+        /// missing. Every other attribute is optional and keeps the Pen default.
         /// </summary>
         Pen ExplainPenXml(XmlNode nodePen, RectangleF rectPath)
         {
@@ -180,12 +185,13 @@ namespace BeldeMex.IO
                 return null;
             }
 
-            if (!ContainAttInElement(nodePen, "Color"))
+            // A texture pen has no colour to save; it is built from its Brush element below.
+            if (!ContainAttInElement(nodePen, "Color") && nodePen["Brush"] == null)
             {
                 return null;
             }
 
-            Color color = StringToColor(nodePen.Attributes["Color"].InnerText.Trim());
+            Color color = ContainAttInElement(nodePen, "Color") ? StringToColor(nodePen.Attributes["Color"].InnerText.Trim()) : Color.Black;
 
             Pen pen = new Pen(color);
 
@@ -224,6 +230,13 @@ namespace BeldeMex.IO
             if (ContainAttInElement(nodePen, "DashStyle"))
             {
                 pen.DashStyle = (DashStyle)(Enum.Parse(typeof(DashStyle), nodePen.Attributes["DashStyle"].InnerText.Trim()));
+            }
+
+            // The pattern is read back only for a custom dash style, since setting it makes the
+            // style custom.
+            if (pen.DashStyle == DashStyle.Custom && ContainAttInElement(nodePen, "DashPattern"))
+            {
+                pen.DashPattern = StringToFloatArray(nodePen.Attributes["DashPattern"].InnerText.Trim());
             }
 
             if (ContainAttInElement(nodePen, "StartCap"))
@@ -378,9 +391,9 @@ namespace BeldeMex.IO
                         pgBrush.CenterPoint = StringToPointF(nodeBrush.Attributes["CenterPoint"].InnerText.Trim());
                     }
 
-                    if (ContainAttInElement(nodeBrush, "FocusScales"))
+                    if (ContainAttInElement(nodeBrush, "FocusScale"))
                     {
-                        pgBrush.FocusScales = StringToPointF(nodeBrush.Attributes["FocusScales"].InnerText.Trim());
+                        pgBrush.FocusScales = StringToPointF(nodeBrush.Attributes["FocusScale"].InnerText.Trim());
                     }
 
                     if (ContainAttInElement(nodeBrush, "SurroundColors"))

@@ -334,7 +334,16 @@ namespace BeldeMex.IO
                 attribBrush = xmlDoc.CreateAttribute("GammaCorrection");
                 attribBrush.InnerText = lineb.GammaCorrection.ToString();
                 eleBrush.Attributes.Append(attribBrush);
-                BecomeColorBlendXml(xmlDoc, eleBrush, lineb.InterpolationColors);
+                // Reading InterpolationColors throws when the brush has no multi-colour blend, as
+                // for a plain two-colour gradient; the ColorBlend is then left out.
+                ColorBlend lineBlend = null;
+                try
+                {
+                    lineBlend = lineb.InterpolationColors;
+                }
+                catch
+                { }
+                BecomeColorBlendXml(xmlDoc, eleBrush, lineBlend);
                 attribBrush = xmlDoc.CreateAttribute("LinearColors");
                 attribBrush.InnerText = ColorArrayToString(lineb.LinearColors);
                 eleBrush.Attributes.Append(attribBrush);
@@ -442,7 +451,9 @@ namespace BeldeMex.IO
         /// <param name="colorBlend">変換するColorBlend</param>
         private void BecomeColorBlendXml(XmlDocument xmlDoc, XmlElement elmAddNode, ColorBlend colorBlend)
         {
-            if (colorBlend == null)
+            // A brush without preset colours reports a one-entry blend, which GDI+ refuses when
+            // it is set back, so only a blend of two or more entries is written.
+            if (colorBlend == null || colorBlend.Positions.Length < 2)
             {
                 return;
             }
@@ -466,7 +477,8 @@ namespace BeldeMex.IO
         /// <param name="blend">変換するBlend</param>
         private void BecomeBlendXml(XmlDocument xmlDoc, XmlElement elmAddNode, Blend blend)
         {
-            if (blend == null)
+            // As for ColorBlend, the default one-entry blend is not written.
+            if (blend == null || blend.Positions.Length < 2)
             {
                 return;
             }

@@ -101,7 +101,12 @@ namespace BeldeMex.IO
                         angle -= setting.Angles[setting.Angles.Count - 1];
                         at = GeometryTool.EqualdistancePointAfterRoateAngle(setting.RotatePoints[setting.RotatePoints.Count - 1], at, -setting.Angles[setting.Angles.Count - 1]);
                     }
-                    g.DrawString(container.Texts[i].Text, font, brush, at);
+                    // Rotated text is drawn at the origin of a transform moved to its anchor and
+                    // turned by its angle, as on the canvas.
+                    g.TranslateTransform(at.X, at.Y);
+                    g.RotateTransform(angle);
+                    g.DrawString(container.Texts[i].Text, font, brush, 0.0f, 0.0f);
+                    g.ResetTransform();
                 }
             }
             bmp.Save(filePath, format);

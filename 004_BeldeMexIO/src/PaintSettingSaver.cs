@@ -64,10 +64,11 @@ namespace BeldeMex.IO
 
             mAtt = mXmlDoc.CreateAttribute("BackColor");
             // Colours are stored as "A,R,G,B" decimal bytes, for example 255,255,255,255 for
-            // opaque white; the loader expects exactly four comma-separated parts.
+            // opaque white; the loader expects exactly four comma-separated parts. Unset colours
+            // and strings are left out, so that they load back unset.
             mAtt.Value = paintsetting.BackColor.A.ToString() + "," + paintsetting.BackColor.R.ToString() 
                 + "," + paintsetting.BackColor.G.ToString() + "," + paintsetting.BackColor.B.ToString();
-            mRoot.Attributes.Append(mAtt);
+            if (!paintsetting.BackColor.IsEmpty) mRoot.Attributes.Append(mAtt);
 
             mAtt = mXmlDoc.CreateAttribute("Scale");
             mAtt.Value=paintsetting.Scale .ToString ();
@@ -80,24 +81,24 @@ namespace BeldeMex.IO
             mAtt = mXmlDoc.CreateAttribute("ProjectName");
             // String settings are written as given; the loader trims them when reading back.
             mAtt.Value =paintsetting .ProjectName ;
-            mRoot.Attributes.Append(mAtt);
+            if (!string.IsNullOrEmpty(paintsetting.ProjectName)) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("ProjectPath");
             mAtt.Value = paintsetting.ProjectPath;
-            mRoot.Attributes.Append(mAtt);
+            if (!string.IsNullOrEmpty(paintsetting.ProjectPath)) mRoot.Attributes.Append(mAtt);
 
             mAtt = mXmlDoc.CreateAttribute("AssistantLineInterval");
             mAtt.Value = paintsetting.AssistantLineInterval.ToString ();
             mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("AssistantLineType");
             mAtt.Value = paintsetting.AssistantLineType;
-            mRoot.Attributes.Append(mAtt);
+            if (!string.IsNullOrEmpty(paintsetting.AssistantLineType)) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("AssistantLineStartInterval");
             mAtt.Value = paintsetting.AssistantLineStartInterval.ToString();
             mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("AssistantLineColor");
             mAtt.Value = paintsetting.AssistantLineColor.A.ToString() + "," + paintsetting.AssistantLineColor.R.ToString ()
                 + "," + paintsetting.AssistantLineColor.G + "," + paintsetting.AssistantLineColor.B.ToString ();
-            mRoot.Attributes.Append(mAtt);
+            if (!paintsetting.AssistantLineColor.IsEmpty) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("AssistantLineWidth");
             mAtt.Value = paintsetting.AssistantLineWidth.ToString();
             mRoot.Attributes.Append(mAtt);
@@ -108,19 +109,19 @@ namespace BeldeMex.IO
             mAtt = mXmlDoc.CreateAttribute("StaffGuageBackColor");
             mAtt.Value = paintsetting.StaffGuageBackColor.A.ToString() + "," + paintsetting.StaffGuageBackColor.R.ToString()
                 + "," + paintsetting.StaffGuageBackColor.G + "," + paintsetting.StaffGuageBackColor.B.ToString();
-            mRoot.Attributes.Append(mAtt);
+            if (!paintsetting.StaffGuageBackColor.IsEmpty) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("StaffGuageFontColor");
             mAtt.Value = paintsetting.StaffGuageFontColor.A.ToString() + "," + paintsetting.StaffGuageFontColor.R.ToString()
                 + "," + paintsetting.StaffGuageFontColor.G + "," + paintsetting.StaffGuageFontColor.B.ToString();
-            mRoot.Attributes.Append(mAtt);
+            if (!paintsetting.StaffGuageFontColor.IsEmpty) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("StaffGuagePointColor");
             mAtt.Value = paintsetting.StaffGuagePointColor.A.ToString() + "," + paintsetting.StaffGuagePointColor.R.ToString()
                 + "," + paintsetting.StaffGuagePointColor.G + "," + paintsetting.StaffGuagePointColor.B.ToString();
-            mRoot.Attributes.Append(mAtt);
+            if (!paintsetting.StaffGuagePointColor.IsEmpty) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("StaffGuageScaleColor");
             mAtt.Value = paintsetting.StaffGuageScaleColor.A.ToString() + "," + paintsetting.StaffGuageScaleColor.R.ToString()
                 + "," + paintsetting.StaffGuageScaleColor.G + "," + paintsetting.StaffGuageScaleColor.B.ToString();
-            mRoot.Attributes.Append(mAtt);
+            if (!paintsetting.StaffGuageScaleColor.IsEmpty) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("StaffGuageIntervalBetween");
             mAtt.Value = paintsetting.StaffGuageIntervalBetween.ToString();
             mRoot.Attributes.Append(mAtt);
@@ -129,14 +130,14 @@ namespace BeldeMex.IO
             mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("StaffGuagePrecisionType");
             mAtt.Value = paintsetting.StaffGuagePrecisionType;
-            mRoot.Attributes.Append(mAtt);
+            if (!string.IsNullOrEmpty(paintsetting.StaffGuagePrecisionType)) mRoot.Attributes.Append(mAtt);
 
             mAtt = mXmlDoc.CreateAttribute("ScaleSelectType");
             mAtt.Value = paintsetting.ScaleSelectType;
-            mRoot.Attributes.Append(mAtt);
+            if (!string.IsNullOrEmpty(paintsetting.ScaleSelectType)) mRoot.Attributes.Append(mAtt);
             mAtt = mXmlDoc.CreateAttribute("StencilPlate");
             mAtt.Value = paintsetting.StencilPlate;
-            mRoot.Attributes.Append(mAtt);
+            if (!string.IsNullOrEmpty(paintsetting.StencilPlate)) mRoot.Attributes.Append(mAtt);
 
             mAtt = mXmlDoc.CreateAttribute("Composite");
             mAtt.Value = Enum.GetName(typeof(CompositingQuality), paintsetting.Composite);

@@ -152,6 +152,7 @@ namespace BeldeMex.Designer
             }
             MainMenu.Items.Insert(2, view);
             BuildStyleMenus();
+            BuildFileMenu();
             History.Dock = DockStyle.Right;
             History.Width = 160;
             History.Click += (s, e) => { if (History.SelectedIndex >= 0) RunTo(History.SelectedIndex); };
