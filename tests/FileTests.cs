@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
@@ -21,6 +22,13 @@ namespace BeldeMex.Tests
             Form.DisposeParts();
             Form = new MainForm();
             Form.OpenProject(file);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            using (Bitmap bitmap = new Bitmap(800, 600))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                Form.PaintCanvas(g);
+            }
             return Form;
         }
 

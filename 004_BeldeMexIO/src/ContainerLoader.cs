@@ -193,7 +193,11 @@ namespace BeldeMex.IO
 
             Color color = ContainAttInElement(nodePen, "Color") ? StringToColor(nodePen.Attributes["Color"].InnerText.Trim()) : Color.Black;
 
-            Pen pen = new Pen(color);
+            // The pen is made from its brush, so that the brush colour overrides the colour and
+            // the pen holds the brush; assigning Pen.Brush afterwards leaves the pen pointing at a
+            // brush that may be freed under Mono.
+            Brush brush = ExplainBrushXml(nodePen["Brush"], rectPath);
+            Pen pen = brush != null ? new Pen(brush) : new Pen(color);
 
             if (ContainAttInElement(nodePen, "Alignment"))
             {
@@ -269,10 +273,6 @@ namespace BeldeMex.IO
                     pen.Transform = new Matrix(transform[0], transform[1], transform[2], transform[3], transform[4], transform[5]);
                 }
             }
-
-            // This is set last, so the brush colour overrides the colour given to the constructor.
-            // If there is no Brush element, null is assigned.
-            pen.Brush = ExplainBrushXml(nodePen["Brush"], rectPath);
 
             return pen;
         }
