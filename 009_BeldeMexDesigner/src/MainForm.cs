@@ -153,6 +153,7 @@ namespace BeldeMex.Designer
             MainMenu.Items.Insert(2, view);
             BuildStyleMenus();
             BuildFileMenu();
+            BuildToolsMenu();
             History.Dock = DockStyle.Right;
             History.Width = 160;
             History.Click += (s, e) => { if (History.SelectedIndex >= 0) RunTo(History.SelectedIndex); };
@@ -220,6 +221,7 @@ namespace BeldeMex.Designer
             Filler = new FillDecorator(UseObject);
             Painter = new PaintOpertation(UseObject, Drawer, Filler, Writer);
             Paster = new ClipboardPaster(UseObject);
+            CreateTools();
             RecordMessage.Start();
             CallTraceSink.ProjectName = Setting.ProjectName;
             Recorder = new RecordOper(new RecordContext(), Setting.ProjectName, Container, Setting);
@@ -502,6 +504,7 @@ namespace BeldeMex.Designer
 
         internal void CanvasDown(PointF point, MouseButtons button)
         {
+            point = Picked(point);
             LastPoint = point;
             if (button == MouseButtons.Right)
             {
@@ -547,7 +550,7 @@ namespace BeldeMex.Designer
                     Filler.DeleteFill(point);
                     break;
                 default:
-                    _inOper = Selector.StartOper(SelectOperationOf(Mode), point);
+                    if (!ToolClick(point)) _inOper = Selector.StartOper(SelectOperationOf(Mode), point);
                     break;
             }
             Canvas.Invalidate();
@@ -568,6 +571,7 @@ namespace BeldeMex.Designer
 
         internal void CanvasMove(PointF point)
         {
+            point = Picked(point);
             LastPoint = point;
             GuageX.PointNow = point;
             GuageY.PointNow = point;

@@ -285,9 +285,11 @@ namespace BeldeMex.Drawing.Tool {
         //按照紧贴鼠标的原则查找最近的点
         private PointF FindNearestPoint(List<PointF> points, PointF pointNow) {
             PointF result = PointF.Empty;
-            float distance = 0;
+            // -1 marks "no point seen yet", so a point exactly under the cursor (distance 0) is
+            // kept.
+            float distance = -1;
             for (int i = 0; i < points.Count; i++) {
-                if (distance == 0) {
+                if (distance == -1) {
                     distance = GeometryTool.TwoPointDistance(points[i], pointNow);
                     result = points[i];
                 } else {

@@ -114,11 +114,10 @@ namespace BeldeMex.Drawing.Tool {
                     }
                 }
             }
-            // PathTypes value 3 marks a Bezier point and 133 is a Bezier point that also closes
-            // the figure (0x80 | 0x05 flags on a curve); a curve vertex has no straight corner, so
-            // it is left alone.
+            // PathTypes value 3 marks a Bezier point and 131 (0x83) is a Bezier point that also
+            // closes the figure; a curve vertex has no straight corner, so it is left alone.
             if (_useObject.Container.Paths[index].Path.PathTypes[pointIndex] == (byte)3 ||
-                _useObject.Container.Paths[index].Path.PathTypes[pointIndex] == (byte)133) {
+                _useObject.Container.Paths[index].Path.PathTypes[pointIndex] == (byte)131) {
                 return false;
             }
 
@@ -195,6 +194,7 @@ namespace BeldeMex.Drawing.Tool {
                 // an undo point for it.
                 case CornerType.Normal:
                     result = true;
+                    pathReturn = _useObject.Container.Paths[index].Path;
                     break;
             }
             // The stored path is replaced only on success; on failure it keeps the reversal but

@@ -285,10 +285,10 @@ namespace BeldeMex.Drawing.Tool
                 if (tempAdd != member.Path.PointCount-1)
                 {
                     listPoint.Insert(tempAdd + 1, pointAdd);
-                    if (listType[listType[tempAdd]] == 0)
-                        listType.Insert(tempAdd + 1, listType[listType[tempAdd + 1]]);
+                    if (listType[tempAdd] == 0)
+                        listType.Insert(tempAdd + 1, listType[tempAdd + 1]);
                     else
-                        listType.Insert(tempAdd, listType[listType[tempAdd]]);
+                        listType.Insert(tempAdd, listType[tempAdd]);
                 }
                 else
                 {

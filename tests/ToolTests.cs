@@ -1,0 +1,84 @@
+using System.Drawing;
+using System.Linq;
+using Xunit;
+
+namespace BeldeMex.Tests
+{
+    public class ToolTests : Window
+    {
+        void Rect(float x1, float y1, float x2, float y2)
+        {
+            Form.RunLine("re");
+            Click(x1, y1);
+            Click(x2, y2);
+        }
+
+        [Fact]
+        public void SnappedPointsReachTheDrawing()
+        {
+            Rect(10, 10, 100, 50);
+            Item("Tools", "Snap EndOfShape").PerformClick();
+            Form.RunLine("lp");
+            Click(12, 11);
+            Click(100, 50);
+            Assert.Equal(new[] { new PointF(10, 10), new PointF(100, 50) }, Form.Container.Paths[1].Path.PathPoints);
+            Item("Tools", "Snap off").PerformClick();
+            Form.RunLine("lp");
+            Click(12, 11);
+            Click(200, 200);
+            Assert.Equal(new PointF(12, 11), Form.Container.Paths[2].Path.PathPoints[0]);
+        }
+
+        [Fact]
+        public void RoundOneCornerThenAll()
+        {
+            Rect(10, 10, 100, 50);
+            Rect(200, 10, 300, 50);
+            Item("Tools", "Corner value 10").PerformClick();
+            Item("Tools", "CornerOne").PerformClick();
+            Click(10, 50);
+            Assert.Equal(4, Form.Container.Paths[0].Path.PointCount);
+            Item("Tools", "Corner Round").PerformClick();
+            Click(100, 10);
+            Assert.Contains((byte)3, Form.Container.Paths[0].Path.PathTypes);
+            Assert.Equal(new RectangleF(10, 10, 90, 40), Form.Container.Paths[0].Path.GetBounds());
+            Item("Tools", "CornerAll").PerformClick();
+            Click(250, 10);
+            Assert.True(Form.Container.Paths[1].Path.PathTypes.Count(t => (t & 3) == 3) >= 8);
+        }
+
+        [Fact]
+        public void MergeSplitAddAndDeletePoints()
+        {
+            Rect(10, 10, 100, 50);
+            Rect(300, 80, 400, 120);
+            Form.RunLine("ss");
+            Form.Selector.SelectAll();
+            Item("Tools", "Merge selection").PerformClick();
+            Assert.Single(Form.Container.Paths);
+            Item("Tools", "AddPoint").PerformClick();
+            Click(10, 30);
+            Assert.Equal(9, Form.Container.Paths[0].Path.PointCount);
+            Click(10, 45);
+            int count = Form.Container.Paths[0].Path.PointCount;
+            Item("Tools", "DeletePoint").PerformClick();
+            Click(400, 120);
+            Assert.Equal(count - 1, Form.Container.Paths[0].Path.PointCount);
+            Form.RunLine("ss");
+            Form.Selector.SelectAll();
+            Item("Tools", "Split selection").PerformClick();
+            Assert.True(Form.Container.Paths.Count > 1);
+        }
+
+        [Fact]
+        public void StatisticsDescribeTheDrawingAndSelection()
+        {
+            Rect(10, 10, 100, 50);
+            Form.RunLine("ss");
+            Click(10, 30);
+            string text = Form.Statistics();
+            Assert.Contains("Point(X:100,Y:50)", text);
+            Assert.Contains("Point(X:10,Y:10)", text.Substring(text.IndexOf("\r\n\r\n")));
+        }
+    }
+}
