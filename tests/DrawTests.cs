@@ -48,6 +48,8 @@ namespace BeldeMex.Tests
             Assert.Equal(Points(1), Points(2));
             Near(10, 10, Points(1)[0]);
             Assert.Equal(Points(1)[1].X - 10, Points(1)[1].Y - 10, 1);
+            Do("lb", "@10,15", "@15,10", "c", "@200,100");
+            Assert.NotEqual(Points(1)[1], Points(3)[1]);
         }
 
         [Fact]
@@ -94,6 +96,8 @@ namespace BeldeMex.Tests
             Assert.Equal(new PointF(100, 150), Points(0).Last());
             Assert.Equal(new PointF(300, 100), Points(1)[0]);
             Assert.Equal(new PointF(300, 150), Points(1)[Points(1).Length - 2]);
+            Do("ac", "@100,300", "@150,300", "@100,350", "@150,300", "a", "@100,350");
+            Assert.True(Points(2).Length > Points(0).Length);
         }
 
         [Fact]

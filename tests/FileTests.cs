@@ -100,6 +100,19 @@ namespace BeldeMex.Tests
         }
 
         [Fact]
+        public void NewStartsAnEmptyDrawing()
+        {
+            Rect(10, 10, 60, 40);
+            Item("View", "Zoom in").PerformClick();
+            Item("File", "New").PerformClick();
+            Assert.Empty(Form.Container.Paths);
+            Assert.Equal(1, Form.Setting.Scale);
+            Assert.Equal("BeldeMex", Form.Text);
+            Rect(10, 10, 60, 40);
+            Assert.Single(Form.Container.Paths);
+        }
+
+        [Fact]
         public void ExportedImageShowsTheDrawingWithRotatedText()
         {
             Form.RunLine("tt");

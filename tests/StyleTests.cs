@@ -55,6 +55,8 @@ namespace BeldeMex.Tests
         {
             Item("Style", "Line System Dash").PerformClick();
             Assert.Equal(DashStyle.Dash, Form.Guide.DrawPen.DashStyle);
+            Item("Style", "Line caps Round").PerformClick();
+            Assert.Equal(LineCap.Round, Form.Guide.DrawPen.EndCap);
             Item("Style", "Line CustomLine").PerformClick();
             Assert.Equal(new float[] { 1, 0.5f, 0.25f, 0.5f }, Form.Guide.DrawPen.DashPattern);
             Item("Style", "Line CustomTexture rope").PerformClick();

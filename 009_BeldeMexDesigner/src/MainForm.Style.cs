@@ -85,7 +85,12 @@ namespace BeldeMex.Designer
             foreach (DashStyle d in new[] { DashStyle.Solid, DashStyle.Dash, DashStyle.Dot, DashStyle.DashDot, DashStyle.DashDotDot })
             {
                 DashStyle v = d;
-                style.DropDownItems.Add("Line System " + v, null, (s, e) => SetPen(LineManager.SetPattern(LinePattern.System).SetSystemLineStyle(v).SetStartCap(LineCap.Round).SetEndCap(LineCap.ArrowAnchor)));
+                style.DropDownItems.Add("Line System " + v, null, (s, e) => SetPen(LineManager.SetPattern(LinePattern.System).SetSystemLineStyle(v)));
+            }
+            foreach (LineCap c in new[] { LineCap.Flat, LineCap.Round, LineCap.Triangle, LineCap.ArrowAnchor })
+            {
+                LineCap v = c;
+                style.DropDownItems.Add("Line caps " + v, null, (s, e) => SetPen(LineManager.SetStartCap(v).SetEndCap(v)));
             }
             style.DropDownItems.Add("Line CustomLine", null, (s, e) => SetPen(LineManager.SetPattern(LinePattern.CustomLine).SetCustomLinePattern(new float[] { 1, 0.5f, 0.25f, 0.5f })));
             foreach (string key in LineStyleBank.CustomeLine.Keys)

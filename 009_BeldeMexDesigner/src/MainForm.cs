@@ -322,7 +322,10 @@ namespace BeldeMex.Designer
             }
             if (Mode == "Draw" && Guide.isStart)
             {
-                Guide.NextOne(ParseInput(text));
+                // The prompts name keys: a and b pick the arc's side, c turns the bisector.
+                if (text == "a" || text == "b") Guide.Direction = text == "a" ? ArcDirection.Obtuse : ArcDirection.Shape;
+                else if (text == "c") Guide.ChangeBiscetorAngel();
+                else Guide.NextOne(ParseInput(text));
                 Guide.DrawNow(LastPoint);
                 Canvas.Invalidate();
                 return;
@@ -615,6 +618,7 @@ namespace BeldeMex.Designer
             if (!down) return;
             if (key == Keys.Escape) CancelDraw();
             else if (CommandLine.Focused || TextInput.Focused) return;
+            else if (Guide.isStart && (key == Keys.A || key == Keys.B || key == Keys.C)) RunLine(key.ToString().ToLower());
             else if (key == (Keys.Control | Keys.A))
             {
                 if (Mode.StartsWith("Text")) Texter.SelectAll(); else Selector.SelectAll();
