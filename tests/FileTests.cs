@@ -32,20 +32,13 @@ namespace BeldeMex.Tests
             return Form;
         }
 
-        void Rect(float x1, float y1, float x2, float y2)
-        {
-            Form.RunLine("re");
-            Click(x1, y1);
-            Click(x2, y2);
-        }
-
         [Fact]
         public void SaveThenOpenKeepsShapesFillsTextsAndRotation()
         {
-            Rect(10, 10, 100, 60);
-            Rect(110, 10, 200, 60);
-            Rect(210, 10, 300, 60);
-            Rect(310, 10, 400, 60);
+            Shape("re", 10, 10, 100, 60);
+            Shape("re", 110, 10, 200, 60);
+            Shape("re", 210, 10, 300, 60);
+            Shape("re", 310, 10, 400, 60);
             Form.RunLine("ff");
             Click(50, 30);
             Item("Style", "Fill LinearGradual Vertical").PerformClick();
@@ -102,13 +95,13 @@ namespace BeldeMex.Tests
         [Fact]
         public void NewStartsAnEmptyDrawing()
         {
-            Rect(10, 10, 60, 40);
+            Shape("re", 10, 10, 60, 40);
             Item("View", "Zoom in").PerformClick();
             Item("File", "New").PerformClick();
             Assert.Empty(Form.Container.Paths);
             Assert.Equal(1, Form.Setting.Scale);
             Assert.Equal("BeldeMex", Form.Text);
-            Rect(10, 10, 60, 40);
+            Shape("re", 10, 10, 60, 40);
             Assert.Single(Form.Container.Paths);
         }
 
@@ -146,7 +139,7 @@ namespace BeldeMex.Tests
         [Fact]
         public void SavedShapeIsPlacedWithOneClick()
         {
-            Rect(10, 10, 60, 40);
+            Shape("re", 10, 10, 60, 40);
             Form.RunLine("ss");
             Click(10, 20);
             Form.SaveShape("box");
@@ -159,7 +152,7 @@ namespace BeldeMex.Tests
         [Fact]
         public void PrintPreviewRendersThePage()
         {
-            Rect(10, 10, 60, 40);
+            Shape("re", 10, 10, 60, 40);
             var preview = new System.Drawing.Printing.PreviewPrintController();
             var document = Form.PrintDocument();
             document.PrintController = preview;

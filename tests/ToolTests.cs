@@ -6,17 +6,10 @@ namespace BeldeMex.Tests
 {
     public class ToolTests : Window
     {
-        void Rect(float x1, float y1, float x2, float y2)
-        {
-            Form.RunLine("re");
-            Click(x1, y1);
-            Click(x2, y2);
-        }
-
         [Fact]
         public void SnappedPointsReachTheDrawing()
         {
-            Rect(10, 10, 100, 50);
+            Shape("re", 10, 10, 100, 50);
             Item("Tools", "Snap EndOfShape").PerformClick();
             Form.RunLine("lp");
             Click(12, 11);
@@ -32,8 +25,8 @@ namespace BeldeMex.Tests
         [Fact]
         public void RoundOneCornerThenAll()
         {
-            Rect(10, 10, 100, 50);
-            Rect(200, 10, 300, 50);
+            Shape("re", 10, 10, 100, 50);
+            Shape("re", 200, 10, 300, 50);
             Item("Tools", "Corner value 10").PerformClick();
             Item("Tools", "CornerOne").PerformClick();
             Click(10, 50);
@@ -50,8 +43,8 @@ namespace BeldeMex.Tests
         [Fact]
         public void MergeSplitAddAndDeletePoints()
         {
-            Rect(10, 10, 100, 50);
-            Rect(300, 80, 400, 120);
+            Shape("re", 10, 10, 100, 50);
+            Shape("re", 300, 80, 400, 120);
             Form.RunLine("ss");
             Form.Selector.SelectAll();
             Item("Tools", "Merge selection").PerformClick();
@@ -73,7 +66,7 @@ namespace BeldeMex.Tests
         [Fact]
         public void StatisticsDescribeTheDrawingAndSelection()
         {
-            Rect(10, 10, 100, 50);
+            Shape("re", 10, 10, 100, 50);
             Form.RunLine("ss");
             Click(10, 30);
             string text = Form.Statistics();

@@ -8,17 +8,10 @@ namespace BeldeMex.Tests
 {
     public class ViewTests : Window
     {
-        void Line(float x1, float y1, float x2, float y2)
-        {
-            Form.RunLine("lp");
-            Click(x1, y1);
-            Click(x2, y2);
-        }
-
         [Fact]
         public void ZoomRotateAndResetFromTheViewMenu()
         {
-            Line(100, 100, 200, 100);
+            Shape("lp", 100, 100, 200, 100);
             Item("View", "Zoom in").PerformClick();
             Assert.Equal(1000, Form.Canvas.Width);
             Assert.Equal(new PointF(125, 125), Form.Container.Paths[0].Path.PathPoints[0]);
@@ -38,11 +31,11 @@ namespace BeldeMex.Tests
         [Fact]
         public void CanvasSizeRebuildsTheCanvasAndKeepsDrawing()
         {
-            Line(10, 10, 50, 50);
+            Shape("lp", 10, 10, 50, 50);
             Item("View", "Canvas 640x480").PerformClick();
             Assert.Equal(new Size(640, 480), Form.Canvas.Size);
             Assert.Equal(640, Form.Setting.Width);
-            Line(60, 60, 90, 90);
+            Shape("lp", 60, 60, 90, 90);
             Assert.Equal(2, Form.Container.Paths.Count);
         }
 
@@ -75,9 +68,9 @@ namespace BeldeMex.Tests
         [Fact]
         public void UndoAndRedoWalkTheHistory()
         {
-            Line(10, 10, 50, 50);
-            Line(60, 10, 90, 50);
-            Line(100, 10, 150, 50);
+            Shape("lp", 10, 10, 50, 50);
+            Shape("lp", 60, 10, 90, 50);
+            Shape("lp", 100, 10, 150, 50);
             Assert.Equal(4, Form.History.Items.Count);
             for (int i = 2; i >= 0; i--)
             {

@@ -22,6 +22,16 @@ namespace BeldeMex.Tests
             return m.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == text);
         }
 
+        /// <summary>
+        /// A two-point shape from its key, as typed at the command line.
+        /// </summary>
+        internal void Shape(string key, float x1, float y1, float x2, float y2)
+        {
+            Form.RunLine(key);
+            Click(x1, y1);
+            Click(x2, y2);
+        }
+
         internal void Click(float x, float y)
         {
             Form.CanvasMove(new PointF(x, y));
