@@ -111,12 +111,7 @@ namespace BeldeMex.Designer
                 dialog.Font = TextFont;
                 if (dialog.ShowDialog(this) == DialogResult.OK) ChangeTextStyle(dialog.Font, TextColor);
             });
-            format.DropDownItems.Add("Colour...", null, (s, e) =>
-            {
-                ColorDialog dialog = new ColorDialog();
-                dialog.Color = TextColor;
-                if (dialog.ShowDialog(this) == DialogResult.OK) ChangeTextStyle(TextFont, dialog.Color);
-            });
+            format.DropDownItems.Add("Colour...", null, (s, e) => ChangeTextStyle(TextFont, PickColor(TextColor)));
             MainMenu.Items.Insert(1, format);
             ToolStripMenuItem view = new ToolStripMenuItem("View");
             view.DropDownItems.Add("Zoom in", null, (s, e) => Zoom(Setting.Scale * 1.25f));
@@ -129,12 +124,7 @@ namespace BeldeMex.Designer
             }
             view.DropDownItems.Add("Undo rotation", null, (s, e) => { Painter.Rerotate(); Canvas.Invalidate(); });
             view.DropDownItems.Add("Reset all", null, (s, e) => { Painter.ResetAll(); Zoom(1); });
-            view.DropDownItems.Add("Back colour...", null, (s, e) =>
-            {
-                ColorDialog dialog = new ColorDialog();
-                dialog.Color = Setting.BackColor;
-                if (dialog.ShowDialog(this) == DialogResult.OK) { Painter.ChangeBackColor(dialog.Color); Canvas.Invalidate(); }
-            });
+            view.DropDownItems.Add("Back colour...", null, (s, e) => { Painter.ChangeBackColor(PickColor(Setting.BackColor)); Canvas.Invalidate(); });
             foreach (Size size in new[] { new Size(640, 480), new Size(800, 600), new Size(1024, 768) })
             {
                 Size z = size;
