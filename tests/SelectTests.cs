@@ -82,9 +82,9 @@ namespace BeldeMex.Tests
             SelfClipboard.Clear();
             Form.RunLine("ss");
             Form.PressKey(Keys.Control | Keys.A, true);
-            Form.Copy(false);
+            Form.PressKey(Keys.Control | Keys.C, true);
             Form.CanvasMove(new PointF(50, 300));
-            Form.Paste();
+            Form.PressKey(Keys.Control | Keys.V, true);
             Assert.Equal(new[] { 0, 1, 2, 3 }, Form.Container.Paths.ConvertAll(p => p.Key));
             Assert.Equal(new RectangleF(50, 300, 100, 40), Bounds(2));
             Form.Selector.UnitMembers.Clear();
@@ -94,7 +94,7 @@ namespace BeldeMex.Tests
             Assert.Equal(new RectangleF(300, 300, 100, 40), Bounds(3));
             Form.RunLine("ss");
             Click(50, 100);
-            Form.Copy(true);
+            Form.PressKey(Keys.Control | Keys.X, true);
             Assert.Equal(3, Form.Container.Paths.Count);
         }
     }

@@ -97,11 +97,12 @@ namespace BeldeMex.Designer
             MainMenuStrip = MainMenu;
             CreateParts();
             ToolStripMenuItem edit = new ToolStripMenuItem("Edit");
-            edit.DropDownItems.Add(new ToolStripMenuItem("Undo", null, (s, e) => Undo(), Keys.Control | Keys.Z));
-            edit.DropDownItems.Add(new ToolStripMenuItem("Redo", null, (s, e) => StepHistory(1), Keys.Control | Keys.Y));
-            edit.DropDownItems.Add(new ToolStripMenuItem("Cut", null, (s, e) => Copy(true), Keys.Control | Keys.X));
-            edit.DropDownItems.Add(new ToolStripMenuItem("Copy", null, (s, e) => Copy(false), Keys.Control | Keys.C));
-            edit.DropDownItems.Add(new ToolStripMenuItem("Paste", null, (s, e) => Paste(), Keys.Control | Keys.V));
+            // Their keys are handled in PressKey, so that a text box being typed in keeps them.
+            edit.DropDownItems.Add(new ToolStripMenuItem("Undo", null, (s, e) => Undo()) { ShortcutKeyDisplayString = "Ctrl+Z" });
+            edit.DropDownItems.Add(new ToolStripMenuItem("Redo", null, (s, e) => StepHistory(1)) { ShortcutKeyDisplayString = "Ctrl+Y" });
+            edit.DropDownItems.Add(new ToolStripMenuItem("Cut", null, (s, e) => Copy(true)) { ShortcutKeyDisplayString = "Ctrl+X" });
+            edit.DropDownItems.Add(new ToolStripMenuItem("Copy", null, (s, e) => Copy(false)) { ShortcutKeyDisplayString = "Ctrl+C" });
+            edit.DropDownItems.Add(new ToolStripMenuItem("Paste", null, (s, e) => Paste()) { ShortcutKeyDisplayString = "Ctrl+V" });
             edit.DropDownItems.Add("Restyle", null, (s, e) => { Selector.ChangStyle(DrawPen); Canvas.Invalidate(); });
             MainMenu.Items.Insert(0, edit);
             ToolStripMenuItem format = new ToolStripMenuItem("Format");
@@ -609,6 +610,11 @@ namespace BeldeMex.Designer
             if (key == Keys.Escape) CancelDraw();
             else if (CommandLine.Focused || TextInput.Focused) return;
             else if (Guide.isStart && (key == Keys.A || key == Keys.B || key == Keys.C)) RunLine(key.ToString().ToLower());
+            else if (key == (Keys.Control | Keys.Z)) Undo();
+            else if (key == (Keys.Control | Keys.Y)) StepHistory(1);
+            else if (key == (Keys.Control | Keys.X)) Copy(true);
+            else if (key == (Keys.Control | Keys.C)) Copy(false);
+            else if (key == (Keys.Control | Keys.V)) Paste();
             else if (key == (Keys.Control | Keys.A))
             {
                 if (Mode.StartsWith("Text")) Texter.SelectAll(); else Selector.SelectAll();
