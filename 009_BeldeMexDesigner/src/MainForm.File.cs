@@ -61,7 +61,7 @@ namespace BeldeMex.Designer
             file.DropDownItems.Add("Save selection as shape", null, (s, e) => SaveShape("Shape" + (CustomShapeBank.CustomeShape.Count + 1)));
             file.DropDownItems.Add(_shapes);
             MainMenu.Items.Insert(0, file);
-            ShowRecent();
+            ShowFileLists();
         }
 
         private void SaveAs()
@@ -97,13 +97,10 @@ namespace BeldeMex.Designer
         internal void OpenProject(string fileName)
         {
             DataContainer data = ProjectIO().Load(fileName);
-            DisposeParts();
             Container = (DrawContainer)data.Data[0];
             Setting = (PaintSetting)data.Data[1];
             Setting.ProjectPath = fileName;
-            FitCanvas();
-            CreateParts();
-            ShowHistory(true);
+            Rebuild();
             Opened(fileName);
         }
 
@@ -121,11 +118,14 @@ namespace BeldeMex.Designer
         private void Opened(string fileName)
         {
             RecentlyProject.AddProject(Path.GetFileNameWithoutExtension(fileName), fileName);
-            ShowRecent();
+            ShowFileLists();
             Text = "BeldeMex - " + Setting.ProjectName + " (" + fileName + ")";
         }
 
-        private void ShowRecent()
+        /// <summary>
+        /// File 菜单中的最近项目与自定义图形列表
+        /// </summary>
+        private void ShowFileLists()
         {
             _recent.DropDownItems.Clear();
             foreach (KeyValuePair<string, string> project in RecentlyProject.Recently)
@@ -181,7 +181,7 @@ namespace BeldeMex.Designer
             data.Data.Add(new SizeF(Setting.NowWidth, Setting.NowHeight));
             io.Save(data, Path.Combine(CustomShapeBank.StartUpPath, relative));
             CustomShapeBank.CustomeShape[name] = relative;
-            ShowRecent();
+            ShowFileLists();
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
+using BeldeMex.Drawing.Operation;
 using BeldeMex.Drawing.Tool;
 using BeldeMex.Model;
 
@@ -21,9 +22,8 @@ namespace BeldeMex.Designer
         /// <summary>
         /// 各工具建在当前的绘图对象上（打开工程后随之重建）
         /// </summary>
-        private void CreateTools()
+        private void CreateTools(Pen selectPen)
         {
-            Pen selectPen = new Pen(Color.Blue, Setting.SelectPenWidth);
             Picker = new PointPicker(UseObject, selectPen);
             Corner = new RoundCorner(UseObject, selectPen);
             Spliter = new ShapeSpliter(UseObject);
@@ -51,7 +51,7 @@ namespace BeldeMex.Designer
             foreach (string mode in new[] { "CornerOne", "CornerAll", "AddPoint", "DeletePoint" })
             {
                 string m = mode;
-                tools.DropDownItems.Add(m, null, (s, e) => { Guide.CancelOperation(); Mode = m; Prompt.Text = m + DrawGuide_Split; });
+                tools.DropDownItems.Add(m, null, (s, e) => { Guide.CancelOperation(); Mode = m; Prompt.Text = m + DrawGuide.ANNOUNCE_SPLIT; });
             }
             tools.DropDownItems.Add("Split selection", null, (s, e) =>
             {
@@ -81,8 +81,6 @@ namespace BeldeMex.Designer
             });
             MainMenu.Items.Insert(5, tools);
         }
-
-        private const char DrawGuide_Split = BeldeMex.Drawing.Operation.DrawGuide.ANNOUNCE_SPLIT;
 
         /// <summary>
         /// 整个图形与选中部分的统计文字

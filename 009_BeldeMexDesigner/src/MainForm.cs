@@ -212,7 +212,7 @@ namespace BeldeMex.Designer
             Filler = new FillDecorator(UseObject);
             Painter = new PaintOpertation(UseObject, Drawer, Filler, Writer);
             Paster = new ClipboardPaster(UseObject);
-            CreateTools();
+            CreateTools(selectPen);
             RecordMessage.Start();
             CallTraceSink.ProjectName = Setting.ProjectName;
             Recorder = new RecordOper(new RecordContext(), Setting.ProjectName, Container, Setting);
