@@ -163,5 +163,16 @@ namespace BeldeMex.Tests
             Do("@20,20", "@100,50");
             Assert.Equal(new RectangleF(20, 20, 80, 30), Form.Container.Paths[0].Path.GetBounds());
         }
+
+        [Fact]
+        public void PolyPointsKeepTheirOrderAndARefusedEntryKeepsThem()
+        {
+            Do("pl", "@600,200", "@700,200", "@700,300", "@600,200");
+            Form.UndoStep();
+            Do("@600,300", "f");
+            Assert.Equal(new[] { new PointF(600, 200), new PointF(700, 200), new PointF(700, 300), new PointF(600, 300) }, Points(0));
+            Do("pl", "@20,400", "@120,480", "g", "@220,400", "f");
+            Assert.Equal(new[] { new PointF(20, 400), new PointF(120, 480), new PointF(220, 400) }, Points(1));
+        }
     }
 }

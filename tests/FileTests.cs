@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using BeldeMex.Model;
 using BeldeMex.Designer;
 using BeldeMex.IO;
@@ -158,6 +159,28 @@ namespace BeldeMex.Tests
             document.PrintController = preview;
             document.Print();
             Assert.Single(preview.GetPreviewPageInfo());
+        }
+
+        [Fact]
+        public void OpenOfAWrongFileIsToldAndKeepsTheDrawing()
+        {
+            Shape("re", 10, 10, 60, 40);
+            System.IO.File.WriteAllText(File("junk.bdm"), "not a project");
+            int told = 0;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList())
+                {
+                    told++;
+                    box.Close();
+                }
+            };
+            timer.Start();
+            Form.OpenProject(File("junk.bdm"));
+            timer.Dispose();
+            Assert.Equal(1, told);
+            Assert.Single(Form.Container.Paths);
         }
 
         static Stream Rewound(Stream stream)

@@ -97,5 +97,16 @@ namespace BeldeMex.Tests
             Form.PressKey(Keys.Control | Keys.X, true);
             Assert.Equal(3, Form.Container.Paths.Count);
         }
+
+        [Fact]
+        public void ShiftHeldBeforeTheScaleKeepsTheProportions()
+        {
+            Form.RunLine("ss");
+            Click(50, 100);
+            Form.RunLine("sw");
+            Form.Guide.SpecialKeyPress = true;
+            Drag(150, 120, 250, 200);
+            Assert.Equal(2.5, Bounds(0).Width / Bounds(0).Height, 2);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using BeldeMex.Drawing.Style.Filter;
 using BeldeMex.Model;
@@ -34,7 +35,7 @@ namespace BeldeMex.Tests
             try
             {
                 Assert.IsType<SolidBrush>(FillWith(null));
-                ((ToolStripMenuItem)Item("Style", "Fill Hatch")).DropDownItems[0].PerformClick();
+                ((ToolStripMenuItem)((ToolStripMenuItem)Item("Style", "Fill Hatch")).DropDownItems[0]).DropDownItems[0].PerformClick();
                 Assert.IsType<HatchBrush>(FillWith(null));
                 Assert.IsType<LinearGradientBrush>(FillWith("Fill LinearGradual Horizontal"));
                 Assert.IsType<PathGradientBrush>(FillWith("Fill PathGradient"));
@@ -91,6 +92,22 @@ namespace BeldeMex.Tests
             Filter filter = FilterManager.GetFilter(FilterType.Relievo);
             Color color = filter.UndoFilter(filter.DoFilter(bitmap)).GetPixel(1, 1);
             Assert.Equal(color.G, color.R);
+        }
+
+        [Fact]
+        public void EveryHatchStyleOnceByNameAndOnTheScreen()
+        {
+            ToolStripMenuItem hatch = (ToolStripMenuItem)Item("Style", "Fill Hatch");
+            var items = hatch.DropDownItems.Cast<ToolStripMenuItem>().SelectMany(part => part.DropDownItems.Cast<ToolStripItem>()).ToList();
+            Assert.All(hatch.DropDownItems.Cast<ToolStripMenuItem>(), part => Assert.True(part.DropDownItems.Count * 22 < 1024));
+            foreach (ToolStripItem item in items)
+            {
+                item.PerformClick();
+                Assert.Equal(Enum.Parse(typeof(HatchStyle), item.Text), ((HatchBrush)Form.FillManager.GetBrush()).HatchStyle);
+            }
+            Assert.DoesNotContain(items, i => i.Text == "Min" || i.Text == "Max");
+            Assert.Equal(53, items.Select(i => Enum.Parse(typeof(HatchStyle), i.Text)).Distinct().Count());
+            Assert.Equal(53, items.Count);
         }
     }
 }

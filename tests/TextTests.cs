@@ -72,5 +72,15 @@ namespace BeldeMex.Tests
             Click(400, 400);
             Assert.Equal("Earth", Form.Container.Texts[0].Text);
         }
+
+        [Fact]
+        public void RefusedMoveLeavesNothingToWriteAgain()
+        {
+            Form.RunLine("tq");
+            Click(400, 400);
+            Click(500, 500);
+            Assert.Equal(2, Form.Container.Texts.Count);
+            Assert.False(Form.Texter.IsStart);
+        }
     }
 }

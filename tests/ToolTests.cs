@@ -73,5 +73,15 @@ namespace BeldeMex.Tests
             Assert.Contains("Point(X:100,Y:50)", text);
             Assert.Contains("Point(X:10,Y:10)", text.Substring(text.IndexOf("\r\n\r\n")));
         }
+
+        [Fact]
+        public void MergeOfNothingAddsNothing()
+        {
+            Shape("re", 10, 10, 100, 50);
+            int steps = Form.History.Items.Count;
+            Item("Tools", "Merge selection").PerformClick();
+            Assert.Single(Form.Container.Paths);
+            Assert.Equal(steps, Form.History.Items.Count);
+        }
     }
 }

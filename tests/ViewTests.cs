@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using BeldeMex.Designer;
 using BeldeMex.Drawing.Tool;
 using Xunit;
 
@@ -82,6 +83,31 @@ namespace BeldeMex.Tests
             Assert.Equal(2, Form.Container.Paths.Count);
             Form.RunTo(3);
             Assert.Equal(new PointF(150, 50), Form.Container.Paths[2].Path.PathPoints[1]);
+        }
+
+        [Fact]
+        public void RulerMarkFollowsTheMouseWhenZoomed()
+        {
+            Item("View", "Zoom in").PerformClick();
+            Form.CanvasMove(new PointF(311, 211));
+            using (Bitmap bitmap = new Bitmap(1000, 100))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                MainForm.PaintRuler(Form.GuageX, g);
+                int[] ink = Enumerable.Range(0, 1000).Select(x => Enumerable.Range(0, 100).Count(y => bitmap.GetPixel(x, y).A != 0)).ToArray();
+                Assert.Equal(311, System.Array.IndexOf(ink, ink.Max()));
+            }
+        }
+
+        [Fact]
+        public void ResetAllAfterAZoomPutsTheShapesBack()
+        {
+            Shape("re", 100, 100, 200, 200);
+            Item("View", "Zoom in").PerformClick();
+            Item("View", "Rotate 45").PerformClick();
+            Item("View", "Reset all").PerformClick();
+            RectangleF bounds = Form.Container.Paths[0].Path.GetBounds();
+            Assert.True(System.Math.Abs(bounds.X - 100) < 0.01 && System.Math.Abs(bounds.Bottom - 200) < 0.01, bounds.ToString());
         }
     }
 }

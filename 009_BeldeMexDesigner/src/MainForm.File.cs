@@ -96,7 +96,17 @@ namespace BeldeMex.Designer
 
         internal void OpenProject(string fileName)
         {
-            DataContainer data = ProjectIO().Load(fileName);
+            DataContainer data;
+            try
+            {
+                data = ProjectIO().Load(fileName);
+            }
+            catch (Exception e) when (e is FileTypeNotRightException || e is CompressException || e is IOException || e is InvalidDataException)
+            {
+                // A wrong or missing file is told to the user and the current drawing is kept.
+                MessageBox.Show(this, fileName + "\r\n" + e.Message, "Open", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             Container = (DrawContainer)data.Data[0];
             Setting = (PaintSetting)data.Data[1];
             Setting.ProjectPath = fileName;

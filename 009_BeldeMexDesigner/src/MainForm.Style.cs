@@ -53,10 +53,14 @@ namespace BeldeMex.Designer
             style.DropDownItems.Add("Fill colour 2...", null, (s, e) => FillColor2 = PickColor(FillColor2));
             style.DropDownItems.Add("Fill Solid", null, (s, e) => SetFill(FillStyle.Solid, () => FillManager.SetSolid(FillColor1)));
             ToolStripMenuItem hatch = new ToolStripMenuItem("Fill Hatch");
-            foreach (HatchStyle h in Enum.GetValues(typeof(HatchStyle)))
+            // Min, Max and LargeGrid are other names of Horizontal and Cross. The styles are split
+            // in two submenus, since one list of them is taller than the screen.
+            string[] hatches = Array.FindAll(Enum.GetNames(typeof(HatchStyle)), n => n != "Min" && n != "Max" && n != "LargeGrid");
+            for (int i = 0; i < hatches.Length; i++)
             {
-                HatchStyle v = h;
-                hatch.DropDownItems.Add(v.ToString(), null, (s, e) => SetFill(FillStyle.Hatch, () => FillManager.SetHatch(v, FillColor1, FillColor2)));
+                if (i % 27 == 0) hatch.DropDownItems.Add(new ToolStripMenuItem(hatches[i] + " - " + hatches[Math.Min(i + 26, hatches.Length - 1)]));
+                HatchStyle v = (HatchStyle)Enum.Parse(typeof(HatchStyle), hatches[i]);
+                ((ToolStripMenuItem)hatch.DropDownItems[i / 27]).DropDownItems.Add(hatches[i], null, (s, e) => SetFill(FillStyle.Hatch, () => FillManager.SetHatch(v, FillColor1, FillColor2)));
             }
             style.DropDownItems.Add(hatch);
             foreach (LinearGradientMode m in Enum.GetValues(typeof(LinearGradientMode)))

@@ -61,7 +61,7 @@ namespace BeldeMex.Designer
             });
             tools.DropDownItems.Add("Merge selection", null, (s, e) =>
             {
-                Spliter.MergePath(new List<PathMember>(Selector.UnitMembers), DrawPen);
+                if (Selector.UnitMembers.Count > 0) Spliter.MergePath(new List<PathMember>(Selector.UnitMembers), DrawPen);
                 Selector.UnitMembers.Clear();
                 Canvas.Invalidate();
             });

@@ -153,8 +153,8 @@ namespace BeldeMex.Designer
             _area.BringToFront();
             ShowHistory(true);
             Canvas.Paint += (s, e) => PaintCanvas(e.Graphics);
-            _rulerX.Paint += (s, e) => { GuageX.Display(e.Graphics); GuageX.DrawPointLine(e.Graphics); };
-            _rulerY.Paint += (s, e) => { GuageY.Display(e.Graphics); GuageY.DrawPointLine(e.Graphics); };
+            _rulerX.Paint += (s, e) => PaintRuler(GuageX, e.Graphics);
+            _rulerY.Paint += (s, e) => PaintRuler(GuageY, e.Graphics);
             Canvas.MouseDown += (s, e) => { Canvas.Focus(); CanvasDown(e.Location, e.Button); };
             Canvas.MouseMove += (s, e) => CanvasMove(e.Location);
             Canvas.MouseUp += (s, e) => CanvasUp(e.Location);
@@ -544,7 +544,12 @@ namespace BeldeMex.Designer
                     Filler.DeleteFill(point);
                     break;
                 default:
-                    if (!ToolClick(point)) _inOper = Selector.StartOper(SelectOperationOf(Mode), point);
+                    if (!ToolClick(point))
+                    {
+                        _inOper = Selector.StartOper(SelectOperationOf(Mode), point);
+                        // StartOper clears SameScale: a Shift already held keeps the proportions.
+                        Selector.SameScale = Guide.SpecialKeyPress;
+                    }
                     break;
             }
             Canvas.Invalidate();
@@ -625,6 +630,16 @@ namespace BeldeMex.Designer
                 if (Mode.StartsWith("Text")) Texter.Delete(); else Selector.Delete();
                 Canvas.Invalidate();
             }
+        }
+
+        /// <summary>
+        /// 标尺：刻度按缩放画出，鼠标标记用画布像素，所以先去掉 Display 留下的缩放
+        /// </summary>
+        internal static void PaintRuler(StaffGuage guage, Graphics g)
+        {
+            guage.Display(g);
+            g.ResetTransform();
+            guage.DrawPointLine(g);
         }
 
         internal void PaintCanvas(Graphics g)

@@ -842,7 +842,7 @@ namespace BeldeMex.Drawing.Operation
             // counter, since each DrawPolyPoint call adds one point and one step.
             if (_polyPoints.Count > 0)
             {
-                _polyPoints.Remove(_polyPoints[_polyPoints.Count - 1]);
+                _polyPoints.RemoveAt(_polyPoints.Count - 1);
             }
             if (Announce != null)
             {
@@ -3269,7 +3269,9 @@ namespace BeldeMex.Drawing.Operation
                     }
                     else
                     {
-                        UndoOne();
+                        // A refused entry goes back to this step; unlike UndoOne it leaves the
+                        // collected points as they were.
+                        _nowStep--;
                         _canNextStep = false;
                     }
                 }
@@ -3293,7 +3295,7 @@ namespace BeldeMex.Drawing.Operation
             }
             catch
             {
-                UndoOne();
+                _nowStep--;
                 _canNextStep = false;
             }
         }
@@ -3349,7 +3351,7 @@ namespace BeldeMex.Drawing.Operation
                     _polyPoints.Add(pointNow);
                     _path.AddLines(_polyPoints.ToArray());
                     _drawer.ChangeShape(_operKey, _path);
-                    _polyPoints.Remove(pointNow);
+                    _polyPoints.RemoveAt(_polyPoints.Count - 1);
                     _canDynaDraw = true;
                 }
                 else
@@ -3409,7 +3411,7 @@ namespace BeldeMex.Drawing.Operation
                         _path.AddPolygon(_polyPoints.ToArray());
                     }
                     _drawer.ChangeShape(_operKey, _path);
-                    _polyPoints.Remove(pointNow);
+                    _polyPoints.RemoveAt(_polyPoints.Count - 1);
                     _canDynaDraw = true;
                 }
                 else
@@ -3467,7 +3469,7 @@ namespace BeldeMex.Drawing.Operation
                     _polyPoints.Add(pointNow);
                     _path.AddCurve(_polyPoints.ToArray());
                     _drawer.ChangeShape(_operKey, _path);
-                    _polyPoints.Remove(pointNow);
+                    _polyPoints.RemoveAt(_polyPoints.Count - 1);
                     _canDynaDraw = true;
                 }
                 else
@@ -3528,7 +3530,7 @@ namespace BeldeMex.Drawing.Operation
                         _path.AddClosedCurve(_polyPoints.ToArray());
                     }
                     _drawer.ChangeShape(_operKey, _path);
-                    _polyPoints.Remove(pointNow);
+                    _polyPoints.RemoveAt(_polyPoints.Count - 1);
                     _canDynaDraw = true;
                 }
                 else

@@ -107,6 +107,13 @@ namespace BeldeMex.Drawing.Operation
             {                 
                 _useObject.RefferencePath.Path.Transform(matrix);
             }
+            // The stored rotation points are in the drawing's coordinates, so they follow the
+            // scale too and Rerotate turns the shapes back about the same places.
+            for (int i = 0; i < _useObject.Setting.RotatePoints.Count; i++)
+            {
+                _useObject.Setting.RotatePoints[i] = new PointF(_useObject.Setting.RotatePoints[i].X * offsetPercent / old,
+                    _useObject.Setting.RotatePoints[i].Y * offsetPercent / old);
+            }
         }
 
         /// <summary>

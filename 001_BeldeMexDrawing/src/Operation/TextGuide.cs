@@ -404,9 +404,6 @@ namespace BeldeMex.Drawing.Operation
             }
             _operation = operation;
             _startPoint = pointNow;
-            // _isStart is set before the checks. When they fail it stays true, so InOper can still
-            // run the operation.
-            _isStart = true;
             switch (operation)
             {
                 case TextOperation.MoveText:
@@ -426,6 +423,9 @@ namespace BeldeMex.Drawing.Operation
                     _startPoint = _unitMembers[0].At;
                     break;
             }
+            // Only an operation that could start is marked as started, so a refused one leaves
+            // nothing for the next press to end.
+            _isStart = true;
             if (onStartText != null)
             {
                 TextEventArgs tArgs = new TextEventArgs();
