@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -78,6 +79,39 @@ namespace BeldeMex.Tests
         }
 
         [Fact]
+        public void SavedUnderACommaCultureOpensTheSame()
+        {
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Shape("ep", 100, 100, 250, 180);
+                Item("Style", "Line CustomLine").PerformClick();
+                Shape("lp", 10, 300, 200, 300);
+                Form.RunLine("ss");
+                Click(175, 100);
+                Form.SaveShape("oval");
+                Form.PlaceShape("oval");
+                Click(400, 400);
+                Assert.Equal(new SizeF(150, 80), Form.Container.Paths[2].Path.GetBounds().Size);
+                Item("View", "Zoom in").PerformClick();
+                Item("View", "Zoom in").PerformClick();
+                Item("View", "Rotate 15").PerformClick();
+                RectangleF oval = Form.Container.Paths[0].Path.GetBounds();
+
+                Reopen(File("comma.bdm"));
+                RectangleF opened = Form.Container.Paths[0].Path.GetBounds();
+                Assert.True(Math.Abs(oval.X - opened.X) + Math.Abs(oval.Bottom - opened.Bottom) < 0.01, oval + " " + opened);
+                Assert.Equal(new float[] { 1, 0.5f, 0.25f, 0.5f }, Form.Container.Paths[1].Pen.DashPattern);
+                Assert.Equal(new PointF(625, 468.75f), Form.Setting.RotatePoints[0]);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ATexturePenLoadsFromItsBrush()
         {
             DrawContainer container = new DrawContainer();
@@ -130,6 +164,20 @@ namespace BeldeMex.Tests
                         if (bitmap.GetPixel(100 + i, 100 + j).GetBrightness() < 0.5) inkRight++;
                     }
                 Assert.True(inkBelow > 20 && inkRight == 0, inkBelow + " " + inkRight);
+            }
+            // Two view rotations are both undone for the text, as for the shapes.
+            Form.Container.Texts[0].Angle = 0;
+            Item("View", "Rotate 90").PerformClick();
+            Item("View", "Rotate 90").PerformClick();
+            Form.Export(File("export.png"));
+            using (Bitmap bitmap = new Bitmap(File("export.png")))
+            {
+                Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(300, 350).ToArgb());
+                int inkRight = 0;
+                for (int i = 20; i < 60; i++)
+                    for (int j = 0; j < 20; j++)
+                        if (bitmap.GetPixel(100 + i, 100 + j).GetBrightness() < 0.5) inkRight++;
+                Assert.True(inkRight > 20, inkRight.ToString());
             }
             Form.Export(File("export.jpg"));
             Form.Export(File("export.bmp"));

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Linq;
 using Xunit;
 
@@ -38,6 +39,13 @@ namespace BeldeMex.Tests
             Item("Tools", "CornerAll").PerformClick();
             Click(250, 10);
             Assert.True(Form.Container.Paths[1].Path.PathTypes.Count(t => (t & 3) == 3) >= 8);
+            // A pie's centre repeats its first point, which leaves no polygon to judge it by.
+            Form.RunLine("pi");
+            foreach (PointF p in new[] { new PointF(300, 100), new PointF(350, 100), new PointF(300, 150), new PointF(350, 100), new PointF(300, 150) }) Click(p.X, p.Y);
+            PointF[] pie = Form.Container.Paths[2].Path.PathPoints;
+            Item("Tools", "CornerOne").PerformClick();
+            Click(300, 100);
+            Assert.Equal(pie, Form.Container.Paths[2].Path.PathPoints);
         }
 
         [Fact]
@@ -61,6 +69,11 @@ namespace BeldeMex.Tests
             Form.Selector.SelectAll();
             Item("Tools", "Split selection").PerformClick();
             Assert.True(Form.Container.Paths.Count > 1);
+            // On a steep segment the new point is the one reached by the smaller shift.
+            Shape("lp", 500, 100, 510, 200);
+            Item("Tools", "AddPoint").PerformClick();
+            Click(506, 150);
+            Assert.Equal(new PointF(505, 150), Form.Container.Paths.Last().Path.PathPoints[1]);
         }
 
         [Fact]
@@ -72,6 +85,9 @@ namespace BeldeMex.Tests
             string text = Form.Statistics();
             Assert.Contains("Point(X:100,Y:50)", text);
             Assert.Contains("Point(X:10,Y:10)", text.Substring(text.IndexOf("\r\n\r\n")));
+            // A plain two-colour gradient has no interpolation colours to read.
+            Form.Filler.Fill(new PointF(600, 400), new LinearGradientBrush(new RectangleF(0, 0, 10, 10), Color.Red, Color.Blue, 0f));
+            Assert.Contains("LinearGradientBrush: Color:(255,255,0,0)  Color:(255,0,0,255)", Form.Statistics());
         }
 
         [Fact]

@@ -270,7 +270,7 @@ namespace BeldeMex.Drawing
                 }
                 for (int i = 0; i < _container.Texts.Count; i++)
                 {
-                    // A new brush is created for each text item and is not disposed here.
+                    // A new brush is created for each text item and disposed once it is drawn.
                     brush = new SolidBrush(_container.Texts[i].Color);
                     // Rotated text is drawn at the origin of a transform moved to At and rotated
                     // by Angle. The rotation therefore pivots on the text anchor.
@@ -287,6 +287,7 @@ namespace BeldeMex.Drawing
                     {
                         _buffer.Graphics.DrawString(_container.Texts[i].Text, _container.Texts[i].Font, brush, _container.Texts[i].At);
                     }
+                    brush.Dispose();
                 }
                 // The finished frame is copied in a single step, which avoids the flicker of
                 // drawing layer by layer on screen.
@@ -322,6 +323,7 @@ namespace BeldeMex.Drawing
                     {
                         _graphics.DrawString(_container.Texts[i].Text, _container.Texts[i].Font, brush, _container.Texts[i].At);
                     }
+                    brush.Dispose();
                 }
             }
 
@@ -390,6 +392,7 @@ namespace BeldeMex.Drawing
                     {
                         g.DrawString(_container.Texts[i].Text, _container.Texts[i].Font, brush, _container.Texts[i].At);
                     }
+                    brush.Dispose();
                 }
             }
             // Selection handles are 6x6 squares centred on each path point: filled first, then
@@ -441,6 +444,7 @@ namespace BeldeMex.Drawing
                 {
                     g.DrawPath(_rotatePointPen, path);
                 }
+                path.Dispose();
             }
             if (_textRect != null)
             {
@@ -469,6 +473,8 @@ namespace BeldeMex.Drawing
                             g.DrawRectangle(_selectPointPen, path.PathPoints[j].X - 3.0f, path.PathPoints[j].Y - 3.0f, 6.0f, 6.0f);
                         }
                     }
+                    path.Dispose();
+                    mt.Dispose();
                 }
             }
             // As with the rotation centre, a pick point at (0,0) is treated as unset.

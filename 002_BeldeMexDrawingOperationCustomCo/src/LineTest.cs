@@ -266,7 +266,8 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
 
 		/// <summary>
 		/// Builds the final segment from the two stored points, ignoring the pointer; with the
-		/// modifier held it snaps only to horizontal or vertical, never to the diagonal.
+		/// modifier held it snaps as the preview does, to the diagonal near 45 degrees and else to
+		/// horizontal or vertical.
 		/// </summary>
 		private void DrawNow_Line_PointToPoint2(PointF pointNow)
 		{
@@ -277,7 +278,12 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
 			if (this._specialKeyPress)
 			{
 				//在ShiftKey按动下
-				if (disX > disY)
+				if (System.Math.Abs(disX - disY) < 50)
+				{
+					// The diagonal band is built by the preview's own rule.
+					DrawNow_Line_PointToPoint1(_linepoint2);
+				}
+				else if (disX > disY)
 				{
 					//平
 					_path.AddLine(_linePoint1.X, _linePoint1.Y,

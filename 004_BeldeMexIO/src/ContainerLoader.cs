@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using System.Drawing;
@@ -267,8 +268,8 @@ namespace BeldeMex.IO
             {
                 float[] transform = StringToFloatArray(nodePen.Attributes["Transform"].InnerText.Trim());
                 // A Transform is applied only when it has exactly six numbers (m11, m12, m21, m22,
-                // dx, dy). Any other count is ignored silently.
-                if (transform.Length == 6)
+                // dx, dy). Any other count, or an empty attribute, is ignored silently.
+                if (transform != null && transform.Length == 6)
                 {
                     pen.Transform = new Matrix(transform[0], transform[1], transform[2], transform[3], transform[4], transform[5]);
                 }
@@ -351,7 +352,7 @@ namespace BeldeMex.IO
                     if (ContainAttInElement(nodeBrush, "Transform"))
                     {
                         float[] transform = StringToFloatArray(nodeBrush.Attributes["Transform"].InnerText.Trim());
-                        if (transform.Length == 6)
+                        if (transform != null && transform.Length == 6)
                         {
                             lgBrush.Transform = new Matrix(transform[0], transform[1], transform[2], transform[3], transform[4], transform[5]);
                         }
@@ -412,7 +413,7 @@ namespace BeldeMex.IO
                     if (ContainAttInElement(nodeBrush, "Transform"))
                     {
                         float[] transform = StringToFloatArray(nodeBrush.Attributes["Transform"].InnerText.Trim());
-                        if (transform.Length == 6)
+                        if (transform != null && transform.Length == 6)
                         {
                             pgBrush.Transform = new Matrix(transform[0], transform[1], transform[2], transform[3], transform[4], transform[5]);
                         }
@@ -464,7 +465,7 @@ namespace BeldeMex.IO
                     if (ContainAttInElement(nodeBrush, "Transform"))
                     {
                         float[] transform = StringToFloatArray(nodeBrush.Attributes["Transform"].InnerText.Trim());
-                        if (transform.Length == 6)
+                        if (transform != null && transform.Length == 6)
                         {
                             textBrush.Transform = new Matrix(transform[0], transform[1], transform[2], transform[3], transform[4], transform[5]);
                         }
@@ -649,7 +650,7 @@ namespace BeldeMex.IO
                 return PointF.Empty;
             }
 
-            PointF point = new PointF(float.Parse(array[0]), float.Parse(array[1]));
+            PointF point = new PointF(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
             return point;
         }
 
@@ -684,7 +685,7 @@ namespace BeldeMex.IO
                 return RectangleF.Empty;
             }
 
-            RectangleF rect = new RectangleF(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]), float.Parse(array[3]));
+            RectangleF rect = new RectangleF(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture), float.Parse(array[3], CultureInfo.InvariantCulture));
             return rect;
         }
 
@@ -701,7 +702,7 @@ namespace BeldeMex.IO
 
             for (int i = 0; i < array.Length; i++)
             {
-                array1[i] = float.Parse(array[i]);
+                array1[i] = float.Parse(array[i], CultureInfo.InvariantCulture);
             }
 
             return array1;
@@ -742,8 +743,8 @@ namespace BeldeMex.IO
             for (int i = 0; i < array.Length; i++)
             {
                 string[] array1 = array[i].Split(new char[1] { ',' });
-                PointArray[i].X = float.Parse(array1[0]);
-                PointArray[i].Y = float.Parse(array1[1]);
+                PointArray[i].X = float.Parse(array1[0], CultureInfo.InvariantCulture);
+                PointArray[i].Y = float.Parse(array1[1], CultureInfo.InvariantCulture);
             }
          
             return PointArray;
@@ -783,7 +784,7 @@ namespace BeldeMex.IO
                 return SizeF.Empty;
             }
 
-            SizeF size = new SizeF(float.Parse(array[0]), float.Parse(array[1]));
+            SizeF size = new SizeF(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
             return size;
         }
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Drawing2D;
@@ -128,8 +129,9 @@ namespace BeldeMex.IO
                 attrib.InnerText = element.Texts[i].Text;
                 eleText.Attributes.Append(attrib);
                 attrib = xmlDoc.CreateAttribute("At");
-                // Position is written as "x,y", for example (12.5, 40) gives "12.5,40".
-                attrib.InnerText = element.Texts[i].At.X + "," + element.Texts[i].At.Y;
+                // Position is written as "x,y" with "." for decimals in every culture, for example (12.5, 40)
+                // gives "12.5,40".
+                attrib.InnerText = element.Texts[i].At.X.ToString(CultureInfo.InvariantCulture) + "," + element.Texts[i].At.Y.ToString(CultureInfo.InvariantCulture);
                 eleText.Attributes.Append(attrib);
                 attrib = xmlDoc.CreateAttribute("Angle");
                 attrib.InnerText = element.Texts[i].Angle.ToString();
@@ -139,7 +141,7 @@ namespace BeldeMex.IO
                 eleText.Attributes.Append(attrib);
                 attrib = xmlDoc.CreateAttribute("Size");
                 // Size is written as "width,height" in the same style as At.
-                attrib.InnerText = element.Texts[i].Size.Width + "," + element.Texts[i].Size.Height;
+                attrib.InnerText = element.Texts[i].Size.Width.ToString(CultureInfo.InvariantCulture) + "," + element.Texts[i].Size.Height.ToString(CultureInfo.InvariantCulture);
                 eleText.Attributes.Append(attrib);
 
                 BecomeFontXml(xmlDoc, eleText, element.Texts[i].Font);
@@ -374,10 +376,10 @@ namespace BeldeMex.IO
                 eleBrush.Attributes.Append(attribBrush);
                 attribBrush = xmlDoc.CreateAttribute("CenterPoint");
                 // CenterPoint and FocusScale are each written as "x,y".
-                attribBrush.InnerText = pathb.CenterPoint.X + "," + pathb.CenterPoint.Y;
+                attribBrush.InnerText = pathb.CenterPoint.X.ToString(CultureInfo.InvariantCulture) + "," + pathb.CenterPoint.Y.ToString(CultureInfo.InvariantCulture);
                 eleBrush.Attributes.Append(attribBrush);
                 attribBrush = xmlDoc.CreateAttribute("FocusScale");
-                attribBrush.InnerText = pathb.FocusScales.X + "," + pathb.FocusScales.Y;
+                attribBrush.InnerText = pathb.FocusScales.X.ToString(CultureInfo.InvariantCulture) + "," + pathb.FocusScales.Y.ToString(CultureInfo.InvariantCulture);
                 eleBrush.Attributes.Append(attribBrush);
                 BecomeColorBlendXml(xmlDoc, eleBrush, pathb.InterpolationColors);
                 attribBrush = xmlDoc.CreateAttribute("Rectangle");
@@ -525,7 +527,7 @@ namespace BeldeMex.IO
         {
             string str = "";
             // Written as X,Y,Width,Height. A rectangle at (0,0) of size 10×5 gives "0,0,10,5".
-            str = rect.X + "," + rect.Y + "," + rect.Width + "," + rect.Height;
+            str = rect.X.ToString(CultureInfo.InvariantCulture) + "," + rect.Y.ToString(CultureInfo.InvariantCulture) + "," + rect.Width.ToString(CultureInfo.InvariantCulture) + "," + rect.Height.ToString(CultureInfo.InvariantCulture);
             return str;
         }
         #endregion
@@ -592,7 +594,7 @@ namespace BeldeMex.IO
             }
             for (int i = 0; i < points.Length; i++)
             {
-                str += points[i].X + "," + points[i].Y + "@";
+                str += points[i].X.ToString(CultureInfo.InvariantCulture) + "," + points[i].Y.ToString(CultureInfo.InvariantCulture) + "@";
             }
             if (str != "")
             {
@@ -648,9 +650,9 @@ namespace BeldeMex.IO
             }
             for (int i = 0; i < data.Length; i++)
             {
-                // Floats use their default string form and are joined by commas, so {0.5, 2} gives
-                // "0.5,2".
-                str += data[i] + ",";
+                // Floats are written with "." for decimals in every culture and joined by commas, so
+                // {0.5, 2} gives "0.5,2".
+                str += data[i].ToString(CultureInfo.InvariantCulture) + ",";
             }
             if (str != "")
             {

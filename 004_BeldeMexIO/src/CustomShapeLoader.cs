@@ -1,4 +1,5 @@
 using System.IO;
+using System.Globalization;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Xml;
@@ -28,7 +29,8 @@ namespace BeldeMex.IO
                 {
                     types = StringToByteArray(pathss[i].Attributes["Types"].InnerText.Trim());
                 }
-                paths[i] = new GraphicsPath(points, types);
+                // An empty path is saved with empty Points and Types, and comes back empty.
+                paths[i] = points == null ? new GraphicsPath() : new GraphicsPath(points, types);
             }
             return paths;
         }
@@ -44,8 +46,8 @@ namespace BeldeMex.IO
             for (int i = 0; i < pointss.Length; i++)
             {
                 string[] xy = pointss[i].Split(',');
-                points[i].X = float.Parse(xy[0]);
-                points[i].Y = float.Parse(xy[1]);
+                points[i].X = float.Parse(xy[0], CultureInfo.InvariantCulture);
+                points[i].Y = float.Parse(xy[1], CultureInfo.InvariantCulture);
             }
             return points;
         }

@@ -1,4 +1,5 @@
 using System.Text;
+using System.Globalization;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -58,7 +59,7 @@ namespace BeldeMex.IO
             }
             for (int i = 0; i < points.Length; i++)
             {
-                value += points[i].X + "," + points[i].Y + "@";
+                value += points[i].X.ToString(CultureInfo.InvariantCulture) + "," + points[i].Y.ToString(CultureInfo.InvariantCulture) + "@";
             }
             if (value != "")
             {

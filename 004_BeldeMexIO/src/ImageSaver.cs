@@ -93,22 +93,29 @@ namespace BeldeMex.IO
                 for (int i = 0; i < container.Texts.Count; i++)
                 {
                     Font font = new Font(container.Texts[i].Font.Name, container.Texts[i].Font.Size * 1 / setting.Scale, container.Texts[i].Font.Style);
-                    PointF at = new PointF(container.Texts[i].At.X * 1 / setting.Scale, container.Texts[i].At.Y * 1 / setting.Scale);
+                    PointF at = container.Texts[i].At;
                     float angle = container.Texts[i].Angle;
                     Brush brush = new SolidBrush(container.Texts[i].Color);
-                    if (setting.Angles.Count > 0)
+                    // As for the shapes, every view rotation is undone, the newest first, and
+                    // then the zoom.
+                    for (int j = setting.Angles.Count - 1; j >= 0; j--)
                     {
-                        angle -= setting.Angles[setting.Angles.Count - 1];
-                        at = GeometryTool.EqualdistancePointAfterRoateAngle(setting.RotatePoints[setting.RotatePoints.Count - 1], at, -setting.Angles[setting.Angles.Count - 1]);
+                        angle -= setting.Angles[j];
+                        at = GeometryTool.EqualdistancePointAfterRoateAngle(setting.RotatePoints[j], at, -setting.Angles[j]);
                     }
+                    at = new PointF(at.X * 1 / setting.Scale, at.Y * 1 / setting.Scale);
                     // Rotated text is drawn at the origin of a transform moved to its anchor and
                     // turned by its angle, as on the canvas.
                     g.TranslateTransform(at.X, at.Y);
                     g.RotateTransform(angle);
                     g.DrawString(container.Texts[i].Text, font, brush, 0.0f, 0.0f);
                     g.ResetTransform();
+                    font.Dispose();
+                    brush.Dispose();
                 }
             }
+            g.Dispose();
+            matrix.Dispose();
             bmp.Save(filePath, format);
             bmp.Dispose();
             return true;

@@ -100,10 +100,10 @@ namespace BeldeMex.IO
             if (!File.Exists(FFileName))
                 return "";
             Encoding code = System.Text.Encoding.GetEncoding("gb2312");
-            StreamReader objReader = new StreamReader(FFileName, code);
-            string sReadString = objReader.ReadToEnd();
-            objReader.Close();
-            return sReadString;
+            using (StreamReader objReader = new StreamReader(FFileName, code))
+            {
+                return objReader.ReadToEnd();
+            }
         }
         // 此方法使用非静态的。为的是实例一次ini文件就可以写方法
         public bool WriteAll(string cAllString)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using BeldeMex.Model;
@@ -199,7 +200,7 @@ namespace BeldeMex.IO
                 float angle = (float)Convert.ToDecimal(nodes[i].Attributes["RotateAngle"].InnerText);
 
                 string[] Point = nodes[i].Attributes["RotatePoint"].InnerText.Split(',');
-                PointF rotatepoint = new PointF((float)Convert.ToDecimal(Point[0]), (float)Convert.ToDecimal(Point[1]));
+                PointF rotatepoint = new PointF((float)Convert.ToDecimal(Point[0], CultureInfo.InvariantCulture), (float)Convert.ToDecimal(Point[1], CultureInfo.InvariantCulture));
                 // Angles and RotatePoints are appended together so their indexes stay paired;
                 // entries are added to whatever lists the new PaintSetting starts with.
                 paintsetting.Angles.Add(angle);

@@ -259,8 +259,8 @@ namespace BeldeMex.IO
                 }
                 if (_loaders.Count <= i)
                 {
-                    fs.Close();
-                    fs.Dispose();
+                    outputs.Close();
+                    outputs.Dispose();
                     throw new SaversOrLoadersNumException();
                 }
                 MemoryStream input = new MemoryStream(valuesInfo);

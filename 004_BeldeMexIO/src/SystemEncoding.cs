@@ -6,12 +6,18 @@ namespace BeldeMex.IO
 {
     public class SystemEncoding : ISecretEncoding
     {
-        private byte[] _key = { 0, 0, 0, 0, 0, 0, 0, 0 };
-        private byte[] _value = { 0, 0, 0, 0, 0, 0, 0, 0 };
+        private byte[] _key;
+        private byte[] _value;
         private DESCryptoServiceProvider des = new DESCryptoServiceProvider();
         private byte _tail = 14;
-        public SystemEncoding()
+        /// <summary>
+        /// The 8-byte key and IV are handed in by whoever keeps them, so none is written into the
+        /// program.
+        /// </summary>
+        public SystemEncoding(byte[] key, byte[] iv)
         {
+            _key = key;
+            _value = iv;
             des.Padding = PaddingMode.Zeros;
         }
         #region ISecretEncoding 成员
@@ -40,6 +46,8 @@ namespace BeldeMex.IO
             stream.Position = 0;
             stream.Read(bytes, 0, bytes.Length);
             cs.Write(bytes, 0, bytes.Length);
+            // The last block, which holds the tail mark, is only written out by the final flush.
+            cs.FlushFinalBlock();
             bytes = new byte[ms.Length];
             ms.Position = 0;
             ms.Read(bytes, 0, bytes.Length);
@@ -48,7 +56,7 @@ namespace BeldeMex.IO
                 return ms;
             }
             int i = -1;
-            for (int j = bytes.Length - 1; j > 0; j--)
+            for (int j = bytes.Length - 1; j >= 0; j--)
             {
                 if (bytes[j] != 0)
                 {

@@ -303,6 +303,12 @@ namespace BeldeMex.Mathematics
             if (intersect(point11, point12, point21, point22))
             {
                 PointF pointInter = TwoLineIntersetPoint(point11, point12, point21, point22);
+                // A crossing that rounds to the origin keeps the (0.1, 0.1) mark, so that it is
+                // not taken for "no crossing".
+                if (!pointInter.IsEmpty && Convert.ToInt32(pointInter.X) == 0 && Convert.ToInt32(pointInter.Y) == 0)
+                {
+                    return new PointF(0.1f, 0.1f);
+                }
                 pointInter.X = Convert.ToInt32(pointInter.X);
                 pointInter.Y = Convert.ToInt32(pointInter.Y);
                 return pointInter;
@@ -862,7 +868,9 @@ namespace BeldeMex.Mathematics
                     pointList.Add(path.PathPoints[i]);
                 }
             }
-            if (!IfFind)
+            // Without the vertex, fewer than three points (a repeated vertex, as at a pie's centre)
+            // make no polygon to test against.
+            if (!IfFind || pointList.Count < 3)
             {
                 return KnaggyType.Error;
             }

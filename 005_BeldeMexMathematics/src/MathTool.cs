@@ -90,7 +90,16 @@ namespace BeldeMex.Mathematics
         public static float Clamp(float k1, float k2)
         {
             // tan θ = (k2 - k1)/(1 + k1*k2), in degrees. For perpendicular lines (k1*k2 = -1) the
-            // division is by zero and Atan gives ±90.
+            // division is by zero and Atan gives ±90. A vertical line's slope is infinite, and the
+            // formula's limit is taken for it: tan θ = -1/k2 or 1/k1, and 0 for two verticals.
+            if (float.IsInfinity(k1) && float.IsInfinity(k2))
+            {
+                return 0;
+            }
+            if (float.IsInfinity(k1) || float.IsInfinity(k2))
+            {
+                return (float)(Math.Atan(float.IsInfinity(k1) ? -1 / k2 : 1 / k1) / Math.PI * 180);
+            }
             return (float)(Math.Atan((k2 - k1) / (1 + k1 * k2)) / Math.PI * 180);
         }
         /// <summary>

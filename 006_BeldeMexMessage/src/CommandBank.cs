@@ -54,9 +54,9 @@ namespace BeldeMex.Message
             List<Command> _tempBank = new List<Command>();
             for (int i = 0; i < _innerBank.Count; i++)
             {
-                // Only the search text is lowercased, so a stored key with capitals never matches;
-                // an empty search text matches every entry, and a null key throws.
-                if (_innerBank[i].CommandKey.StartsWith(SimlarCommand.ToLower()))
+                // Key and search text are both lowercased, so the search ignores case; an empty
+                // search text matches every entry, and a null key throws.
+                if (_innerBank[i].CommandKey.ToLower().StartsWith(SimlarCommand.ToLower()))
                 {
                     _tempBank.Add(_innerBank[i]);
                 }

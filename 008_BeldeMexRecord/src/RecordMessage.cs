@@ -38,13 +38,12 @@ namespace BeldeMex.Record
         }
 
         /// <summary>
-        /// _isStart is never reset, so Excute still forwards to the terminated messager and Start
-        /// cannot run again.
+        /// After End, commands are dropped until Start fetches the messager again.
         /// </summary>
         public static void End()
         {
             if (_isStart)
-            { CommandFactory.Terminate(CommandMember.RecordLine); }
+            { CommandFactory.Terminate(CommandMember.RecordLine); _isStart = false; }
         } 
         #endregion
     }

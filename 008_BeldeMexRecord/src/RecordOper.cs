@@ -97,7 +97,7 @@ namespace BeldeMex.Record
             // argument becomes the step name, or "null" when there are none.
             ArrayList callValues = (object)callMsg.Properties.Values as ArrayList;
             object[] args = callValues[4] as object[];
-            if (args == null)
+            if (args == null || args.Length == 0)
             {
                 args = new object[1];
                 args[0] = "null";

@@ -100,6 +100,7 @@ namespace BeldeMex.Drawing.Operation
                     newPaths[i].Path.Transform(m);
                     _useObject.Container.Paths.Add(newPaths[i]);
                 }
+                m.Dispose();
                 // With an empty list the anchor stays at the origin and nothing is added, but a
                 // save point is still recorded.
                 _sMoritor.DrawSavePoint("Paste");

@@ -903,18 +903,19 @@ namespace BeldeMex.Drawing.Operation
                     _ellStep = toEll;
                     break;
                 case OperationType.Custom:
-                    if (TypeCon != "")
+                    if (TypeCon == "")
                     {
-                        CancelOperation();
-                        DrawCustom(TypeCon, ref key);
+                        return;
                     }
+                    CancelOperation();
+                    DrawCustom(TypeCon, ref key);
                     break;
                 default:
-                    break;
+                    return;
             }
             // The Draw methods write the new operation key into the local key through their ref
-            // argument, and it is copied to _operKey only after the switch. When the case returns
-            // early or has nothing to change, _operKey is set to -1.
+            // argument, and it is copied to _operKey only after the switch. A case with nothing to
+            // change returns before this, so the live preview keeps its key.
             _operKey = key;
         }
 

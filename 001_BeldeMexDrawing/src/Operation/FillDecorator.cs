@@ -147,8 +147,8 @@ namespace BeldeMex.Drawing.Operation
             return key;
         }
         /// <summary>
-        /// The key is used as a list index, and anything outside 0..Count-1 returns -1. Unlike the
-        /// point overload, the remaining keys are not renumbered here.
+        /// The key is used as a list index, and anything outside 0..Count-1 returns -1. As in the
+        /// point overload, the remaining keys are renumbered to match their positions.
         /// </summary>
         public int DeleteFill(int key)
         {
@@ -156,6 +156,10 @@ namespace BeldeMex.Drawing.Operation
             {
                 RegionMember member = _useObject.Container.Regions[key];
                 _useObject.Container.Regions.Remove(member);
+                for (int i = 0; i < _useObject.Container.Regions.Count; i++)
+                {
+                    _useObject.Container.Regions[i].Key = i;
+                }
                 int delKey = member.Key;
                 _monitor.RegionSavePoint("FillDelete");
                 return delKey;
@@ -698,12 +702,16 @@ namespace BeldeMex.Drawing.Operation
                     return -1;     
                 }
             }
+            // As in Fill, no region means nothing is filled.
+            if (cRegion == null)
+                return -1;
             
-            // An existing region with the same Relation string is reused rather than appended.
+            // An existing region with the same Relation string is reused rather than appended. An
+            // empty Relation, which every point fill carries, ties the region to nothing.
             RegionMember region = null;
             for (int i = 0; i < _useObject.Container.Regions.Count; i++)
             {
-                if (_useObject.Container.Regions[i].Relation == relation)
+                if (relation != "" && _useObject.Container.Regions[i].Relation == relation)
                 {
                     region = _useObject.Container.Regions[i];
                     break;
@@ -833,7 +841,8 @@ namespace BeldeMex.Drawing.Operation
                     vPath.Add(ePoint);
                 }
             }
-            if (vPath.Count == 0)
+            // A polygon needs three vertices, so fewer hits make no region.
+            if (vPath.Count < 3)
                 return -1;
 
             GraphicsPath path = new GraphicsPath();
@@ -900,7 +909,11 @@ namespace BeldeMex.Drawing.Operation
                 pen.Width = _useObject.Container.Paths[i].Pen.Width;
                 g.DrawPath(pen, _useObject.Container.Paths[i].Path);
             }
-            FindPath(Convert.ToInt32(pointNow.X), Convert.ToInt32(pointNow.Y));
+            // FindPath goes one call deeper for each pixel it reaches, so it runs on a thread whose
+            // stack has room for a whole canvas.
+            System.Threading.Thread finder = new System.Threading.Thread(() => FindPath(Convert.ToInt32(pointNow.X), Convert.ToInt32(pointNow.Y)), 1 << 30);
+            finder.Start();
+            finder.Join();
             ExplainPath();
             g.Dispose();
             _pathImage.Dispose();
@@ -920,7 +933,7 @@ namespace BeldeMex.Drawing.Operation
                 if (_checkMatrix[x, y] == 0)
                 {
                     Color color = _pathImage.GetPixel(x, y);
-                    if (color.Name == "Black")
+                    if (color.ToArgb() == Color.Black.ToArgb())
                     {
                         _pathPoint.Add(new Point(x, y));
                     }
@@ -931,7 +944,7 @@ namespace BeldeMex.Drawing.Operation
                     if (_checkMatrix[x - 1, y] == 0)
                     {
                         Color color = _pathImage.GetPixel(x - 1, y);
-                        if (color.Name == "Black")
+                        if (color.ToArgb() == Color.Black.ToArgb())
                         {
                             _pathPoint.Add(new Point(x - 1, y));
                         }
@@ -947,7 +960,7 @@ namespace BeldeMex.Drawing.Operation
                     if (_checkMatrix[x, y - 1] == 0)
                     {
                         Color color = _pathImage.GetPixel(x, y - 1);
-                        if (color.Name == "Black")
+                        if (color.ToArgb() == Color.Black.ToArgb())
                         {
                             _pathPoint.Add(new Point(x, y - 1));
                         }
@@ -963,7 +976,7 @@ namespace BeldeMex.Drawing.Operation
                     if (_checkMatrix[x + 1, y] == 0)
                     {
                         Color color = _pathImage.GetPixel(x + 1, y);
-                        if (color.Name == "Black")
+                        if (color.ToArgb() == Color.Black.ToArgb())
                         {
                             _pathPoint.Add(new Point(x + 1, y));
                         }
@@ -979,7 +992,7 @@ namespace BeldeMex.Drawing.Operation
                     if (_checkMatrix[x, y + 1] == 0)
                     {
                         Color color = _pathImage.GetPixel(x, y + 1);
-                        if (color.Name == "Black")
+                        if (color.ToArgb() == Color.Black.ToArgb())
                         {
                             _pathPoint.Add(new Point(x, y + 1));
                         }

@@ -287,14 +287,13 @@ namespace BeldeMex.Drawing.Operation
         #region 公用方法
         /// <summary>
         /// Returns false when the operation cannot start, and in that case onStartSelect is not
-        /// raised. _operation and _startPoint are set before any check, so they hold the new values
-        /// even when false is returned.
+        /// raised. _startPoint is set before any check, but _operation only once the operation
+        /// has started, so a refused one leaves nothing for InOper and EndOper to apply.
         /// </summary>
         public bool StartOper(SelectOperation operation, PointF pointNow)
         {
-            _operation = operation;
             _startPoint = pointNow;
-            switch (_operation)
+            switch (operation)
             {
                 case SelectOperation.ChangeShape:
                     if (!CheckValidate())
@@ -395,6 +394,7 @@ namespace BeldeMex.Drawing.Operation
                 case SelectOperation.ScaleSelect:
                     break;
             }
+            _operation = operation;
 
             #region 事件处理
 

@@ -240,6 +240,14 @@ namespace BeldeMex.Drawing.Operation
                     this._useObject.Container.Regions[i].Key = i;
                 }
             }
+            // Regions tied to later paths follow their paths' new keys.
+            for (int i = 0; i < this._useObject.Container.Regions.Count; i++)
+            {
+                if (this._useObject.Container.Regions[i].PathKey > key)
+                {
+                    this._useObject.Container.Regions[i].PathKey--;
+                }
+            }
             return key;
         }
 
@@ -278,6 +286,14 @@ namespace BeldeMex.Drawing.Operation
                 for (int i = regionMember.Key; i < this._useObject.Container.Regions.Count; i++)
                 {
                     this._useObject.Container.Regions[i].Key = i;
+                }
+            }
+            // Regions tied to later paths follow their paths' new keys.
+            for (int i = 0; i < this._useObject.Container.Regions.Count; i++)
+            {
+                if (this._useObject.Container.Regions[i].PathKey > member.Key)
+                {
+                    this._useObject.Container.Regions[i].PathKey--;
                 }
             }
             return member.Key;

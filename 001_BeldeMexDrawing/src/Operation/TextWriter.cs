@@ -120,9 +120,12 @@ namespace BeldeMex.Drawing.Operation
             }
             TextMember member = _useObject.Container.Texts[key];
             int returnKey = member.Key;
-            // Keys of the remaining texts are not renumbered, so once a text before the end is
-            // removed, later keys no longer match their indexes.
+            // The remaining texts are renumbered so that each key is again its index.
             _useObject.Container.Texts.Remove(member);
+            for (int i = 0; i < _useObject.Container.Texts.Count; i++)
+            {
+                _useObject.Container.Texts[i].Key = i;
+            }
             return returnKey;
         }
 		#endregion

@@ -141,7 +141,8 @@ namespace BeldeMex.Drawing.Style
 
         /// <summary>
         /// Every call builds a new brush, which the caller owns and must dispose. The result is
-        /// null when no style has been chosen or the style has no case here.
+        /// null when no style has been chosen or the style has no case here; a linear gradient
+        /// whose rectangle was never set counts as not chosen.
         /// </summary>
         public Brush GetBrush()
         {
@@ -149,10 +150,15 @@ namespace BeldeMex.Drawing.Style
             switch (_FillStyle)
             {
                 case FillStyle.LinearGradual:
+                    if (_GradualRectangel.Width == 0 || _GradualRectangel.Height == 0)
+                    {
+                        result = null;
+                        break;
+                    }
                     LinearGradientBrush linearGradientBrush = new LinearGradientBrush(_GradualRectangel, Color.Black, Color.White, _LinearGradientMode);
-                    // A ColorBlend with fewer than two positions is not applied, so the brush
-                    // keeps its black-to-white gradient across the rectangle.
-                    if (_colorBlend.Positions.Length>1)
+                    // A missing ColorBlend, or one with fewer than two positions, is not applied,
+                    // so the brush keeps its black-to-white gradient across the rectangle.
+                    if (_colorBlend != null && _colorBlend.Positions.Length>1)
                     {
                         linearGradientBrush.InterpolationColors=_colorBlend;
                     }

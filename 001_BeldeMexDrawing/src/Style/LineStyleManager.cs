@@ -101,7 +101,11 @@ namespace BeldeMex.Drawing.Style
                 pen.Alignment = PenAlignment.Center;
                 pen.DashStyle = DashStyle.Custom;
                 pen.DashOffset = _CustomLineOffset;
-                pen.DashPattern = _CustomLinePattern;
+                // With no pattern set, the custom style keeps its default solid pattern.
+                if (_CustomLinePattern != null)
+                {
+                    pen.DashPattern = _CustomLinePattern;
+                }
             }
             else if (_Pattern == LinePattern.CustomTexture)
             {
@@ -125,10 +129,16 @@ namespace BeldeMex.Drawing.Style
                 pen.Alignment = PenAlignment.Center;
                 pen.DashStyle = _SysemLineStyle;
                 pen.DashOffset = _CustomLineOffset;
-                pen.DashPattern = _CustomLinePattern;
+                if (_CustomLinePattern != null)
+                {
+                    pen.DashPattern = _CustomLinePattern;
+                }
             }
-            // Custom caps are assigned before SetLineCap, which then sets the start and end caps
-            // from the stored values.
+            // If no pattern branch matched, pen is still null here and this call throws
+            // NullReferenceException.
+            pen.SetLineCap(_StartCap, _EndCap, _DashCap);
+            // Custom caps are assigned after SetLineCap, so they take the place of the standard
+            // caps it set.
             if (_CustomStartCap!=null)
             {
                 pen.CustomStartCap = _CustomStartCap;
@@ -137,9 +147,6 @@ namespace BeldeMex.Drawing.Style
             {
                 pen.CustomEndCap = _CustomEndCap;
             }
-            // If no pattern branch matched, pen is still null here and this call throws
-            // NullReferenceException.
-            pen.SetLineCap(_StartCap, _EndCap, _DashCap);
             return pen;
         }
 

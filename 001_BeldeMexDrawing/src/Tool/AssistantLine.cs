@@ -228,10 +228,9 @@ namespace BeldeMex.Drawing.Tool
                     {
                         for (int j = 0; j < yNum; j++)
                         {
-                            // Unlike the line styles in this method, dot positions are passed
-                            // through ChangeValueToWantPixel a second time, even though step and
-                            // value are already in pixels for millimetres.
-                            graphics.DrawEllipse(_linePen, _coordinate.ChangeValueToWantPixel(_setting.DpiX,(i * step + _startInterval * value) * _setting.Scale), _coordinate.ChangeValueToWantPixel(_setting.DpiY,(j * step + _startInterval * value) * _setting.Scale), 1f, 1f);
+                            // As for the line styles in this method, step and value are already
+                            // in pixels, so the dot positions are used as they are.
+                            graphics.DrawEllipse(_linePen, (i * step + _startInterval * value) * _setting.Scale, (j * step + _startInterval * value) * _setting.Scale, 1f, 1f);
                         }
                     }
                     break;

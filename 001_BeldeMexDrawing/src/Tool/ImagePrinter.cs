@@ -140,7 +140,7 @@ namespace BeldeMex.Drawing.Tool
                 Brush strBrusha = null;
                 for (int i = 0; i < _useObject.Container.Texts.Count; i++)
                 {
-                    // A new brush is created for each text and is not disposed here.
+                    // A new brush is created for each text and disposed once it is drawn.
                     strBrusha = new SolidBrush(_useObject.Container.Texts[i].Color);
                     if (_useObject.Container.Texts[i].Angle != 0)
                     {
@@ -156,6 +156,7 @@ namespace BeldeMex.Drawing.Tool
                     {
                         g.DrawString(_useObject.Container.Texts[i].Text, _useObject.Container.Texts[i].Font, strBrusha, _useObject.Container.Texts[i].At);
                     }
+                    strBrusha.Dispose();
                 }
             }
 

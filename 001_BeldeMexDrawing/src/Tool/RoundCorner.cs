@@ -257,7 +257,9 @@ namespace BeldeMex.Drawing.Tool {
                 // Every copy of the vertex is replaced by the two cut points, so a path that
                 // repeats the vertex gets the cut more than once.
                 if (path.PathPoints[i] == pointFind) {
-                    points.Add(transit1); types.Add((byte)1);
+                    // A vertex that starts the figure hands its start type on to the first cut
+                    // point.
+                    points.Add(transit1); types.Add(path.PathTypes[i] == 0 ? (byte)0 : (byte)1);
                     points.Add(transit2); types.Add((byte)1);
                     // When the vertex was the last point, the close flag 0x80 is moved to the new
                     // last point so the figure stays closed.
@@ -496,7 +498,8 @@ namespace BeldeMex.Drawing.Tool {
                 result.AddPolygon(listPoints.ToArray());
                 return result;
             } catch {
-                return path;
+                // A copy, since callers reset the path they get back.
+                return (GraphicsPath)path.Clone();
             }
         }
     }

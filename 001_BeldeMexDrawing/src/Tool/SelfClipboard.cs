@@ -78,7 +78,7 @@ namespace BeldeMex.Drawing.Tool
                 cdata.Data = datalist;
                 // With maxLength 24 and 24 entries stored, entry 0 is removed and the count stays
                 // at 24.
-                if (dataCon.Count >= maxLength)
+                while (dataCon.Count >= maxLength)
                     dataCon.RemoveAt(0);
                 dataCon.Add(cdata);
             }
@@ -92,7 +92,7 @@ namespace BeldeMex.Drawing.Tool
                     datalist.Add(list[i]);
                 }
                 cdata.Data = datalist;
-                if (dataCon.Count >= maxLength)
+                while (dataCon.Count >= maxLength)
                     dataCon.RemoveAt(0);
                 dataCon.Add(cdata);
             }
@@ -199,7 +199,7 @@ namespace BeldeMex.Drawing.Tool
             set
             {
                 // Zero and negative values are ignored silently. Lowering the limit does not trim
-                // entries already stored; trimming happens one entry per later add.
+                // entries already stored; the next add trims down to the limit.
                 if (value > 0)
                 {
                     maxLength = value;

@@ -350,8 +350,8 @@ namespace BeldeMex.Drawing.Tool
             tempY = slope * pointNow.X + C;
             // Moves the point along whichever axis needs the smaller shift. Example: on y = x with
             // click (2,5), moving X gives (5,5) (shift 3) and moving Y gives (2,2) (shift 3); on a
-            // tie the Y-moved point is returned.
-            if (Math.Abs(pointNow.X - tempX) > Math.Abs(pointNow.Y - tempY))
+            // tie the Y-moved point is returned. A horizontal segment is reached only by moving Y.
+            if (slope != 0 && Math.Abs(pointNow.X - tempX) < Math.Abs(pointNow.Y - tempY))
             {
                 return new PointF(tempX, pointNow.Y);
             }

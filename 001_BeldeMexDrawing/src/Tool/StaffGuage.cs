@@ -205,7 +205,7 @@ namespace BeldeMex.Drawing.Tool
             float interval1;
             float interval2;
             int inNumber;
-            // The brush and pen are created on every call.
+            // The brush and pen are created on every call and disposed after the ticks are drawn.
             Brush fontBrush = new SolidBrush(_fontColor);
             Pen scalerPen = new Pen(_scaleColor, 0.1f);
             if (_staffGuageType == StaffGuageType.XAxis)
@@ -321,6 +321,8 @@ namespace BeldeMex.Drawing.Tool
                     }
                 }
             }
+            fontBrush.Dispose();
+            scalerPen.Dispose();
         }
         /// <summary>
         /// 计算刻度之间的区间

@@ -61,9 +61,11 @@ namespace BeldeMex.Drawing.Tool
 
         private string RectangleToString(RectangleF rect)
         {
-            // Location is converted and unscaled by PointToString, but Width and Height are
-            // printed as raw stored values.
-            return " Rectangle:(" + PointToString(rect.Location) + "Width:" + rect.Width.ToString() + " Height:" + rect.Height + ") ";
+            // Location is converted and unscaled by PointToString, and Width and Height the same
+            // way, so all four are in the display unit at zoom 1.
+            float width = _useObject.Coordinate.ChangePixelToWantValue(_setting.DpiX, rect.Width) / _setting.Scale;
+            float height = _useObject.Coordinate.ChangePixelToWantValue(_setting.DpiY, rect.Height) / _setting.Scale;
+            return " Rectangle:(" + PointToString(rect.Location) + "Width:" + width.ToString() + " Height:" + height + ") ";
         }
 
         private string BrushToString(Brush brush)
@@ -82,8 +84,17 @@ namespace BeldeMex.Drawing.Tool
             {
                 LinearGradientBrush br = brush as LinearGradientBrush;
                 // Reading InterpolationColors on a gradient brush that has no interpolation
-                // colours set can throw from GDI+.
-                return "LinearGradientBrush:" + ColorBlendToString(br.InterpolationColors) + " WrapMode: " + WrapMode.GetName(typeof(WrapMode), br.WrapMode);
+                // colours set throws from GDI+; such a plain gradient shows its two colours.
+                string colors;
+                try
+                {
+                    colors = ColorBlendToString(br.InterpolationColors);
+                }
+                catch
+                {
+                    colors = ColorToString(br.LinearColors[0]) + ColorToString(br.LinearColors[1]);
+                }
+                return "LinearGradientBrush:" + colors + " WrapMode: " + WrapMode.GetName(typeof(WrapMode), br.WrapMode);
             }
             else if (brush is PathGradientBrush)
             {

@@ -18,6 +18,8 @@ namespace BeldeMex.Drawing.Style.Filter
             // This is a 3x3 sharpening kernel whose weights add up to 1, so a flat area keeps its
             // colour. For example, a uniform value of 100 gives 9*100 - 8*100 = 100.
             int[] mask = new int[9] { -1, -1, -1, -1, 9, -1, -1, -1, -1 };
+            // The windows read an unchanged copy, so each result lands on its own centre pixel.
+            Bitmap source = new Bitmap(image);
             // The outer one-pixel border is skipped so that every neighbour read stays inside the
             // image. Images narrower or shorter than 3 pixels are returned unchanged.
             for (int i = 1, R, G, B; i < image.Width - 1; i++)
@@ -30,7 +32,7 @@ namespace BeldeMex.Drawing.Style.Filter
                     {
                         for (int b = -1; b <= 1; b++)
                         {
-                            pixel = image.GetPixel(i + b, j + a);
+                            pixel = source.GetPixel(i + b, j + a);
                             R += pixel.R * mask[index];
                             G += pixel.G * mask[index];
                             B += pixel.B * mask[index];
@@ -45,13 +47,11 @@ namespace BeldeMex.Drawing.Style.Filter
                     G = G < 0 ? 0 : G;
                     B = B > 255 ? 255 : B;
                     B = B < 0 ? 0 : B;
-                    // The result is written to the upper-left neighbour of the centre pixel, in
-                    // the same bitmap that is being read. Later windows therefore read pixels that
-                    // have already been filtered, and the image shifts by one pixel. Alpha is
-                    // reset to opaque.
-                    image.SetPixel(i - 1, j - 1, System.Drawing.Color.FromArgb(R, G, B));
+                    // Alpha is reset to opaque.
+                    image.SetPixel(i, j, System.Drawing.Color.FromArgb(R, G, B));
                 }
             }
+            source.Dispose();
             return image;
         }
 

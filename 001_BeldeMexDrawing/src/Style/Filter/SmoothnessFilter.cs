@@ -19,6 +19,8 @@ namespace BeldeMex.Drawing.Style.Filter
             // 3x3 Gaussian-style kernel whose weights add up to 16, hence the division by 16
             // below; e.g. a flat area of value 100 stays 100.
             int[] matrix = new int[] { 1, 2, 1, 2, 4, 2, 1, 2, 1 };
+            // The windows read an unchanged copy, so each result lands on its own centre pixel.
+            Bitmap source = new Bitmap(image);
             // Border pixels are skipped so the 3x3 window never reads outside the bitmap.
             for (int i = 1; i < image.Width - 1; i++)
                 for (int j = 1; j < image.Height - 1; j++)
@@ -28,9 +30,7 @@ namespace BeldeMex.Drawing.Style.Filter
                     for (int c = -1; c <= 1; c++)
                         for (int m = -1; m <= 1; m++)
                         {
-                            // The bitmap is read and written in place while scanning, so later
-                            // windows already see smoothed values.
-                            nowColor = image.GetPixel(i + m, j + c);
+                            nowColor = source.GetPixel(i + m, j + c);
                             r += nowColor.R * matrix[index];
                             g += nowColor.G * matrix[index];
                             b += nowColor.B * matrix[index];
@@ -45,10 +45,9 @@ namespace BeldeMex.Drawing.Style.Filter
                     g = g < 0 ? 0 : g;
                     b = b > 255 ? 255 : b;
                     b = b < 0 ? 0 : b;
-                    // The result is written one pixel up and to the left of the window centre,
-                    // which shifts the image by one pixel toward the top-left.
-                    image.SetPixel(i - 1, j - 1, Color.FromArgb(r, g, b));
+                    image.SetPixel(i, j, Color.FromArgb(r, g, b));
                 }
+            source.Dispose();
             return image;
 
         }
