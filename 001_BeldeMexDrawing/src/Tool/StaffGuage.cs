@@ -205,9 +205,11 @@ namespace BeldeMex.Drawing.Tool
             float interval1;
             float interval2;
             int inNumber;
-            // The brush and pen are created on every call and disposed after the ticks are drawn.
+            // The brush, pen and label font are created on every call and disposed after the ticks
+            // are drawn.
             Brush fontBrush = new SolidBrush(_fontColor);
             Pen scalerPen = new Pen(_scaleColor, 0.1f);
+            Font labelFont = new Font("Arial", 24, FontStyle.Regular, GraphicsUnit.Document);
             if (_staffGuageType == StaffGuageType.XAxis)
             {
                 // The tick count comes from the drawing width in the ruler unit, before the
@@ -245,13 +247,13 @@ namespace BeldeMex.Drawing.Tool
                         {
                             // Numbers of two or more digits are moved back 4 units and single
                             // digits 3, so that the text sits roughly centered on its tick.
-                            g.DrawString(i.ToString(), new Font("Arial", 24, FontStyle.Regular, GraphicsUnit.Document), fontBrush, new PointF((interval1 * i - 4) * _paintSetting.Scale, 1));
+                            g.DrawString(i.ToString(), labelFont, fontBrush, new PointF((interval1 * i - 4) * _paintSetting.Scale, 1));
                         }
                         else
                         {
                             if (i != 0)
                             {
-                                g.DrawString(i.ToString(), new Font("Arial", 24, FontStyle.Regular, GraphicsUnit.Document), fontBrush, new PointF((interval1 * i - 3) * _paintSetting.Scale, 1));
+                                g.DrawString(i.ToString(), labelFont, fontBrush, new PointF((interval1 * i - 3) * _paintSetting.Scale, 1));
                             }
                         }
                         g.ScaleTransform(_paintSetting.Scale, 1);
@@ -298,13 +300,13 @@ namespace BeldeMex.Drawing.Tool
                         g.ResetTransform();
                         if (i >= 10)
                         {
-                            g.DrawString(i.ToString(), new Font("Arial", 24, FontStyle.Regular, GraphicsUnit.Document), fontBrush, new PointF(0, (interval1 * i - 4) * _paintSetting.Scale), _drawFormat);
+                            g.DrawString(i.ToString(), labelFont, fontBrush, new PointF(0, (interval1 * i - 4) * _paintSetting.Scale), _drawFormat);
                         }
                         else
                         {
                             if (i != 0)
                             {
-                                g.DrawString(i.ToString(), new Font("Arial", 24, FontStyle.Regular, GraphicsUnit.Document), fontBrush, new PointF(0, (interval1 * i - 3) * _paintSetting.Scale), _drawFormat);
+                                g.DrawString(i.ToString(), labelFont, fontBrush, new PointF(0, (interval1 * i - 3) * _paintSetting.Scale), _drawFormat);
                             }
                         }
                         g.ScaleTransform(1, _paintSetting.Scale);
@@ -323,6 +325,7 @@ namespace BeldeMex.Drawing.Tool
             }
             fontBrush.Dispose();
             scalerPen.Dispose();
+            labelFont.Dispose();
         }
         /// <summary>
         /// 计算刻度之间的区间
