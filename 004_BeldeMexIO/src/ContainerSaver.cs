@@ -129,8 +129,8 @@ namespace BeldeMex.IO
                 attrib.InnerText = element.Texts[i].Text;
                 eleText.Attributes.Append(attrib);
                 attrib = xmlDoc.CreateAttribute("At");
-                // Position is written as "x,y" with "." for decimals in every culture, for example (12.5, 40)
-                // gives "12.5,40".
+                // Position is written as "x,y" with "." for decimals in every culture, for example
+                // (12.5, 40) gives "12.5,40".
                 attrib.InnerText = element.Texts[i].At.X.ToString(CultureInfo.InvariantCulture) + "," + element.Texts[i].At.Y.ToString(CultureInfo.InvariantCulture);
                 eleText.Attributes.Append(attrib);
                 attrib = xmlDoc.CreateAttribute("Angle");

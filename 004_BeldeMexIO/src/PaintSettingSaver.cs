@@ -157,7 +157,8 @@ namespace BeldeMex.IO
             {
                 XmlElement m = mXmlDoc.CreateElement("RotatePoint");
                 mAtt = mXmlDoc.CreateAttribute("RotatePoint");
-                // Point is stored as "X,Y" with "." for decimals in every culture, for example "12.5,40".
+                // Point is stored as "X,Y" with "." for decimals in every culture, for example
+                // "12.5,40".
                 mAtt.Value = paintsetting.RotatePoints[i].X.ToString(CultureInfo.InvariantCulture)+"," +paintsetting.RotatePoints [i].Y.ToString (CultureInfo.InvariantCulture);
                 m.Attributes.Append(mAtt);
                 mAtt = mXmlDoc.CreateAttribute("RotateAngle");
