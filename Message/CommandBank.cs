@@ -21,14 +21,14 @@ namespace BeldeMex.Message
             command.CommandKey = CommandBank.LOAD_KEY;
             command.CommandText = "LoadAll";
             command.CommandType = "Load";
-            CommandMessager meesager = CommandFactory.GetInstance(CommandMember.Me);
+            CommandMessager messager = CommandFactory.GetInstance(CommandMember.Me);
             // Handlers run synchronously here, so any command they add during this broadcast is
             // already stored when Excute returns.
-            meesager.Excute(command);
+            messager.Excute(command);
             // If no other member holds the messenger, this drops the shared instance and with it
             // every subscribed handler.
             CommandFactory.Terminate(CommandMember.Me);
-            meesager = null;
+            messager = null;
         }
 
         /// <summary>
