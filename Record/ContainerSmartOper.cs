@@ -26,7 +26,7 @@ namespace BeldeMex.Record
             {
                 texts[i] = container.Texts[i].Clone();
             }
-            return (object)new object[] { paths, regions, texts };
+            return new object[] { paths, regions, texts };
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace BeldeMex.Record
     /// <summary>
     /// The flag tells listeners whether the current step changed.
     /// </summary>
-    public delegate void RecordUpdateHandle(bool ifChangeStpe);
+    public delegate void RecordUpdateHandle(bool ifChangeStep);
     public enum RecordStatus
     {
         UnCover, Cover
@@ -40,14 +40,14 @@ namespace BeldeMex.Record
             _setting = setting;
             _messager = CommandFactory.GetInstance(CommandMember.Recorder);
             _messager.onReceived += new ReceiveMessager(_messager_onReceived);
-            IniReord();
+            InitRecord();
         }
 
         #region method
         /// <summary>
         /// Discards all history and makes the present drawing the single original step at index 0.
         /// </summary>
-        public void IniReord()
+        public void InitRecord()
         {
             _context.Operation.Clear();
             RecordItem record = new RecordItem();
@@ -67,8 +67,8 @@ namespace BeldeMex.Record
             // Only reports for this project carrying the call and return messages are recorded.
             if (command.Receiver == CommandMember.Recorder
                 && command.CommandText == _projectName
-                && (object[])command.CommandObject != null
-                && ((object[])command.CommandObject).Length == 2)
+                && command.CommandObject != null
+                && command.CommandObject.Length == 2)
             {
                 RecordIt(command);
             }
@@ -92,10 +92,10 @@ namespace BeldeMex.Record
         {
             RecordItem record = new RecordItem();
             record.Key = DateTime.Now.Ticks.ToString() + command.CommandText;
-            IMessage callMsg = ((object[])command.CommandObject)[0] as IMessage;
+            IMessage callMsg = command.CommandObject[0] as IMessage;
             // Entry 4 of the call message properties is read as the argument array; its first
             // argument becomes the step name, or "null" when there are none.
-            ArrayList callValues = (object)callMsg.Properties.Values as ArrayList;
+            ArrayList callValues = callMsg.Properties.Values as ArrayList;
             object[] args = callValues[4] as object[];
             if (args == null || args.Length == 0)
             {
