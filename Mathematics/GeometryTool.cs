@@ -52,10 +52,10 @@ namespace BeldeMex.Mathematics
         public static float UprightnessSlope(PointF point1, PointF point2)
         {
             float slope = LineSlope(point1, point2);
-            return -MathTool.CountDown(slope);
+            return -MathTool.Reciprocal(slope);
         }
         //求三角形的外心
-        public static PointF BaryCenterOfThreePoint(PointF point1, PointF point2, PointF point3)//求三角形的外心
+        public static PointF CircumCenterOfThreePoint(PointF point1, PointF point2, PointF point3)//求三角形的外心
         {
             // Finds where the perpendicular bisectors of sides 1-2 and 1-3 cross. Equal
             // perpendicular slopes mean the three points are collinear, so there is no unique
@@ -142,7 +142,7 @@ namespace BeldeMex.Mathematics
         /// <summary>
         /// Centroid: the mean of the three vertices. For (0,0), (3,0), (0,3) it gives (1,1).
         /// </summary>
-        public static PointF BaryCenterOfThreePoint2(PointF point1, PointF point2, PointF point3)//求三角形的重心
+        public static PointF BaryCenterOfThreePoint(PointF point1, PointF point2, PointF point3)//求三角形的重心
         {
             PointF pointTriCenter = PointF.Empty;
             pointTriCenter.X = (point1.X + point2.X + point3.X) / 3;
@@ -150,13 +150,13 @@ namespace BeldeMex.Mathematics
             return pointTriCenter;
         }
         //计算两条直线交叉角度的正切值
-        public static float ClampFormForePoint(PointF point1, PointF point2, PointF point3, PointF point4)
+        public static float IncludedAngleFromFourPoints(PointF point1, PointF point2, PointF point3, PointF point4)
         {
             //计算直线1的斜率
             float slope1 = LineSlope(point1, point2);
             //计算直线2的斜率
             float slope2 = LineSlope(point3, point4);
-            float cluma = 0;//角度计算值
+            float angle = 0;//角度计算值
             //两直线都垂直
             if (float.IsInfinity(slope1) && float.IsInfinity(slope2))
             {
@@ -165,22 +165,22 @@ namespace BeldeMex.Mathematics
             //直线1垂直
             if (float.IsInfinity(slope1) && !float.IsInfinity(slope2))
             {
-                cluma = CalPosAngle(slope2) - 90;
-                return cluma;
+                angle = CalPosAngle(slope2) - 90;
+                return angle;
             }
             //直线2垂直
             if (!float.IsInfinity(slope1) && float.IsInfinity(slope2))
             {
-                cluma = 90 - CalPosAngle(slope1);
-                return cluma;
+                angle = 90 - CalPosAngle(slope1);
+                return angle;
             }
             //两直线平行
             if (slope1 == slope2)
             {
                 return 0;
             }
-            cluma = MathTool.Clamp(slope1, slope2);
-            return cluma;
+            angle = MathTool.IncludedAngle(slope1, slope2);
+            return angle;
         }
         //求以某点为对称中心的另外一点的坐标
         public static PointF SymmetryPoint(PointF pointRef, PointF point1)
@@ -366,8 +366,8 @@ namespace BeldeMex.Mathematics
             // Half of base times height, with base 1-2 and height the distance from point3. The
             // height is rounded to one decimal by DistanceOfPointToLine.
             float distance = DistanceOfPointToLine(point1, point2, point3);
-            float distanc1 = TwoPointDistance(point1, point2);
-            return distance * distanc1 / 2;
+            float distance1 = TwoPointDistance(point1, point2);
+            return distance * distance1 / 2;
         }
         //求多边形的重心,传入的是按照顺序距离的坐标值
         public static PointF BaryCenterOfPolygon(PointF[] points)
@@ -676,17 +676,17 @@ namespace BeldeMex.Mathematics
             float slope2 = LineSlope(pointAngle, point2);
             // Both angles lie in [0, 180), so averaging them bisects the angle between the two
             // lines, not necessarily between the two rays.
-            float anagle1 = CalPosAngle(slope1);
+            float angle1 = CalPosAngle(slope1);
             float angle2 = CalPosAngle(slope2);
-            if (anagle1 == angle2)
+            if (angle1 == angle2)
             {
                 return slope1;
             }
-            if (float.IsInfinity(anagle1) && float.IsInfinity(slope2))
+            if (float.IsInfinity(angle1) && float.IsInfinity(slope2))
             {
                 return slope1;
             }
-            return CalPosSlope((anagle1 + angle2) / 2);
+            return CalPosSlope((angle1 + angle2) / 2);
         }
 
         /// <summary>
@@ -795,7 +795,7 @@ namespace BeldeMex.Mathematics
                 float b = -2 * center.X + 2 * lineSlope * lineStep - 2 * lineSlope * center.Y;
                 float c = -2 * lineStep * center.Y + center.Y * center.Y + lineStep * lineStep
                     + center.X * center.X - radius * radius;
-                float[] res = MathTool.BinaryEquation(a, b, c);
+                float[] res = MathTool.QuadraticEquation(a, b, c);
                 if (res == null)
                 {
                     return null;
@@ -902,7 +902,7 @@ namespace BeldeMex.Mathematics
             }
             else if (pointAt.X < center.X && pointAt.Y > center.Y)
             {
-                angle = angle;
+                // Below and to the left of the centre the angle stands as it is.
             }
             else if (angle % 180 == 0)
             {
@@ -929,7 +929,7 @@ namespace BeldeMex.Mathematics
             return angle;
         }
         //计算出顺时针旋转的角度
-        public static float DeasilClampAngle(PointF center,PointF point1
+        public static float DeasilIncludedAngle(PointF center,PointF point1
             ,PointF point2,out float startAngle,out PointF pointUse)
         {
             pointUse = PointF.Empty;
@@ -944,7 +944,7 @@ namespace BeldeMex.Mathematics
             }
             startAngle = DeasilStartAngle(center, pointUse);
             
-            float angle = ClampFormForePoint(center, point1, center, point2);
+            float angle = IncludedAngleFromFourPoints(center, point1, center, point2);
             // The angle between lines is acute, so it is flipped to 180 minus itself when the
             // corner is obtuse.
             if (GeometryTool.AngleType(center, point1, point2) == TriangleType.Obtuse )

@@ -9,7 +9,7 @@ namespace BeldeMex.Mathematics
         /// </summary>
         /// <param name="f"></param>
         /// <returns></returns>
-        public static float CountDown(float f)
+        public static float Reciprocal(float f)
         {
             // Reciprocal: infinity gives 0 and zero gives PositiveInfinity, so a perpendicular of
             // a vertical or horizontal line stays usable.
@@ -87,7 +87,7 @@ namespace BeldeMex.Mathematics
             return (y2 - y1) / (x2 - x1);
         }
         //计算出两条直线的夹角
-        public static float Clamp(float k1, float k2)
+        public static float IncludedAngle(float k1, float k2)
         {
             // tan θ = (k2 - k1)/(1 + k1*k2), in degrees. For perpendicular lines (k1*k2 = -1) the
             // division is by zero and Atan gives ±90. A vertical line's slope is infinite, and the
@@ -109,7 +109,7 @@ namespace BeldeMex.Mathematics
         /// <param name="b"></param>
         /// <param name="c"></param>
         /// <returns></returns>
-        public static float[] BinaryEquation(float a,float b,float c)
+        public static float[] QuadraticEquation(float a,float b,float c)
         {
             // Negative discriminant gives null. A zero discriminant gives two equal roots. Here a
             // is never 0 when called from IntersectInLineAndRound.

@@ -2984,7 +2984,7 @@ namespace BeldeMex.Drawing.Operation
         private float CalSweepangle(PointF pointNow)
         {
             float sweepangle = 0;
-            sweepangle = GeometryTool.ClampFormForePoint(_arcPoint3, _arcCenter, pointNow, _arcCenter);
+            sweepangle = GeometryTool.IncludedAngleFromFourPoints(_arcPoint3, _arcCenter, pointNow, _arcCenter);
             // NaN from the angle helper is handled as a point straight above or below the centre,
             // giving -90 or +90. Infinity gives a sweep of 0, and the method returns before the
             // side tests below.
@@ -3209,7 +3209,7 @@ namespace BeldeMex.Drawing.Operation
             // is measured from 0 degrees in the drawing's clockwise coordinate system.
             refPoint.X = _arcCenter.X + width / 2;
             refPoint.Y = _arcCenter.Y;
-            startangle = GeometryTool.ClampFormForePoint(_arcCenter, refPoint, _arcCenter, _arcPoint3);
+            startangle = GeometryTool.IncludedAngleFromFourPoints(_arcCenter, refPoint, _arcCenter, _arcPoint3);
             if (float.IsNaN(startangle))
             {
                 if (_arcPoint3.Y < _arcCenter.Y)

@@ -512,7 +512,7 @@ namespace BeldeMex.Drawing.Operation
                     // The angle between the vectors pivot→start and pivot→cursor. An infinite
                     // result is treated as no rotation. A NaN result is resolved to ±90 depending
                     // on which side of the pivot the cursor is.
-                    float angle = GeometryTool.ClampFormForePoint(_rotateRefPoint, _startPoint, _rotateRefPoint, pointNow);
+                    float angle = GeometryTool.IncludedAngleFromFourPoints(_rotateRefPoint, _startPoint, _rotateRefPoint, pointNow);
                     if (Single.IsInfinity(angle))
                     {
                         angle = 0;
@@ -690,7 +690,7 @@ namespace BeldeMex.Drawing.Operation
                     break;
 
                 case SelectOperation.RotateShape:
-                    float angle = GeometryTool.ClampFormForePoint(_rotateRefPoint, _startPoint, _rotateRefPoint, pointNow);
+                    float angle = GeometryTool.IncludedAngleFromFourPoints(_rotateRefPoint, _startPoint, _rotateRefPoint, pointNow);
                     if (Single.IsInfinity(angle))
                     {
                         angle = 0;

@@ -295,7 +295,7 @@ namespace BeldeMex.Drawing.Tool {
                 byPoints = false;
             }
 
-            float angleCenter = GeometryTool.ClampFormForePoint(pointFind, pointLast, pointFind, pointNext);//计算角平分角
+            float angleCenter = GeometryTool.IncludedAngleFromFourPoints(pointFind, pointLast, pointFind, pointNext);//计算角平分角
             // For an obtuse angle the supplement is taken so that angleCenter is the full interior
             // angle used below.
             if (GeometryTool.AngleType(pointFind, pointLast, pointNext) == TriangleType.Obtuse) {//钝角补角
@@ -382,7 +382,7 @@ namespace BeldeMex.Drawing.Tool {
             float transitStart = 0f;
             // transitPoint tells which tangent point the clockwise sweep starts from; the order of
             // the edge pieces below follows it so the arc runs from one edge into the other.
-            float transitClamp = GeometryTool.DeasilClampAngle(pointIntersect, lastIntersectPoint, nextIntersectPoint, out transitStart, out transitPoint);//角度弧度顺时针方向，正式
+            float transitAngle = GeometryTool.DeasilIncludedAngle(pointIntersect, lastIntersectPoint, nextIntersectPoint, out transitStart, out transitPoint);//角度弧度顺时针方向，正式
             //转化路径
             path.StartFigure();
             // The arc is drawn in the square of side 2 * CornerValue centred on the arc centre.
@@ -392,7 +392,7 @@ namespace BeldeMex.Drawing.Tool {
                 beforePath.Reset();
                 beforePath.AddLine(pointLast, lastIntersectPoint);
                 beforePath.StartFigure();
-                beforePath.AddArc(arcLeft, arcTop, 2f * _cornerValue, 2f * _cornerValue, transitStart, transitClamp);
+                beforePath.AddArc(arcLeft, arcTop, 2f * _cornerValue, 2f * _cornerValue, transitStart, transitAngle);
                 beforePath.StartFigure();
                 beforePath.AddLine(nextIntersectPoint, pointNext);
                 beforePath.StartFigure();
@@ -400,7 +400,7 @@ namespace BeldeMex.Drawing.Tool {
                 beforePath.Reset();
                 beforePath.AddLine(pointNext, nextIntersectPoint);
                 beforePath.StartFigure();
-                beforePath.AddArc(arcLeft, arcTop, 2f * _cornerValue, 2f * _cornerValue, transitStart, transitClamp);
+                beforePath.AddArc(arcLeft, arcTop, 2f * _cornerValue, 2f * _cornerValue, transitStart, transitAngle);
                 beforePath.StartFigure();
                 beforePath.AddLine(pointLast, lastIntersectPoint);
                 beforePath.StartFigure();
