@@ -34,7 +34,7 @@ namespace BeldeMex.IO
 
                 sourceBytes = new byte[(int)sourceStream.Length];
 
-                int BytesRead = sourceStream.Read(sourceBytes, 0, (int)sourceBytes.Length);
+                int BytesRead = sourceStream.Read(sourceBytes, 0, sourceBytes.Length);
 
                 // A single Read call may return fewer bytes than asked for; a short read is
                 // treated as failure and surfaces as CompressException.
@@ -90,7 +90,7 @@ namespace BeldeMex.IO
                 sourceBytes = new byte[(int)source.Length];
                 source.Position = 0;
 
-                int BytesRead = source.Read(sourceBytes, 0, (int)sourceBytes.Length);
+                int BytesRead = source.Read(sourceBytes, 0, sourceBytes.Length);
                 if (BytesRead != sourceBytes.Length)
                 {
                     throw new ApplicationException();

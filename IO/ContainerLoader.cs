@@ -614,7 +614,7 @@ namespace BeldeMex.IO
             return false;
         }
 
-        // 七：反序列化图像
+        // 反序列化图像
         private Image StringToImage(string value)
         {
             // The image is stored as comma-separated decimal bytes, for example "137,80,78" gives
@@ -634,7 +634,7 @@ namespace BeldeMex.IO
             return image;
         }
 
-        //六,反序列化PointF
+        //反序列化PointF
         private PointF StringToPointF(string value)
         {
             // Returns empty when the input is empty or when it does not have exactly two
@@ -674,7 +674,7 @@ namespace BeldeMex.IO
             return ColorArray;
         }
 
-        //三,反序列化矩形
+        //反序列化矩形
         private RectangleF StringToRectangleF(string value)
         {
             // Four values are x, y, width, height. Any other count gives an empty rectangle, with
@@ -689,7 +689,7 @@ namespace BeldeMex.IO
             return rect;
         }
 
-        //二,反序列化浮点数组
+        //反序列化浮点数组
         private float[] StringToFloatArray(string value)
         {
             if (value == "")
@@ -698,17 +698,17 @@ namespace BeldeMex.IO
             }
 
             string[] array = value.Split(new char[1] { ',' });
-            float[] array1 = new float[array.Length];
+            float[] values = new float[array.Length];
 
             for (int i = 0; i < array.Length; i++)
             {
-                array1[i] = float.Parse(array[i], CultureInfo.InvariantCulture);
+                values[i] = float.Parse(array[i], CultureInfo.InvariantCulture);
             }
 
-            return array1;
+            return values;
         }
 
-        //一,反序列化颜类型
+        //反序列化颜类型
         private Color StringToColor(string value)
         {
             if (value == "")
@@ -742,9 +742,9 @@ namespace BeldeMex.IO
             PointF[] PointArray = new PointF[array.Length];
             for (int i = 0; i < array.Length; i++)
             {
-                string[] array1 = array[i].Split(new char[1] { ',' });
-                PointArray[i].X = float.Parse(array1[0], CultureInfo.InvariantCulture);
-                PointArray[i].Y = float.Parse(array1[1], CultureInfo.InvariantCulture);
+                string[] xy = array[i].Split(new char[1] { ',' });
+                PointArray[i].X = float.Parse(xy[0], CultureInfo.InvariantCulture);
+                PointArray[i].Y = float.Parse(xy[1], CultureInfo.InvariantCulture);
             }
          
             return PointArray;

@@ -15,19 +15,19 @@ namespace BeldeMex.IO
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             doc.Load(stream);
-            XmlNodeList pathss = doc.SelectNodes("Paths/Path");
-            GraphicsPath[] paths = new GraphicsPath[pathss.Count];
-            for(int i=0;i<pathss.Count;i++)
+            XmlNodeList pathNodes = doc.SelectNodes("Paths/Path");
+            GraphicsPath[] paths = new GraphicsPath[pathNodes.Count];
+            for(int i=0;i<pathNodes.Count;i++)
             {
                 PointF[] points = null;
                 byte[] types = null;
-                if (ContainAttInElement(pathss[i], "Points"))
+                if (ContainAttInElement(pathNodes[i], "Points"))
                 {
-                    points = StringToPointFArray(pathss[i].Attributes["Points"].InnerText.Trim());
+                    points = StringToPointFArray(pathNodes[i].Attributes["Points"].InnerText.Trim());
                 }
-                if (ContainAttInElement(pathss[i], "Types"))
+                if (ContainAttInElement(pathNodes[i], "Types"))
                 {
-                    types = StringToByteArray(pathss[i].Attributes["Types"].InnerText.Trim());
+                    types = StringToByteArray(pathNodes[i].Attributes["Types"].InnerText.Trim());
                 }
                 // An empty path is saved with empty Points and Types, and comes back empty.
                 paths[i] = points == null ? new GraphicsPath() : new GraphicsPath(points, types);
@@ -41,11 +41,11 @@ namespace BeldeMex.IO
             {
                 return null;
             }
-            string[] pointss = value.Split('@');
-            PointF[] points = new PointF[pointss.Length];
-            for (int i = 0; i < pointss.Length; i++)
+            string[] pointTexts = value.Split('@');
+            PointF[] points = new PointF[pointTexts.Length];
+            for (int i = 0; i < pointTexts.Length; i++)
             {
-                string[] xy = pointss[i].Split(',');
+                string[] xy = pointTexts[i].Split(',');
                 points[i].X = float.Parse(xy[0], CultureInfo.InvariantCulture);
                 points[i].Y = float.Parse(xy[1], CultureInfo.InvariantCulture);
             }

@@ -27,7 +27,7 @@ namespace BeldeMex.IO
         /// </summary>
         public string Name;
 
-        internal int GetBitLength()
+        internal int GetByteLength()
         {
             return 8 + 8 + 2 + Encoding.UTF8.GetBytes(Name).Length;
         }
@@ -38,7 +38,7 @@ namespace BeldeMex.IO
         /// <returns></returns>
         internal byte[] ToByteArray()
         {
-            byte[] data = new byte[GetBitLength()];
+            byte[] data = new byte[GetByteLength()];
 
             byte[] values= BitConverter.GetBytes(this.Position);
             data[0] = values[0];

@@ -56,13 +56,13 @@ namespace BeldeMex.IO
             {
                 // A colour whose text does not split into exactly four parts is skipped and the
                 // default is kept, but a part that is not a 0–255 number throws.
-                string[] abc = mXml["PaintSetting"].Attributes["BackColor"].InnerText.Split(',');
-                if (abc.Length == 4)
+                string[] argb = mXml["PaintSetting"].Attributes["BackColor"].InnerText.Split(',');
+                if (argb.Length == 4)
                 {
-                    paintsetting.BackColor = Color.FromArgb(Byte.Parse(abc[0]), 
-                        Byte.Parse(abc[1]), 
-                        Byte.Parse(abc[2]), 
-                        Byte.Parse(abc[3]));
+                    paintsetting.BackColor = Color.FromArgb(Byte.Parse(argb[0]), 
+                        Byte.Parse(argb[1]), 
+                        Byte.Parse(argb[2]), 
+                        Byte.Parse(argb[3]));
                 }
             }
             if (ContainAttInElement(mXml["PaintSetting"], "Unit"))
@@ -97,57 +97,57 @@ namespace BeldeMex.IO
             }
             if (ContainAttInElement(mXml["PaintSetting"], "AssistantLineColor"))
             {
-                string[] abc = mXml["PaintSetting"].Attributes["AssistantLineColor"].InnerText.Trim().Split(',');
-                if (abc.Length == 4)
+                string[] argb = mXml["PaintSetting"].Attributes["AssistantLineColor"].InnerText.Trim().Split(',');
+                if (argb.Length == 4)
                 {
-                    paintsetting.AssistantLineColor = Color.FromArgb(Byte.Parse(abc[0]), 
-                        Byte.Parse(abc[1]), 
-                        Byte.Parse(abc[2]), 
-                        Byte.Parse(abc[3]));
+                    paintsetting.AssistantLineColor = Color.FromArgb(Byte.Parse(argb[0]), 
+                        Byte.Parse(argb[1]), 
+                        Byte.Parse(argb[2]), 
+                        Byte.Parse(argb[3]));
                 }
             }
             if (ContainAttInElement(mXml["PaintSetting"], "StaffGuageBackColor"))
             {
-                string[] abc = mXml["PaintSetting"].Attributes["StaffGuageBackColor"].InnerText.Trim().Split(',');
-                if (abc.Length == 4)
+                string[] argb = mXml["PaintSetting"].Attributes["StaffGuageBackColor"].InnerText.Trim().Split(',');
+                if (argb.Length == 4)
                 {
-                    paintsetting.StaffGuageBackColor = Color.FromArgb(Byte.Parse(abc[0]), 
-                        Byte.Parse(abc[1]), 
-                        Byte.Parse(abc[2]), 
-                        Byte.Parse(abc[3]));
+                    paintsetting.StaffGuageBackColor = Color.FromArgb(Byte.Parse(argb[0]), 
+                        Byte.Parse(argb[1]), 
+                        Byte.Parse(argb[2]), 
+                        Byte.Parse(argb[3]));
                 }
             }
             if (ContainAttInElement(mXml["PaintSetting"], "StaffGuageFontColor"))
             {
-                string[] abc = mXml["PaintSetting"].Attributes["StaffGuageFontColor"].InnerText.Trim().Split(',');
-                if (abc.Length == 4)
+                string[] argb = mXml["PaintSetting"].Attributes["StaffGuageFontColor"].InnerText.Trim().Split(',');
+                if (argb.Length == 4)
                 {
-                    paintsetting.StaffGuageFontColor = Color.FromArgb(Byte.Parse(abc[0]),
-                        Byte.Parse(abc[1]),
-                        Byte.Parse(abc[2]),
-                        Byte.Parse(abc[3]));
+                    paintsetting.StaffGuageFontColor = Color.FromArgb(Byte.Parse(argb[0]),
+                        Byte.Parse(argb[1]),
+                        Byte.Parse(argb[2]),
+                        Byte.Parse(argb[3]));
                 }
             }
             if (ContainAttInElement(mXml["PaintSetting"], "StaffGuagePointColor"))
             {
-                string[] abc = mXml["PaintSetting"].Attributes["StaffGuagePointColor"].InnerText.Trim().Split(',');
-                if (abc.Length == 4)
+                string[] argb = mXml["PaintSetting"].Attributes["StaffGuagePointColor"].InnerText.Trim().Split(',');
+                if (argb.Length == 4)
                 {
-                    paintsetting.StaffGuagePointColor = Color.FromArgb(Byte.Parse(abc[0]),
-                        Byte.Parse(abc[1]),
-                        Byte.Parse(abc[2]),
-                        Byte.Parse(abc[3]));
+                    paintsetting.StaffGuagePointColor = Color.FromArgb(Byte.Parse(argb[0]),
+                        Byte.Parse(argb[1]),
+                        Byte.Parse(argb[2]),
+                        Byte.Parse(argb[3]));
                 }
             }
             if (ContainAttInElement(mXml["PaintSetting"], "StaffGuageScaleColor"))
             {
-                string[] abc = mXml["PaintSetting"].Attributes["StaffGuageScaleColor"].InnerText.Trim().Split(',');
-                if (abc.Length == 4)
+                string[] argb = mXml["PaintSetting"].Attributes["StaffGuageScaleColor"].InnerText.Trim().Split(',');
+                if (argb.Length == 4)
                 {
-                    paintsetting.StaffGuageScaleColor = Color.FromArgb(Byte.Parse(abc[0]),
-                        Byte.Parse(abc[1]),
-                        Byte.Parse(abc[2]),
-                        Byte.Parse(abc[3]));
+                    paintsetting.StaffGuageScaleColor = Color.FromArgb(Byte.Parse(argb[0]),
+                        Byte.Parse(argb[1]),
+                        Byte.Parse(argb[2]),
+                        Byte.Parse(argb[3]));
                 }
             }
             if (ContainAttInElement(mXml["PaintSetting"], "StaffGuagePrecisionType"))
@@ -199,8 +199,8 @@ namespace BeldeMex.IO
             {
                 float angle = (float)Convert.ToDecimal(nodes[i].Attributes["RotateAngle"].InnerText);
 
-                string[] Point = nodes[i].Attributes["RotatePoint"].InnerText.Split(',');
-                PointF rotatepoint = new PointF((float)Convert.ToDecimal(Point[0], CultureInfo.InvariantCulture), (float)Convert.ToDecimal(Point[1], CultureInfo.InvariantCulture));
+                string[] xy = nodes[i].Attributes["RotatePoint"].InnerText.Split(',');
+                PointF rotatepoint = new PointF((float)Convert.ToDecimal(xy[0], CultureInfo.InvariantCulture), (float)Convert.ToDecimal(xy[1], CultureInfo.InvariantCulture));
                 // Angles and RotatePoints are appended together so their indexes stay paired;
                 // entries are added to whatever lists the new PaintSetting starts with.
                 paintsetting.Angles.Add(angle);

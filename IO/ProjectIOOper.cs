@@ -84,7 +84,7 @@ namespace BeldeMex.IO
                 _savers[i].Head.Position = 0;
                 _savers[i].Head.Name = data.Data[i].GetType().Name;
                 _savers[i].Head.Type = 'f';
-                lengthString += _savers[i].Head.GetBitLength() + ",";
+                lengthString += _savers[i].Head.GetByteLength() + ",";
                 outputs.Add(output);
             }
             if (lengthString != "")
@@ -94,10 +94,10 @@ namespace BeldeMex.IO
             FileHeadInfo headInfo = new FileHeadInfo();
             headInfo.Name = lengthString;
             headInfo.Type = 'd';
-            int length = headInfo.GetBitLength();
+            int length = headInfo.GetByteLength();
             for (int i = 0; i < _savers.Count; i++)
             {
-                length += _savers[i].Head.GetBitLength();
+                length += _savers[i].Head.GetByteLength();
             }
             long fileLength = 0;
             for (int i = 0; i < _savers.Count; i++)
@@ -106,15 +106,15 @@ namespace BeldeMex.IO
                 fileLength += _savers[i].Head.Length;
             }
 
-            headInfo.Length = length - headInfo.GetBitLength();
-            headInfo.Position = headInfo.GetBitLength();
+            headInfo.Length = length - headInfo.GetByteLength();
+            headInfo.Position = headInfo.GetByteLength();
             ms.WriteByte(PROJECT_HEAD);
-            ms.WriteByte(Convert.ToByte(headInfo.GetBitLength()));
-            ms.Write(headInfo.ToByteArray(), 0, headInfo.GetBitLength());
+            ms.WriteByte(Convert.ToByte(headInfo.GetByteLength()));
+            ms.Write(headInfo.ToByteArray(), 0, headInfo.GetByteLength());
 
             for (int i = 0; i < _savers.Count; i++)
             {
-                ms.Write(_savers[i].Head.ToByteArray(), 0, _savers[i].Head.GetBitLength());
+                ms.Write(_savers[i].Head.ToByteArray(), 0, _savers[i].Head.GetByteLength());
             }
 
             for (int i = 0; i < outputs.Count; i++)
@@ -155,7 +155,6 @@ namespace BeldeMex.IO
             ms.Close();
             ms.Dispose();
             output2.Dispose();
-            output2.Dispose();
             fs.Close();
             fs.Dispose();
         }
@@ -182,9 +181,6 @@ namespace BeldeMex.IO
             {
                 inputsSecret = _secret.Decoding(inputsSecret);
             }
-            byte[] secret = new byte[inputsSecret.Length];
-            inputsSecret.Position = 0;
-            inputsSecret.Read(secret, 0, secret.Length);
             MemoryStream outputs = new MemoryStream();
             _decompressor.DecompressFile(inputsSecret, outputs);
             inputsSecret.Close();
@@ -208,20 +204,20 @@ namespace BeldeMex.IO
 
             byte[] rest = new byte[outputs.Length - 2];
             outputs.Read(rest, 0, rest.Length);
-            if (Convert.ToInt32(length) < 18 || Convert.ToInt32(length) > rest.Length)
+            if (length < 18 || length > rest.Length)
             {
                 outputs.Close();
                 outputs.Dispose();
                 throw new FileTypeNotRightException();
             }
-            byte[] infoByte = new byte[Convert.ToInt32(length)];
+            byte[] infoByte = new byte[length];
             for (int i = 0; i < infoByte.Length; i++)
             {
                 infoByte[i] = rest[i];
             }
             FileHeadInfo info = new FileHeadInfo();
             info.FromByteArray(infoByte);
-            if (info.GetBitLength() != Convert.ToInt32(length))
+            if (info.GetByteLength() != length)
             {
                 outputs.Close();
                 outputs.Dispose();
@@ -232,7 +228,7 @@ namespace BeldeMex.IO
             for (int i = 0; i < lengths.Length; i++)
             {
                 int headLength = Convert.ToInt32(lengths[i]);
-                if (headLength < 18 || (long)info.GetBitLength() + pos + headLength > rest.Length)
+                if (headLength < 18 || (long)info.GetByteLength() + pos + headLength > rest.Length)
                 {
                     outputs.Close();
                     outputs.Dispose();
@@ -241,7 +237,7 @@ namespace BeldeMex.IO
                 byte[] headByte = new byte[headLength];
                 for (int j = 0; j < headByte.Length; j++)
                 {
-                    headByte[j] = rest[info.GetBitLength() + pos + j];
+                    headByte[j] = rest[info.GetByteLength() + pos + j];
                 }
                 FileHeadInfo head2 = new FileHeadInfo();
                 head2.FromByteArray(headByte);

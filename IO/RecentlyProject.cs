@@ -31,16 +31,16 @@ namespace BeldeMex.IO
             _reader.FilePath = iniPath;
             string projects = _reader.ReadString(info.ItemName, info.SubitemKey, "");
             string projectsPath = _reader.ReadString(info.ItemName, info.SubitemValue, "");
-            string[] projectss = projects.Split(SPLIT_CHAR);
-            string[] projectsPaths = projectsPath.Split(SPLIT_CHAR);
-            if (projectss.Length != projectsPaths.Length)
+            string[] names = projects.Split(SPLIT_CHAR);
+            string[] paths = projectsPath.Split(SPLIT_CHAR);
+            if (names.Length != paths.Length)
             {
                 _reader.WriteString(info.ItemName, info.SubitemKey, "");
                 _reader.WriteString(info.ItemName, info.SubitemValue, "");
                 return;
             }
-            int length = projectsPaths.Length;
-            if (projectss.Length > RECENTLY_CAPACITY)
+            int length = paths.Length;
+            if (names.Length > RECENTLY_CAPACITY)
             {
                 length = RECENTLY_CAPACITY;
             }
@@ -48,11 +48,11 @@ namespace BeldeMex.IO
             {
                 for (int i = 0; i < length; i++)
                 {
-                    if (System.IO.File.Exists(projectsPaths[i]))
+                    if (System.IO.File.Exists(paths[i]))
                     {
-                        _projectName.Add(projectss[i]);
-                        _projectPath.Add(projectsPaths[i]);
-                        _recentlyFile.Add(projectss[i], projectsPaths[i]);
+                        _projectName.Add(names[i]);
+                        _projectPath.Add(paths[i]);
+                        _recentlyFile.Add(names[i], paths[i]);
                     }
                 }
             }
