@@ -19,7 +19,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 		/// <summary>
 		/// 夹角大小
 		/// </summary>
-		private const float CLAMP_ANGLE=30;
+		private const float INCLUDED_ANGLE=30;
 		/// <summary>
 		/// This returns MY_NAME, the fixed name of this style.
 		/// </summary>
@@ -40,24 +40,22 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 			PointF LB=new PointF(0,useObject.Setting.Height);
 			PointF RB=new PointF(useObject.Setting.Width,useObject.Setting.Height);
 			PointF Tmid=new PointF(useObject.Setting.Width/2f,0);
-			// Rmid sits on the left edge (x = 0) and Lmid on the right edge (x = Width). Every
-			// polygon below relies on these exact positions.
-			PointF Rmid=new PointF(0,useObject.Setting.Height/2f);
-			PointF Lmid=new PointF(useObject.Setting.Width,useObject.Setting.Height/2f);
+			PointF Lmid=new PointF(0,useObject.Setting.Height/2f);
+			PointF Rmid=new PointF(useObject.Setting.Width,useObject.Setting.Height/2f);
 			PointF Bmid=new PointF(useObject.Setting.Width/2f,useObject.Setting.Height);
 			// Con is the canvas centre. Everything after this is placed relative to it.
 			PointF Con=new PointF(useObject.Setting.Width/2f,useObject.Setting.Height/2f);
-			float con_Tmid_Rmid=GeometryTool.LineSlope(Tmid,Rmid);
-			float con_Tmid_Rmid_step=GeometryTool.CalLineStep(con_Tmid_Rmid,Tmid);
-			float LT_conangle=GeometryTool.CalPosSlope(CLAMP_ANGLE);
+			float con_Tmid_Lmid=GeometryTool.LineSlope(Tmid,Lmid);
+			float con_Tmid_Lmid_step=GeometryTool.CalLineStep(con_Tmid_Lmid,Tmid);
+			float LT_conangle=GeometryTool.CalPosSlope(INCLUDED_ANGLE);
 			float LT_conangle_step=GeometryTool.CalLineStep(LT_conangle,LT);
 			float LT_conangle2=GeometryTool.CalPosSlope(60);
 			float LT_conangle2_step=GeometryTool.CalLineStep(LT_conangle2,LT);
 			
-			// L1 and L2 are where the Tmid–Rmid line meets two lines through LT. Those lines use
-			// the slopes for CLAMP_ANGLE and 60, so the two points differ only by the angle used.
-			PointF L1=GeometryTool.TwoLineIntersetPoint(con_Tmid_Rmid,LT_conangle,con_Tmid_Rmid_step,LT_conangle_step);
-			PointF L2=GeometryTool.TwoLineIntersetPoint(con_Tmid_Rmid,LT_conangle2,con_Tmid_Rmid_step,LT_conangle2_step);
+			// L1 and L2 are where the Tmid–Lmid line meets two lines through LT. Those lines use
+			// the slopes for INCLUDED_ANGLE and 60, so the two points differ only by the angle used.
+			PointF L1=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle,con_Tmid_Lmid_step,LT_conangle_step);
+			PointF L2=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle2,con_Tmid_Lmid_step,LT_conangle2_step);
 			// R1 mirrors L1 across the vertical centre line, x' = 2*Con.X - x. For example, with
 			// Width 200, Con.X is 100, so L1.X = 40 gives R1.X = 160 and the same Y.
 			PointF R1=new PointF(Con.X*2-L1.X,L1.Y);
@@ -96,7 +94,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				useObject.Container.Paths.Add(path2);
 			//绘制左中
 			GraphicsPath path3=new GraphicsPath();
-				path3.AddPolygon(new PointF[]{LT,Rmid,L2});
+				path3.AddPolygon(new PointF[]{LT,Lmid,L2});
 				PathMember path4=new PathMember();
 				path4.Key=useObject.Container.Paths.Count;
 				path4.Path=path3;
@@ -123,7 +121,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				useObject.Container.Paths.Add(path8);
 			//绘制右中
 				GraphicsPath path9=new GraphicsPath();
-				path9.AddPolygon(new PointF[]{RT,Lmid,R2});
+				path9.AddPolygon(new PointF[]{RT,Rmid,R2});
 				PathMember path10=new PathMember();
 				path10.Key=useObject.Container.Paths.Count;
 				path10.Path=path9;
@@ -142,7 +140,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				useObject.Container.Paths.Add(Pathe0);
 			//绘制右下1
 				GraphicsPath paths1=new GraphicsPath();
-				paths1.AddPolygon(new PointF[]{Lmid,R2,Con,Y2});
+				paths1.AddPolygon(new PointF[]{Rmid,R2,Con,Y2});
 				PathMember Pathe1=new PathMember();
 				Pathe1.Key=useObject.Container.Paths.Count;
 				Pathe1.Path=paths1;
@@ -160,7 +158,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				useObject.Container.Paths.Add(Pathe2);
 			//绘制右下3
 				GraphicsPath paths3=new GraphicsPath();
-				paths3.AddPolygon(new PointF[]{RB,Lmid,Y2});
+				paths3.AddPolygon(new PointF[]{RB,Rmid,Y2});
 				PathMember Pathe3=new PathMember();
 				Pathe3.Key=useObject.Container.Paths.Count;
 				Pathe3.Path=paths3;
@@ -196,7 +194,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				useObject.Container.Paths.Add(Pathe6);
 				//绘制左下2
 				GraphicsPath paths7=new GraphicsPath();
-				paths7.AddPolygon(new PointF[]{LB,Rmid,X2});
+				paths7.AddPolygon(new PointF[]{LB,Lmid,X2});
 				PathMember Pathe7=new PathMember();
 				Pathe7.Key=useObject.Container.Paths.Count;
 				Pathe7.Path=paths7;
@@ -215,7 +213,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				useObject.Container.Paths.Add(Pathe8);
 				//绘制左下3
 				GraphicsPath paths9=new GraphicsPath();
-				paths9.AddPolygon(new PointF[]{Rmid,L2,Con,X2});
+				paths9.AddPolygon(new PointF[]{Lmid,L2,Con,X2});
 				PathMember Pathe9=new PathMember();
 				Pathe9.Key=useObject.Container.Paths.Count;
 				Pathe9.Path=paths9;
@@ -239,13 +237,13 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 			// This uses integer division, unlike DrawStencil's /2f. An odd size truncates, so
 			// width 101 puts Tmid at 50 here but at 50.5 in DrawStencil.
 			PointF Tmid=new PointF(width/2,0);
-			PointF Rmid=new PointF(0,height/2);
-			PointF Lmid=new PointF(width,height/2);
+			PointF Lmid=new PointF(0,height/2);
+			PointF Rmid=new PointF(width,height/2);
 			PointF Bmid=new PointF(width/2,height);
 			PointF Con=new PointF(width/2,height/2);
-			float con_Tmid_Rmid=GeometryTool.LineSlope(Tmid,Rmid);
-			float con_Tmid_Rmid_step=GeometryTool.CalLineStep(con_Tmid_Rmid,Tmid);
-			// The preview angles come from the Con–LT line plus and minus 15, not from CLAMP_ANGLE
+			float con_Tmid_Lmid=GeometryTool.LineSlope(Tmid,Lmid);
+			float con_Tmid_Lmid_step=GeometryTool.CalLineStep(con_Tmid_Lmid,Tmid);
+			// The preview angles come from the Con–LT line plus and minus 15, not from INCLUDED_ANGLE
 			// and 60. The preview therefore matches the stencil only when those angles agree.
 			float pos_con_sl=GeometryTool.CalPosAngle(GeometryTool.LineSlope(Con,LT));
 			float LT_conangle=GeometryTool.CalPosSlope(pos_con_sl-15f);
@@ -253,8 +251,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 			float LT_conangle2=GeometryTool.CalPosSlope(pos_con_sl+15f);
 			float LT_conangle2_step=GeometryTool.CalLineStep(LT_conangle2,LT);
 			
-			PointF L1=GeometryTool.TwoLineIntersetPoint(con_Tmid_Rmid,LT_conangle,con_Tmid_Rmid_step,LT_conangle_step);
-			PointF L2=GeometryTool.TwoLineIntersetPoint(con_Tmid_Rmid,LT_conangle2,con_Tmid_Rmid_step,LT_conangle2_step);
+			PointF L1=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle,con_Tmid_Lmid_step,LT_conangle_step);
+			PointF L2=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle2,con_Tmid_Lmid_step,LT_conangle2_step);
 			// Same mirror as in DrawStencil: the X coordinate is reflected about Con.X and Y is
 			// kept.
 			PointF R1=new PointF(Con.X*2-L1.X,L1.Y);
@@ -274,7 +272,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				graphic.DrawPath(_drawPen,path1);
 			//绘制左中
 			GraphicsPath path3=new GraphicsPath();
-				path3.AddPolygon(new PointF[]{LT,Rmid,L2});
+				path3.AddPolygon(new PointF[]{LT,Lmid,L2});
 				graphic.DrawPath(_drawPen,path3);
 
 			//绘制右顶
@@ -287,7 +285,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				graphic.DrawPath(_drawPen,path7);
 			//绘制右中
 				GraphicsPath path9=new GraphicsPath();
-				path9.AddPolygon(new PointF[]{RT,Lmid,R2});
+				path9.AddPolygon(new PointF[]{RT,Rmid,R2});
 				graphic.DrawPath(_drawPen,path9);
 
 			//绘制右上
@@ -296,7 +294,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				graphic.DrawPath(_drawPen,paths0);
 			//绘制右下1
 				GraphicsPath paths1=new GraphicsPath();
-				paths1.AddPolygon(new PointF[]{Lmid,R2,Con,Y2});
+				paths1.AddPolygon(new PointF[]{Rmid,R2,Con,Y2});
 				graphic.DrawPath(_drawPen,paths1);
 			//绘制右下2
 				GraphicsPath paths2=new GraphicsPath();
@@ -304,7 +302,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				graphic.DrawPath(_drawPen,paths2);
 			//绘制右下3
 				GraphicsPath paths3=new GraphicsPath();
-				paths3.AddPolygon(new PointF[]{RB,Lmid,Y2});
+				paths3.AddPolygon(new PointF[]{RB,Rmid,Y2});
 				graphic.DrawPath(_drawPen,paths3);
 			//绘制下1
 				GraphicsPath paths4=new GraphicsPath();
@@ -320,7 +318,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				graphic.DrawPath(_drawPen,paths6);
 			//绘制左下2
 				GraphicsPath paths7=new GraphicsPath();
-				paths7.AddPolygon(new PointF[]{LB,Rmid,X2});
+				paths7.AddPolygon(new PointF[]{LB,Lmid,X2});
 				graphic.DrawPath(_drawPen,paths7);
 			//绘制下3
 				GraphicsPath paths8=new GraphicsPath();
@@ -328,7 +326,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 				graphic.DrawPath(_drawPen,paths8);
 			//绘制左下3
 				GraphicsPath paths9=new GraphicsPath();
-				paths9.AddPolygon(new PointF[]{Rmid,L2,Con,X2});
+				paths9.AddPolygon(new PointF[]{Lmid,L2,Con,X2});
 				graphic.DrawPath(_drawPen,paths9);
 
 				// The Graphics is released before returning. The bitmap stays alive and is handed

@@ -12,7 +12,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
     internal class StencilArksasSnowFlake : StencilPlate
     {
         private const string MY_NAME = "ArksasSnowFlake";
-        private const float CLAMP_ANGLE = 45;
+        private const float INCLUDED_ANGLE = 45;
 
         public override string GetName()
         {
@@ -31,15 +31,15 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             PointF rightPt = new PointF(useObject.Setting.Width, useObject.Setting.Height / 2);
             PointF bottomPt = new PointF(useObject.Setting.Width / 2, useObject.Setting.Height);
             PointF centerPt = GetCenterPoint(useObject.Setting.Width, useObject.Setting.Height);
-            // The line through the top midpoint is tilted by half of CLAMP_ANGLE from vertical.
+            // The line through the top midpoint is tilted by half of INCLUDED_ANGLE from vertical.
             // With 45 that is 112.5 degrees, so the two inner edges of the top spike meet at 45
             // degrees.
-            float s1 = GeometryTool.CalPosSlope(90 + CLAMP_ANGLE / 2);
+            float s1 = GeometryTool.CalPosSlope(90 + INCLUDED_ANGLE / 2);
             float p1 = GeometryTool.CalLineStep(s1, topPt);
-            // The line through the left midpoint is tilted by half of CLAMP_ANGLE below
+            // The line through the left midpoint is tilted by half of INCLUDED_ANGLE below
             // horizontal, at -22.5 degrees. Its crossing with the top line gives the upper-left
             // inner point.
-            float s2 = GeometryTool.CalPosSlope(0 - CLAMP_ANGLE / 2);
+            float s2 = GeometryTool.CalPosSlope(0 - INCLUDED_ANGLE / 2);
             float p2 = GeometryTool.CalLineStep(s2, leftPt);
             PointF midUpPt1 = GeometryTool.TwoLineIntersetPoint(s1, s2, p1, p2);
             // Mirrors midUpPt1 across the vertical line through topPt. The result lies as far
@@ -64,22 +64,22 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             GraphicsPath polygonUpRight = new GraphicsPath();
             polygonUpRight.AddPolygon(new PointF[] { bound[1], topPt, midUpPt2, rightPt });
             this.AddMember(useObject, polygonUpRight);
-            GraphicsPath polygonDownMid = new GraphicsPath();
-            polygonDownMid.AddPolygon(new PointF[] { rightPt, midUpPt2, centerPt, midDownPt2 });
-            this.AddMember(useObject, polygonDownMid);
+            GraphicsPath polygonRightMid = new GraphicsPath();
+            polygonRightMid.AddPolygon(new PointF[] { rightPt, midUpPt2, centerPt, midDownPt2 });
+            this.AddMember(useObject, polygonRightMid);
 
             GraphicsPath polygonDownRight = new GraphicsPath();
             polygonDownRight.AddPolygon(new PointF[] { bound[3], bottomPt, midDownPt2, rightPt });
             this.AddMember(useObject, polygonDownRight);
-            GraphicsPath polygonDown = new GraphicsPath();
-            polygonDown.AddPolygon(new PointF[] { bottomPt, midDownPt1, centerPt, midDownPt2 });
-            this.AddMember(useObject, polygonDown);
+            GraphicsPath polygonDownMid = new GraphicsPath();
+            polygonDownMid.AddPolygon(new PointF[] { bottomPt, midDownPt1, centerPt, midDownPt2 });
+            this.AddMember(useObject, polygonDownMid);
             GraphicsPath polygonDownLeft = new GraphicsPath();
             polygonDownLeft.AddPolygon(new PointF[] { bound[2], leftPt, midDownPt1, bottomPt });
             this.AddMember(useObject, polygonDownLeft);
-            GraphicsPath polygonUpMid2 = new GraphicsPath();
-            polygonUpMid2.AddPolygon(new PointF[] { leftPt, midUpPt1, centerPt, midDownPt1 });
-            this.AddMember(useObject, polygonUpMid2);
+            GraphicsPath polygonLeftMid = new GraphicsPath();
+            polygonLeftMid.AddPolygon(new PointF[] { leftPt, midUpPt1, centerPt, midDownPt1 });
+            this.AddMember(useObject, polygonLeftMid);
         }
 
         public override Image GetExample(int width, int height)
@@ -96,9 +96,9 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             PointF rightPt = new PointF(width, height / 2);
             PointF bottomPt = new PointF(width / 2, height);
             PointF centerPt = GetCenterPoint(width, height);
-            float s1 = GeometryTool.CalPosSlope(90 + CLAMP_ANGLE / 2);
+            float s1 = GeometryTool.CalPosSlope(90 + INCLUDED_ANGLE / 2);
             float p1 = GeometryTool.CalLineStep(s1, topPt);
-            float s2 = GeometryTool.CalPosSlope(0 - CLAMP_ANGLE / 2);
+            float s2 = GeometryTool.CalPosSlope(0 - INCLUDED_ANGLE / 2);
             float p2 = GeometryTool.CalLineStep(s2, leftPt);
             PointF midUpPt1 = GeometryTool.TwoLineIntersetPoint(s1, s2, p1, p2);
             PointF midUpPt2 = new PointF(topPt.X * 2 - midUpPt1.X, midUpPt1.Y);
@@ -114,22 +114,22 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             GraphicsPath polygonUpRight = new GraphicsPath();
             polygonUpRight.AddPolygon(new PointF[] { bound[1], topPt, midUpPt2, rightPt });
             gh.DrawPath(_drawPen, polygonUpRight);
-            GraphicsPath polygonDownMid = new GraphicsPath();
-            polygonDownMid.AddPolygon(new PointF[] { rightPt, midUpPt2, centerPt, midDownPt2 });
-            gh.DrawPath(_drawPen, polygonDownMid);
+            GraphicsPath polygonRightMid = new GraphicsPath();
+            polygonRightMid.AddPolygon(new PointF[] { rightPt, midUpPt2, centerPt, midDownPt2 });
+            gh.DrawPath(_drawPen, polygonRightMid);
 
             GraphicsPath polygonDownRight = new GraphicsPath();
             polygonDownRight.AddPolygon(new PointF[] { bound[3], bottomPt, midDownPt2, rightPt });
             gh.DrawPath(_drawPen, polygonDownRight);
-            GraphicsPath polygonDown = new GraphicsPath();
-            polygonDown.AddPolygon(new PointF[] { bottomPt, midDownPt1, centerPt, midDownPt2 });
-            gh.DrawPath(_drawPen, polygonDown);
+            GraphicsPath polygonDownMid = new GraphicsPath();
+            polygonDownMid.AddPolygon(new PointF[] { bottomPt, midDownPt1, centerPt, midDownPt2 });
+            gh.DrawPath(_drawPen, polygonDownMid);
             GraphicsPath polygonDownLeft = new GraphicsPath();
             polygonDownLeft.AddPolygon(new PointF[] { bound[2], leftPt, midDownPt1, bottomPt });
             gh.DrawPath(_drawPen, polygonDownLeft);
-            GraphicsPath polygonUpMid2 = new GraphicsPath();
-            polygonUpMid2.AddPolygon(new PointF[] { leftPt, midUpPt1, centerPt, midDownPt1 });
-            gh.DrawPath(_drawPen, polygonUpMid2);
+            GraphicsPath polygonLeftMid = new GraphicsPath();
+            polygonLeftMid.AddPolygon(new PointF[] { leftPt, midUpPt1, centerPt, midDownPt1 });
+            gh.DrawPath(_drawPen, polygonLeftMid);
 
             // Disposing the Graphics flushes drawing onto the bitmap before it is returned.
             gh.Dispose();

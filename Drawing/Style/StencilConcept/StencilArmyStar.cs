@@ -22,39 +22,39 @@ namespace BeldeMex.Drawing.Style.StencilConcept
         {
             ClearStencil(useObject);
 
-            PointF[,] temp = GetSameSplitPointArray(useObject.Setting.Width, useObject.Setting.Height, Convert.ToInt32(1f / SPLIT_INTERVAL));
+            PointF[,] grid = GetSameSplitPointArray(useObject.Setting.Width, useObject.Setting.Height, Convert.ToInt32(1f / SPLIT_INTERVAL));
 
             GraphicsPath gp0 = new GraphicsPath();
-            gp0.AddPolygon(new PointF[3] { temp[0, 0], temp[0, 2], temp[2, 0] });
+            gp0.AddPolygon(new PointF[3] { grid[0, 0], grid[0, 2], grid[2, 0] });
             GraphicsPath gp1 = new GraphicsPath();
-            gp1.AddPolygon(new PointF[3] { temp[2, 2], temp[0, 2], temp[2, 0] });
+            gp1.AddPolygon(new PointF[3] { grid[2, 2], grid[0, 2], grid[2, 0] });
 
             GraphicsPath gp2 = new GraphicsPath();
-            gp2.AddPolygon(new PointF[4] { temp[0, 2], temp[2, 2], temp[2, 3], temp[0, 3] });
+            gp2.AddPolygon(new PointF[4] { grid[0, 2], grid[2, 2], grid[2, 3], grid[0, 3] });
             GraphicsPath gp3 = new GraphicsPath();
-            gp3.AddPolygon(new PointF[4] { temp[2, 0], temp[3, 0], temp[3, 2], temp[2, 2] });
+            gp3.AddPolygon(new PointF[4] { grid[2, 0], grid[3, 0], grid[3, 2], grid[2, 2] });
             GraphicsPath gp4 = new GraphicsPath();
-            gp4.AddPolygon(new PointF[4] { temp[2, 2], temp[3, 2], temp[3, 3], temp[2, 3] });
+            gp4.AddPolygon(new PointF[4] { grid[2, 2], grid[3, 2], grid[3, 3], grid[2, 3] });
 
             GraphicsPath gp5 = new GraphicsPath();
-            gp5.AddPolygon(new PointF[3] { temp[3, 2], temp[4, 3], temp[3, 3] });
+            gp5.AddPolygon(new PointF[3] { grid[3, 2], grid[4, 3], grid[3, 3] });
             GraphicsPath gp6 = new GraphicsPath();
-            gp6.AddPolygon(new PointF[3] { temp[2, 3], temp[3, 3], temp[3, 4] });
+            gp6.AddPolygon(new PointF[3] { grid[2, 3], grid[3, 3], grid[3, 4] });
 
             GraphicsPath gp7 = new GraphicsPath();
-            gp7.AddLine(temp[3, 0], temp[3, 5]);
+            gp7.AddLine(grid[3, 0], grid[3, 5]);
             GraphicsPath gp8 = new GraphicsPath();
-            gp8.AddLine(temp[0, 3], temp[5, 3]);
+            gp8.AddLine(grid[0, 3], grid[5, 3]);
 
-            GraphicsPath gp9 = MirrorPath(gp0, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp10 = MirrorPath(gp1, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp11 = MirrorPath(gp2, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp12 = MirrorPath(gp3, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp13 = MirrorPath(gp4, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp14 = MirrorPath(gp5, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp15 = MirrorPath(gp6, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp16 = MirrorPath(gp7, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp17 = MirrorPath(gp8, temp[4, 0], temp[4, 3]);
+            GraphicsPath gp9 = MirrorPath(gp0, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp10 = MirrorPath(gp1, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp11 = MirrorPath(gp2, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp12 = MirrorPath(gp3, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp13 = MirrorPath(gp4, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp14 = MirrorPath(gp5, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp15 = MirrorPath(gp6, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp16 = MirrorPath(gp7, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp17 = MirrorPath(gp8, grid[4, 0], grid[4, 3]);
 
             AddMember(useObject, gp0);
             AddMember(useObject, gp1);
@@ -75,24 +75,24 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             AddMember(useObject, gp16);
             AddMember(useObject, gp17);
 
-            AddMember(useObject, MirrorPath(gp0, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp1, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp2, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp3, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp4, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp5, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp6, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp7, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp8, temp[0, 4], temp[3, 4]));
-            AddMember(useObject, MirrorPath(gp9, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp10, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp11, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp12, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp13, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp14, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp15, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp16, temp[4, 4], temp[7, 4]));
-            AddMember(useObject, MirrorPath(gp17, temp[4, 4], temp[7, 4]));
+            AddMember(useObject, MirrorPath(gp0, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp1, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp2, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp3, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp4, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp5, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp6, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp7, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp8, grid[0, 4], grid[3, 4]));
+            AddMember(useObject, MirrorPath(gp9, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp10, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp11, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp12, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp13, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp14, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp15, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp16, grid[4, 4], grid[7, 4]));
+            AddMember(useObject, MirrorPath(gp17, grid[4, 4], grid[7, 4]));
 
         }
 
@@ -101,39 +101,39 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             Image img = new Bitmap(width, height);
             Graphics g = Graphics.FromImage(img);
 
-            PointF[,] temp = GetSameSplitPointArray(width, height, Convert.ToInt32(1f / SPLIT_INTERVAL));
+            PointF[,] grid = GetSameSplitPointArray(width, height, Convert.ToInt32(1f / SPLIT_INTERVAL));
 
             GraphicsPath gp0 = new GraphicsPath();
-            gp0.AddPolygon(new PointF[3] { temp[0, 0], temp[0, 2], temp[2, 0] });
+            gp0.AddPolygon(new PointF[3] { grid[0, 0], grid[0, 2], grid[2, 0] });
             GraphicsPath gp1 = new GraphicsPath();
-            gp1.AddPolygon(new PointF[3] { temp[2, 2], temp[0, 2], temp[2, 0] });
+            gp1.AddPolygon(new PointF[3] { grid[2, 2], grid[0, 2], grid[2, 0] });
 
             GraphicsPath gp2 = new GraphicsPath();
-            gp2.AddPolygon(new PointF[4] { temp[0, 2], temp[2, 2], temp[2, 3], temp[0, 3] });
+            gp2.AddPolygon(new PointF[4] { grid[0, 2], grid[2, 2], grid[2, 3], grid[0, 3] });
             GraphicsPath gp3 = new GraphicsPath();
-            gp3.AddPolygon(new PointF[4] { temp[2, 0], temp[3, 0], temp[3, 2], temp[2, 2] });
+            gp3.AddPolygon(new PointF[4] { grid[2, 0], grid[3, 0], grid[3, 2], grid[2, 2] });
             GraphicsPath gp4 = new GraphicsPath();
-            gp4.AddPolygon(new PointF[4] { temp[2, 2], temp[3, 2], temp[3, 3], temp[2, 3] });
+            gp4.AddPolygon(new PointF[4] { grid[2, 2], grid[3, 2], grid[3, 3], grid[2, 3] });
 
             GraphicsPath gp5 = new GraphicsPath();
-            gp5.AddPolygon(new PointF[3] { temp[3, 2], temp[4, 3], temp[3, 3] });
+            gp5.AddPolygon(new PointF[3] { grid[3, 2], grid[4, 3], grid[3, 3] });
             GraphicsPath gp6 = new GraphicsPath();
-            gp6.AddPolygon(new PointF[3] { temp[2, 3], temp[3, 3], temp[3, 4] });
+            gp6.AddPolygon(new PointF[3] { grid[2, 3], grid[3, 3], grid[3, 4] });
 
             GraphicsPath gp7 = new GraphicsPath();
-            gp7.AddLine(temp[3, 0], temp[3, 5]);
+            gp7.AddLine(grid[3, 0], grid[3, 5]);
             GraphicsPath gp8 = new GraphicsPath();
-            gp8.AddLine(temp[0, 3], temp[5, 3]);
+            gp8.AddLine(grid[0, 3], grid[5, 3]);
 
-            GraphicsPath gp9 = MirrorPath(gp0, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp10 = MirrorPath(gp1, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp11 = MirrorPath(gp2, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp12 = MirrorPath(gp3, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp13 = MirrorPath(gp4, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp14 = MirrorPath(gp5, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp15 = MirrorPath(gp6, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp16 = MirrorPath(gp7, temp[4, 0], temp[4, 3]);
-            GraphicsPath gp17 = MirrorPath(gp8, temp[4, 0], temp[4, 3]);
+            GraphicsPath gp9 = MirrorPath(gp0, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp10 = MirrorPath(gp1, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp11 = MirrorPath(gp2, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp12 = MirrorPath(gp3, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp13 = MirrorPath(gp4, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp14 = MirrorPath(gp5, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp15 = MirrorPath(gp6, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp16 = MirrorPath(gp7, grid[4, 0], grid[4, 3]);
+            GraphicsPath gp17 = MirrorPath(gp8, grid[4, 0], grid[4, 3]);
 
             g.DrawPath(_drawPen, gp0);
             g.DrawPath(_drawPen, gp1);
@@ -154,24 +154,24 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             g.DrawPath(_drawPen, gp16);
             g.DrawPath(_drawPen, gp17);
 
-            g.DrawPath(_drawPen, MirrorPath(gp0, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp1, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp2, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp3, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp4, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp5, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp6, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp7, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp8, temp[0, 4], temp[3, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp9, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp10, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp11, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp12, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp13, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp14, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp15, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp16, temp[4, 4], temp[7, 4]));
-            g.DrawPath(_drawPen, MirrorPath(gp17, temp[4, 4], temp[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp0, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp1, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp2, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp3, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp4, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp5, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp6, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp7, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp8, grid[0, 4], grid[3, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp9, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp10, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp11, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp12, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp13, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp14, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp15, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp16, grid[4, 4], grid[7, 4]));
+            g.DrawPath(_drawPen, MirrorPath(gp17, grid[4, 4], grid[7, 4]));
 
             g.Dispose();
 

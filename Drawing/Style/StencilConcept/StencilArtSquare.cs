@@ -21,11 +21,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
         {
             ClearStencil(useObject);
 
-            PointF[] corner = GetBoundPoints(useObject.Setting.Width, useObject.Setting.Height);
             PointF p1 = new PointF(useObject.Setting.Width / 2, 0);
             PointF p3 = new PointF(0, useObject.Setting.Height / 2);
-            PointF p2 = new PointF(useObject.Setting.Width, useObject.Setting.Height / 2);
-            PointF p4 = new PointF(useObject.Setting.Width / 2, useObject.Setting.Height);
             PointF center = GetCenterPoint(useObject.Setting.Width, useObject.Setting.Height);
 
             float line13Slope = GeometryTool.LineSlope(p1, p3);
@@ -72,11 +69,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             Image img = new Bitmap(width, height);
             Graphics g = Graphics.FromImage(img);
 
-            PointF[] corner = GetBoundPoints(width, height);
             PointF p1 = new PointF(width / 2, 0);
             PointF p3 = new PointF(0, height / 2);
-            PointF p2 = new PointF(width, height / 2);
-            PointF p4 = new PointF(width / 2, height);
             PointF center = GetCenterPoint(width, height);
 
             float line13Slope = GeometryTool.LineSlope(p1, p3);

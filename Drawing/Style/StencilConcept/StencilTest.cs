@@ -19,21 +19,21 @@ namespace BeldeMex.Drawing.Style.StencilConcept
         {
             ClearStencil(useObject);
 
-            PathMember horizonLine = new PathMember();
-            horizonLine.Path = new GraphicsPath();
-            horizonLine.Path.AddLine(new PointF(useObject.Setting.NowWidth / 2, 0), new PointF(useObject.Setting.NowWidth / 2, useObject.Setting.NowHeight));
-            horizonLine.Key = useObject.Container.Paths.Count;
-            horizonLine.IfStencil = true;
-            horizonLine.Pen = _drawPen;
-            useObject.Container.Paths.Add(horizonLine);
-
             PathMember verticalLine = new PathMember();
             verticalLine.Path = new GraphicsPath();
-            verticalLine.Path.AddLine(new PointF(0, useObject.Setting.NowHeight / 2), new PointF(useObject.Setting.NowWidth, useObject.Setting.NowHeight / 2));
+            verticalLine.Path.AddLine(new PointF(useObject.Setting.NowWidth / 2, 0), new PointF(useObject.Setting.NowWidth / 2, useObject.Setting.NowHeight));
             verticalLine.Key = useObject.Container.Paths.Count;
             verticalLine.IfStencil = true;
             verticalLine.Pen = _drawPen;
             useObject.Container.Paths.Add(verticalLine);
+
+            PathMember horizontalLine = new PathMember();
+            horizontalLine.Path = new GraphicsPath();
+            horizontalLine.Path.AddLine(new PointF(0, useObject.Setting.NowHeight / 2), new PointF(useObject.Setting.NowWidth, useObject.Setting.NowHeight / 2));
+            horizontalLine.Key = useObject.Container.Paths.Count;
+            horizontalLine.IfStencil = true;
+            horizontalLine.Pen = _drawPen;
+            useObject.Container.Paths.Add(horizontalLine);
         }
 
         public override Image GetExample(int width, int height)
