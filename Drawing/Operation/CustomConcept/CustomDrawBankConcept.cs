@@ -107,14 +107,14 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
         {
             // Forwarded as a new command to DrawGuide with this object as sender, so the
             // original addressing is not reused.
-            Command command_1 = new Command();
-            command_1.CommandKey = command.CommandKey;
-            command_1.CommandText = command.CommandText;
-            command_1.CommandComment = command.CommandComment;
-            command_1.CommandType = command.CommandType;
-            command_1.Receiver = CommandMember.DrawGuide;
-            command_1.Sender = CommandMember.CustomDraw;
-            this._messager.Excute(command_1);
+            Command forwarded = new Command();
+            forwarded.CommandKey = command.CommandKey;
+            forwarded.CommandText = command.CommandText;
+            forwarded.CommandComment = command.CommandComment;
+            forwarded.CommandType = command.CommandType;
+            forwarded.Receiver = CommandMember.DrawGuide;
+            forwarded.Sender = CommandMember.CustomDraw;
+            this._messager.Excute(forwarded);
         }
 
         public override List<string> GetAllComment()

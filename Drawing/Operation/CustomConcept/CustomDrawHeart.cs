@@ -30,7 +30,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
         //心形的端点
         PointF _pointHeart4 = PointF.Empty;
         //中心点
-        PointF _pointHearCenter = PointF.Empty;
+        PointF _pointHeartCenter = PointF.Empty;
         //流程是否可以进行下去
         bool _canNextStep = true;
         //判断是否该动态绘制
@@ -258,16 +258,16 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                 // Step 1 previews only a horizontal guide line through the first point, mirrored
                 // to the cursor's horizontal distance on both sides.
                 case 1: //第一步
-                    float odd1 = (float)Math.Abs(pointNow.X - this._pointHeart1.X);
+                    float odd1 = Math.Abs(pointNow.X - this._pointHeart1.X);
                     _decoratePath.AddLine(new PointF(this._pointHeart1.X - odd1, this._pointHeart1.Y), new PointF(this._pointHeart1.X + odd1, this._pointHeart1.Y));
                     this._canDynaDraw = true;
                     break;
                 case 2: //第二步
                     // Half width comes from the stored second point; the cursor sets the height
                     // and the side offset of the two upper control points.
-                    float wid2 = (float)Math.Abs(this._pointHeart2.X - this._pointHeart1.X);
-                    float hei2 = (float)Math.Abs(this._pointHeart1.Y - pointNow.Y);
-                    float right2 = (float)Math.Abs(this._pointHeart1.X - pointNow.X);
+                    float wid2 = Math.Abs(this._pointHeart2.X - this._pointHeart1.X);
+                    float hei2 = Math.Abs(this._pointHeart1.Y - pointNow.Y);
+                    float right2 = Math.Abs(this._pointHeart1.X - pointNow.X);
                     //绘制装饰线
                     _decoratePath.AddLine(new PointF(this._pointHeart1.X - wid2, this._pointHeart1.Y), new PointF(this._pointHeart1.X + wid2, this._pointHeart1.Y));
                     _decoratePath.StartFigure();
@@ -299,10 +299,10 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                 case 3: //第三步
                     // From step 3 on, the upper control points come from the stored third point;
                     // only the tip depth follows the cursor's vertical distance.
-                    float wid3 = (float)Math.Abs(this._pointHeart1.X - this._pointHeart2.X);
-                    float hei3 = (float)Math.Abs(this._pointHeart3.Y - this._pointHeart1.Y);
-                    float right3 = (float)Math.Abs(this._pointHeart3.X - this._pointHeart1.X);
-                    float right33 = (float)Math.Abs(pointNow.Y - this._pointHeart1.Y);
+                    float wid3 = Math.Abs(this._pointHeart1.X - this._pointHeart2.X);
+                    float hei3 = Math.Abs(this._pointHeart3.Y - this._pointHeart1.Y);
+                    float right3 = Math.Abs(this._pointHeart3.X - this._pointHeart1.X);
+                    float right33 = Math.Abs(pointNow.Y - this._pointHeart1.Y);
                     //绘制心实际路径
                     pointList = new PointF[4];
                     pointList[0] = this._pointHeart1;
@@ -319,10 +319,10 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                     this._canDynaDraw = true;
                     break;
                 case 4: //第四步
-                    float wid4 = (float)Math.Abs(this._pointHeart1.X - this._pointHeart2.X);
-                    float hei4 = (float)Math.Abs(this._pointHeart3.Y - this._pointHeart1.Y);
-                    float right4 = (float)Math.Abs(this._pointHeart3.X - this._pointHeart1.X);
-                    float hei44 = (float)Math.Abs(this._pointHeart4.Y - this._pointHeart1.Y);
+                    float wid4 = Math.Abs(this._pointHeart1.X - this._pointHeart2.X);
+                    float hei4 = Math.Abs(this._pointHeart3.Y - this._pointHeart1.Y);
+                    float right4 = Math.Abs(this._pointHeart3.X - this._pointHeart1.X);
+                    float hei44 = Math.Abs(this._pointHeart4.Y - this._pointHeart1.Y);
                     //绘制心实际路径
                     pointList = new PointF[4];
                     // Step 4 moves the top join of both curves to the cursor's height while
@@ -341,15 +341,15 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                     this._canDynaDraw = true;
                     break;
                 case 5: //第五步
-                    float wid5 = (float)Math.Abs(this._pointHeart1.X - this._pointHeart2.X);
-                    float hei5 = (float)Math.Abs(this._pointHeart3.Y - this._pointHeart1.Y);
-                    float right5 = (float)Math.Abs(this._pointHeart3.X - this._pointHeart1.X);
-                    float hei55 = (float)Math.Abs(this._pointHeart4.Y - this._pointHeart1.Y);
+                    float wid5 = Math.Abs(this._pointHeart1.X - this._pointHeart2.X);
+                    float hei5 = Math.Abs(this._pointHeart3.Y - this._pointHeart1.Y);
+                    float right5 = Math.Abs(this._pointHeart3.X - this._pointHeart1.X);
+                    float hei55 = Math.Abs(this._pointHeart4.Y - this._pointHeart1.Y);
                     //绘制心实际路径
                     pointList = new PointF[4];
                     // The final shape uses the fifth point's Y as the top join; its X is ignored,
                     // so the heart stays centred on the first point.
-                    pointList[0] = new PointF(this._pointHeart1.X, this._pointHearCenter.Y);
+                    pointList[0] = new PointF(this._pointHeart1.X, this._pointHeartCenter.Y);
                     pointList[1] = new PointF(this._pointHeart1.X - right5, this._pointHeart1.Y - hei5);
                     pointList[2] = new PointF(this._pointHeart1.X - wid5, this._pointHeart1.Y);
                     pointList[3] = new PointF(this._pointHeart1.X, this._pointHeart1.Y + hei55);
@@ -358,7 +358,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                     pointList[0] = new PointF(this._pointHeart1.X, this._pointHeart1.Y + hei55);
                     pointList[1] = new PointF(this._pointHeart1.X + wid5, this._pointHeart1.Y);
                     pointList[2] = new PointF(this._pointHeart1.X + right5, this._pointHeart1.Y - hei5);
-                    pointList[3] = new PointF(this._pointHeart1.X, this._pointHearCenter.Y);
+                    pointList[3] = new PointF(this._pointHeart1.X, this._pointHeartCenter.Y);
                     _path.AddCurve(pointList);
                     // Clearing this flag after the last step marks the operation as having run its
                     // flow once.
@@ -504,7 +504,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
             try
             {
                 // 存储
-                this._pointHearCenter = (PointF)data;
+                this._pointHeartCenter = (PointF)data;
             }
             catch
             {

@@ -251,17 +251,17 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                 case 1: //第一步
                     // Step 1 previews a vertical guide centred on the centre point, of half-height
                     // equal to the cursor's vertical distance.
-                    float hei1 = (float)Math.Abs(pointNow.Y - this._pointCenter.Y);
+                    float hei1 = Math.Abs(pointNow.Y - this._pointCenter.Y);
                     _decoratePath.AddLine(new PointF(this._pointCenter.X, this._pointCenter.Y - hei1), new PointF(this._pointCenter.X, this._pointCenter.Y + hei1));
                     this._canDynaDraw = true;
                     break;
                 case 2: //第二步
-                    float wid2 = (float)Math.Abs(pointNow.X - this._pointCenter.X);
+                    float wid2 = Math.Abs(pointNow.X - this._pointCenter.X);
                     _decoratePath.AddLine(new PointF(this._pointCenter.X - wid2, this._pointCenter.Y), new PointF(this._pointCenter.X + wid2, this._pointCenter.Y));
                     _decoratePath.StartFigure();
                     // Only the vertical distance of the height point is used, so its X does not
                     // matter.
-                    float off2 = (float)Math.Abs(this._pointMoon1.Y - this._pointCenter.Y);
+                    float off2 = Math.Abs(this._pointMoon1.Y - this._pointCenter.Y);
                     _decoratePath.AddLine(new PointF(this._pointCenter.X, this._pointCenter.Y - off2), new PointF(this._pointCenter.X, this._pointCenter.Y + off2));
                     //月牙的路径
                     if (pointNow.X > this._pointCenter.X)
@@ -278,8 +278,8 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                     break;
                 case 3: //第三步
                     //绘制第一个半月牙路径
-                    float wid3 = (float)Math.Abs(this._pointMoon2.X - this._pointCenter.X);
-                    float off3 = (float)Math.Abs(this._pointMoon1.Y - this._pointCenter.Y);
+                    float wid3 = Math.Abs(this._pointMoon2.X - this._pointCenter.X);
+                    float off3 = Math.Abs(this._pointMoon1.Y - this._pointCenter.Y);
                     // The stored first width has no equal-X branch: a point on the centre line
                     // yields a zero-width arc.
                     if (this._pointMoon2.X > this._pointCenter.X)
@@ -291,7 +291,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                         _path.AddArc(this._pointCenter.X - wid3, this._pointCenter.Y - off3, wid3 * 2, off3 * 2, -90, -180);
                     }
                     //绘制第二个路径
-                    wid3 = (float)Math.Abs(pointNow.X - this._pointCenter.X);
+                    wid3 = Math.Abs(pointNow.X - this._pointCenter.X);
                     _path.StartFigure();
                     if (pointNow.X > this._pointCenter.X)
                     {
@@ -305,8 +305,8 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                     break;
                 case 4: //第四步
                     //绘制第一个半月牙路径
-                    float wid4 = (float)Math.Abs(this._pointMoon2.X - this._pointCenter.X);
-                    float off4 = (float)Math.Abs(this._pointMoon1.Y - this._pointCenter.Y);
+                    float wid4 = Math.Abs(this._pointMoon2.X - this._pointCenter.X);
+                    float off4 = Math.Abs(this._pointMoon1.Y - this._pointCenter.Y);
                     if (this._pointMoon2.X > this._pointCenter.X)
                     {
                         _path.AddArc(this._pointCenter.X - wid4, this._pointCenter.Y - off4, wid4 * 2, off4 * 2, -90, 180);
@@ -316,7 +316,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                         _path.AddArc(this._pointCenter.X - wid4, this._pointCenter.Y - off4, wid4 * 2, off4 * 2, -90, -180);
                     }
                     //绘制第二个路径
-                    float wid44 = (float)Math.Abs(this._pointMoon3.X - this._pointCenter.X);
+                    float wid44 = Math.Abs(this._pointMoon3.X - this._pointCenter.X);
                     _path.StartFigure();
                     // The side and the width of the second arc come from the stored third point.
                     if (this._pointMoon3.X > this._pointCenter.X)

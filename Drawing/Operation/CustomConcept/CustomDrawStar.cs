@@ -23,7 +23,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
         //是否按下了特殊键
         bool _specialKeyPress;
         //角的个数
-        int _startNum = 5;
+        int _starNum = 5;
         //星形中心
         PointF _pointStarCenter = PointF.Empty;
         //第一个半径上的点
@@ -182,7 +182,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
             //自定义操作的绘制流程
             List<NextStepHandle> moveList = new List<NextStepHandle>();
             //角数
-            moveList.Add(new NextStepHandle(DrawStartNum));
+            moveList.Add(new NextStepHandle(DrawStarNum));
             //中心点
             moveList.Add(new NextStepHandle(DrawStarCenter));
             //第一个半径
@@ -201,7 +201,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
         public List<string> GetAnnounceText()
         {
             List<string> strList = new List<string>();
-            // The point-count prompt states the minimum of 5 that DrawStartNum enforces.
+            // The point-count prompt states the minimum of 5 that DrawStarNum enforces.
             strList.Add("请输入角的个数（>=5）" + ':');
             strList.Add("请选择圆心" + ':');
             strList.Add("请选择半径1" + ':');
@@ -317,19 +317,19 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                 startAngle = 180 + startAngle;
             }
             //角2计算，因为是星形，所以角2 = (角1 + 360/(2*角数))
-            float startAngle2 = startAngle + 360f / (2 * _startNum);
+            float startAngle2 = startAngle + 360f / (2 * _starNum);
             //角1到角2的角度是
-            float step = 360 / (float)_startNum;
+            float step = 360 / (float)_starNum;
             //所有角1和角2的点
-            PointF[] pointStarList1 = new PointF[_startNum];
+            PointF[] pointStarList1 = new PointF[_starNum];
             // The outer points go on the first radius and the inner points on the second, one of
             // each per star point.
-            PointF[] pointStarList2 = new PointF[_startNum];
+            PointF[] pointStarList2 = new PointF[_starNum];
             //获取半径
             float rad = GeometryTool.TwoPointDistance(_pointStarCenter, pointR1);
             float rad2 = GeometryTool.TwoPointDistance(_pointStarCenter, pointR2);
             //循环创建第一个半径上的点
-            for (int i = 0; i < _startNum; i++)
+            for (int i = 0; i < _starNum; i++)
             {
                 //获取当前角
                 float angle = (startAngle + step * i) % 360;
@@ -401,7 +401,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
                 }
             }
             //循环创建第二个半径上的点
-            for (int i = 0; i < _startNum; i++)
+            for (int i = 0; i < _starNum; i++)
             {
                 //获取当前角
                 float angle = (startAngle2 + step * i) % 360;
@@ -470,7 +470,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
             List<PointF> listPoint = new List<PointF>();
             // Outer and inner points alternate so that the closed polygon zigzags into a star; for
             // 5 points it has 10 vertices.
-            for (int i = 0; i < _startNum; i++)
+            for (int i = 0; i < _starNum; i++)
             {
                 listPoint.Add(pointStarList1[i]);
                 listPoint.Add(pointStarList2[i]);
@@ -484,16 +484,16 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
         /// 绘制星形步骤1：选择个数
         /// </summary>
         /// <param name="data">数据</param>
-        void DrawStartNum(object data)
+        void DrawStarNum(object data)
         {
             try
             {
                 // Non-numeric input throws and undoes the step; a count below 5 is reset to 5
                 // before undoing, so later steps never see a smaller count.
-                this._startNum = Convert.ToInt32(data);
-                if (this._startNum < 5)
+                this._starNum = Convert.ToInt32(data);
+                if (this._starNum < 5)
                 {
-                    this._startNum = 5;
+                    this._starNum = 5;
                     _undoOne();
                     _canNextStep = false;
                 }

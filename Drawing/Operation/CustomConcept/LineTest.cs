@@ -21,7 +21,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
 		private GraphicsPath _decoratePath;
 		private Boolean _ifDeletePath = false;
 		private PointF _linePoint1 = PointF.Empty;
-		private PointF _linepoint2 = PointF.Empty;
+		private PointF _linePoint2 = PointF.Empty;
 
 		private Pen _selectPen;
 		private UndoHandle _undoOne;
@@ -273,21 +273,21 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
 		{
 			float disX = 0;
 			float disY = 0;
-			disX = System.Math.Abs(_linepoint2.X - _linePoint1.X);
-			disY = System.Math.Abs(_linepoint2.Y - _linePoint1.Y);
+			disX = System.Math.Abs(_linePoint2.X - _linePoint1.X);
+			disY = System.Math.Abs(_linePoint2.Y - _linePoint1.Y);
 			if (this._specialKeyPress)
 			{
 				//在ShiftKey按动下
 				if (System.Math.Abs(disX - disY) < 50)
 				{
 					// The diagonal band is built by the preview's own rule.
-					DrawNow_Line_PointToPoint1(_linepoint2);
+					DrawNow_Line_PointToPoint1(_linePoint2);
 				}
 				else if (disX > disY)
 				{
 					//平
 					_path.AddLine(_linePoint1.X, _linePoint1.Y,
-									_linepoint2.X,
+									_linePoint2.X,
 									_linePoint1.Y);
 				}
 				else
@@ -295,14 +295,14 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
 					//垂
 					_path.AddLine(_linePoint1.X, _linePoint1.Y,
 									_linePoint1.X,
-									_linepoint2.Y);
+									_linePoint2.Y);
 
 				}
 			}
 			else
 			{
 				//自由线
-				_path.AddLine(_linePoint1, _linepoint2);
+				_path.AddLine(_linePoint1, _linePoint2);
 			}
 			// Clearing this marks the first action as finished for the host.
 			this._startOper = false;
@@ -334,7 +334,7 @@ namespace BeldeMex.Drawing.Operation.CustomConcept
 			//物理上的实际结点
 			try
 			{
-				_linepoint2 = (PointF)data;
+				_linePoint2 = (PointF)data;
 			}
 			catch
 			{
