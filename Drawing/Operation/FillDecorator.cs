@@ -369,8 +369,8 @@ namespace BeldeMex.Drawing.Operation
             for (int i = 0; i < path.PointCount; i++)
             {
                 //封闭图形有哪些线段已经被封闭，满足直接取出点，构建新路径后，进行封闭操作，会出现问题
-                if ((path.PathTypes[i] == 0 && path.PathTypes[i + 1] == 3)
-                    || (path.PathTypes[i] == 3 || path.PathTypes[i] == 0x83))
+                if ((path.PathTypes[i] == (byte)PathPointType.Start && path.PathTypes[i + 1] == (byte)PathPointType.Bezier3)
+                    || (path.PathTypes[i] == (byte)PathPointType.Bezier3 || path.PathTypes[i] == (byte)(PathPointType.Bezier3 | PathPointType.CloseSubpath)))
                 {
                     pos.Add(path.PathPoints[i]);
                     types.Add(path.PathTypes[i]);
@@ -385,12 +385,12 @@ namespace BeldeMex.Drawing.Operation
                 {
                     // The remaining non-Bezier points are appended as type 1, a plain line point.
                     // This turns them into straight segments that can be closed.
-                    if (path.PathTypes[i] != 3 && path.PathTypes[i] != 0x83)
+                    if (path.PathTypes[i] != (byte)PathPointType.Bezier3 && path.PathTypes[i] != (byte)(PathPointType.Bezier3 | PathPointType.CloseSubpath))
                     {
-                        if (!(path.PathTypes[i] == 0 && path.PathTypes[i + 1] == 3))
+                        if (!(path.PathTypes[i] == (byte)PathPointType.Start && path.PathTypes[i + 1] == (byte)PathPointType.Bezier3))
                         {
                             pos.Add(path.PathPoints[i]);
-                            types.Add(1);//因为只有1是line类型的曲线
+                            types.Add((byte)PathPointType.Line);//因为只有1是line类型的曲线
                         }
                     }
                 }

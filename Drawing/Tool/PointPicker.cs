@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using BeldeMex.Model;
 using BeldeMex.Mathematics;
 
@@ -129,7 +130,7 @@ namespace BeldeMex.Drawing.Tool {
                 } else {
                     // A Bezier second point with an open end is handled as a curve: its middle is
                     // where the perpendicular bisector of the chord crosses the curve.
-                    if (shapes[i].Path.PathTypes[1] == (byte)3 && shapes[i].Path.PathTypes[shapes[i].Path.PointCount - 1] < 0x80) {
+                    if (shapes[i].Path.PathTypes[1] == (byte)PathPointType.Bezier3 && shapes[i].Path.PathTypes[shapes[i].Path.PointCount - 1] < (byte)PathPointType.CloseSubpath) {
                         float slopeNow = GeometryTool.UprightnessSlope(shapes[i].Path.PathPoints[0], shapes[i].Path.PathPoints[shapes[i].Path.PointCount - 1]);
                         PointF centerPoint = GeometryTool.CenterPoint(shapes[i].Path.PathPoints[0], shapes[i].Path.PathPoints[shapes[i].Path.PointCount - 1]);
                         float stepNow = GeometryTool.CalLineStep(slopeNow, centerPoint);
@@ -139,13 +140,13 @@ namespace BeldeMex.Drawing.Tool {
                             stepNow = centerPoint.X;
                         }
                         pointsNow.AddRange(GeometryTool.IntersectionInPath(shapes[i].Path, slopeNow, stepNow));
-                    } else if (shapes[i].Path.PathTypes[1] == (byte)1) {
+                    } else if (shapes[i].Path.PathTypes[1] == (byte)PathPointType.Line) {
                         for (int j = 0; j < shapes[i].Path.PointCount - 1; j++) {
                             pointsNow.Add(GeometryTool.CenterPoint(shapes[i].Path.PathPoints[j], shapes[i].Path.PathPoints[j + 1]));
                         }
                         // A closing flag (above 0x80) adds the midpoint of the closing edge from
                         // the last point to the first.
-                        if (shapes[i].Path.PathTypes[shapes[i].Path.PointCount - 1] > 0x80) {
+                        if (shapes[i].Path.PathTypes[shapes[i].Path.PointCount - 1] > (byte)PathPointType.CloseSubpath) {
                             pointsNow.Add(GeometryTool.CenterPoint(shapes[i].Path.PathPoints[0], shapes[i].Path.PathPoints[shapes[i].Path.PointCount - 1]));
                         }
                     }
@@ -161,12 +162,12 @@ namespace BeldeMex.Drawing.Tool {
                     if (_useObject.Container.Paths[i].Path.IsOutlineVisible(pointNow, _selectPen)) {
                         // An open curve offers only its two end points; polylines offer all their
                         // points.
-                        if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)3 && _useObject.Container.Paths[i].Path.PathTypes[_useObject.Container.Paths[i].Path.PointCount - 1] < 0x80) {
+                        if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)PathPointType.Bezier3 && _useObject.Container.Paths[i].Path.PathTypes[_useObject.Container.Paths[i].Path.PointCount - 1] < (byte)PathPointType.CloseSubpath) {
                             pointsNow.Add(_useObject.Container.Paths[i].Path.PathPoints[0]);
                             pointsNow.Add(_useObject.Container.Paths[i].Path.PathPoints[_useObject.Container.Paths[i].Path.PointCount - 1]);
                             continue;
                         }
-                        if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)1) {
+                        if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)PathPointType.Line) {
                             for (int j = 0; j < _useObject.Container.Paths[i].Path.PathPoints.Length; j++) {
                                 pointsNow.Add(_useObject.Container.Paths[i].Path.PathPoints[j]);
                             }
@@ -221,7 +222,7 @@ namespace BeldeMex.Drawing.Tool {
                     if (_useObject.Container.Paths[i].Path.IsOutlineVisible(pointNow, _selectPen)) {
                         // On an open curve the chord is split, and each division point is moved
                         // onto the curve along the chord's perpendicular.
-                        if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)3 && _useObject.Container.Paths[i].Path.PathTypes[_useObject.Container.Paths[i].Path.PointCount - 1] < 0x80) {
+                        if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)PathPointType.Bezier3 && _useObject.Container.Paths[i].Path.PathTypes[_useObject.Container.Paths[i].Path.PointCount - 1] < (byte)PathPointType.CloseSubpath) {
                             float slopeNow = GeometryTool.LineSlope(_useObject.Container.Paths[i].Path.PathPoints[0], _useObject.Container.Paths[i].Path.PathPoints[_useObject.Container.Paths[i].Path.PointCount - 1]);
                             float stepNow = GeometryTool.CalLineStep(slopeNow, _useObject.Container.Paths[i].Path.PathPoints[0]);
                             if (float.IsInfinity(stepNow)) {
@@ -238,7 +239,7 @@ namespace BeldeMex.Drawing.Tool {
                                     pointsNow.AddRange(GeometryTool.IntersectionInPath(_useObject.Container.Paths[i].Path, UprightnessSlopeNow, stepNowTemp));
                                 }
                             }
-                        } else if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)1) {
+                        } else if (_useObject.Container.Paths[i].Path.PathTypes[1] == (byte)PathPointType.Line) {
                             for (int j = 0; j < _useObject.Container.Paths[i].Path.PointCount - 1; j++) {
                                 float slopeNow = GeometryTool.LineSlope(_useObject.Container.Paths[i].Path.PathPoints[j], _useObject.Container.Paths[i].Path.PathPoints[j + 1]);
                                 float stepNow = GeometryTool.CalLineStep(slopeNow, _useObject.Container.Paths[i].Path.PathPoints[j]);
@@ -253,7 +254,7 @@ namespace BeldeMex.Drawing.Tool {
                             }
                             // Closed polylines also split the closing edge between the last and
                             // first points.
-                            if (_useObject.Container.Paths[i].Path.PathTypes[_useObject.Container.Paths[i].Path.PointCount - 1] > 0x80) {
+                            if (_useObject.Container.Paths[i].Path.PathTypes[_useObject.Container.Paths[i].Path.PointCount - 1] > (byte)PathPointType.CloseSubpath) {
                                 List<PointF> pointsNowTemp = GeometryTool.SplitOfLine(_useObject.Container.Paths[i].Path.PathPoints[0], _useObject.Container.Paths[i].Path.PathPoints[_useObject.Container.Paths[i].Path.PointCount - 1], _splitPointNum);
                                 if (pointsNowTemp != null) {
                                     pointsNow.AddRange(pointsNowTemp);

@@ -116,8 +116,8 @@ namespace BeldeMex.Drawing.Tool {
             }
             // PathTypes value 3 marks a Bezier point and 131 (0x83) is a Bezier point that also
             // closes the figure; a curve vertex has no straight corner, so it is left alone.
-            if (_useObject.Container.Paths[index].Path.PathTypes[pointIndex] == (byte)3 ||
-                _useObject.Container.Paths[index].Path.PathTypes[pointIndex] == (byte)131) {
+            if (_useObject.Container.Paths[index].Path.PathTypes[pointIndex] == (byte)PathPointType.Bezier3 ||
+                _useObject.Container.Paths[index].Path.PathTypes[pointIndex] == (byte)(PathPointType.Bezier3 | PathPointType.CloseSubpath)) {
                 return false;
             }
 
@@ -132,10 +132,10 @@ namespace BeldeMex.Drawing.Tool {
                     limitLeft = _useObject.Container.Paths[index].Path.PointCount - 1;
                 }
                 if (_useObject.Container.Paths[index].Path.PathPoints[limitLeft] != _useObject.Container.Paths[index].Path.PathPoints[pointIndex] &&
-                    (_useObject.Container.Paths[index].Path.PathTypes[limitLeft] == 1 ||
-                    _useObject.Container.Paths[index].Path.PathTypes[limitLeft] == (byte)(0x80 | 1) ||
-                        (_useObject.Container.Paths[index].Path.PathTypes[limitLeft] == (byte)0 &&
-                        _useObject.Container.Paths[index].Path.PathTypes[limitLeft + 1] == (byte)1))) {
+                    (_useObject.Container.Paths[index].Path.PathTypes[limitLeft] == (byte)PathPointType.Line ||
+                    _useObject.Container.Paths[index].Path.PathTypes[limitLeft] == (byte)(PathPointType.Line | PathPointType.CloseSubpath) ||
+                        (_useObject.Container.Paths[index].Path.PathTypes[limitLeft] == (byte)PathPointType.Start &&
+                        _useObject.Container.Paths[index].Path.PathTypes[limitLeft + 1] == (byte)PathPointType.Line))) {
                     break;
                 }
             }
@@ -149,10 +149,10 @@ namespace BeldeMex.Drawing.Tool {
                     limitRight = 0;
                 }
                 if (_useObject.Container.Paths[index].Path.PathPoints[limitRight] != _useObject.Container.Paths[index].Path.PathPoints[pointIndex] &&
-                    (_useObject.Container.Paths[index].Path.PathTypes[limitRight] == 1 ||
-                    _useObject.Container.Paths[index].Path.PathTypes[limitRight] == (byte)(0x80 | 1) ||
-                        (_useObject.Container.Paths[index].Path.PathTypes[limitRight] == (byte)0 &&
-                        _useObject.Container.Paths[index].Path.PathTypes[limitRight + 1] == (byte)1))) {
+                    (_useObject.Container.Paths[index].Path.PathTypes[limitRight] == (byte)PathPointType.Line ||
+                    _useObject.Container.Paths[index].Path.PathTypes[limitRight] == (byte)(PathPointType.Line | PathPointType.CloseSubpath) ||
+                        (_useObject.Container.Paths[index].Path.PathTypes[limitRight] == (byte)PathPointType.Start &&
+                        _useObject.Container.Paths[index].Path.PathTypes[limitRight + 1] == (byte)PathPointType.Line))) {
                     break;
                 }
             }
@@ -259,12 +259,12 @@ namespace BeldeMex.Drawing.Tool {
                 if (path.PathPoints[i] == pointFind) {
                     // A vertex that starts the figure hands its start type on to the first cut
                     // point.
-                    points.Add(transit1); types.Add(path.PathTypes[i] == 0 ? (byte)0 : (byte)1);
-                    points.Add(transit2); types.Add((byte)1);
+                    points.Add(transit1); types.Add(path.PathTypes[i] == (byte)PathPointType.Start ? (byte)PathPointType.Start : (byte)PathPointType.Line);
+                    points.Add(transit2); types.Add((byte)PathPointType.Line);
                     // When the vertex was the last point, the close flag 0x80 is moved to the new
                     // last point so the figure stays closed.
                     if (i == path.PointCount - 1) {
-                        types[types.Count - 1] = (byte)(0x80 | (byte)1);
+                        types[types.Count - 1] = (byte)(PathPointType.Line | PathPointType.CloseSubpath);
                     }
                 } else {
                     points.Add(path.PathPoints[i]);
@@ -415,8 +415,8 @@ namespace BeldeMex.Drawing.Tool {
             // pieces.
             for (int i = 0; i < path.PointCount; i++) {
                 if (path.PathPoints[i] != pointFind) {
-                    if (path.PathTypes[i] == 129) {
-                        typeList.Add(1);
+                    if (path.PathTypes[i] == (byte)(PathPointType.Line | PathPointType.CloseSubpath)) {
+                        typeList.Add((byte)PathPointType.Line);
                         pointList.Add(path.PathPoints[i]);
                     } else {
                         pointList.Add(path.PathPoints[i]);
@@ -435,19 +435,19 @@ namespace BeldeMex.Drawing.Tool {
             }
             // When the vertex was inside the point list and the source was closed, the first point
             // is added again to close the outline.
-            if (tempIX != 0 && tempIX != path.PointCount - 1 && path.PathTypes[path.PointCount - 1] == 129) {
-                typeList.Add(1);
+            if (tempIX != 0 && tempIX != path.PointCount - 1 && path.PathTypes[path.PointCount - 1] == (byte)(PathPointType.Line | PathPointType.CloseSubpath)) {
+                typeList.Add((byte)PathPointType.Line);
                 pointList.Add(path.PathPoints[0]);
             }
 
             // Two start points in a row give an empty figure; the leading one is dropped and, for
             // a closed source, moved to the end.
-            if (typeList[0] == 0 && typeList[1] == 0) {
+            if (typeList[0] == (byte)PathPointType.Start && typeList[1] == (byte)PathPointType.Start) {
                 typeList.RemoveAt(0);
                 PointF pointAdd = pointList[0];
                 pointList.Remove(pointAdd);
-                if (path.PathTypes[path.PointCount - 1] == 129) {
-                    typeList.Add(1);
+                if (path.PathTypes[path.PointCount - 1] == (byte)(PathPointType.Line | PathPointType.CloseSubpath)) {
+                    typeList.Add((byte)PathPointType.Line);
                     pointList.Add(pointAdd);
                 }
             }
@@ -455,7 +455,7 @@ namespace BeldeMex.Drawing.Tool {
             // the scan after each removal; the loop expects at least two points in the list.
             int count = 0;
             while (true) {
-                if (typeList[count] == 0 && typeList[count + 1] == 0) {
+                if (typeList[count] == (byte)PathPointType.Start && typeList[count + 1] == (byte)PathPointType.Start) {
                     pointList.RemoveAt(count);
                     typeList.RemoveAt(count);
                     count = 0;
@@ -468,7 +468,7 @@ namespace BeldeMex.Drawing.Tool {
                 }
             }
             // A start point left at the end would begin an empty figure, so it is removed.
-            if (typeList[typeList.Count - 1] == 0) {
+            if (typeList[typeList.Count - 1] == (byte)PathPointType.Start) {
                 pointList.RemoveAt(pointList.Count - 1);
                 typeList.RemoveAt(typeList.Count - 1);
             }
@@ -480,16 +480,16 @@ namespace BeldeMex.Drawing.Tool {
         private GraphicsPath FindOriginalPath(GraphicsPath path) {
             List<PointF> listPoints = new List<PointF>();
             for (int i = 0; i < path.PointCount; i++) {
-                if (path.PathTypes[i] == (byte)1) {
+                if (path.PathTypes[i] == (byte)PathPointType.Line) {
                     listPoints.Add(path.PathPoints[i]);
                     continue;
                 }
-                if (path.PathTypes[i] == (byte)((byte)1 | 0x80)) {
+                if (path.PathTypes[i] == (byte)(PathPointType.Line | PathPointType.CloseSubpath)) {
                     listPoints.Add(path.PathPoints[i]);
                     continue;
                 }
                 // Reading i + 1 requires that the last point is never a start point.
-                if (path.PathTypes[i] == (byte)0 && path.PathTypes[i + 1] == (byte)1) {
+                if (path.PathTypes[i] == (byte)PathPointType.Start && path.PathTypes[i + 1] == (byte)PathPointType.Line) {
                     listPoints.Add(path.PathPoints[i]);
                 }
             }

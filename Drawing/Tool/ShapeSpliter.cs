@@ -64,7 +64,7 @@ namespace BeldeMex.Drawing.Tool
                     newTypes.Add(member.Path.PathTypes[i]);
                     // A start marker (type 0) after other points opens a new figure, so it is
                     // pushed back out and the current piece ends before it.
-                    if (member.Path.PathTypes[i] == 0 && newPonits.Count > 1)
+                    if (member.Path.PathTypes[i] == (byte)PathPointType.Start && newPonits.Count > 1)
                     {
                         newPonits.RemoveAt(newPonits.Count - 1);
                         newTypes.RemoveAt(newTypes.Count - 1);
@@ -72,7 +72,7 @@ namespace BeldeMex.Drawing.Tool
                     }
                     // A plain line point (type 1) closes a two-point piece: the previous point is
                     // put in front, so each segment becomes its own path.
-                    if (member.Path.PathTypes[i] == 1)
+                    if (member.Path.PathTypes[i] == (byte)PathPointType.Line)
                     {
                         // If the piece already has more than one point, the line point ends it as
                         // it stands without adding a predecessor.
@@ -86,7 +86,7 @@ namespace BeldeMex.Drawing.Tool
                     }
                     // Type 129 is a line point flagged as closing its figure; besides the segment,
                     // the closing edge back to the figure start is built separately.
-                    if (member.Path.PathTypes[i] == 129)
+                    if (member.Path.PathTypes[i] == (byte)(PathPointType.Line | PathPointType.CloseSubpath))
                     {
                         if (newPonits.Count != 1)
                         {
@@ -97,16 +97,16 @@ namespace BeldeMex.Drawing.Tool
                         List<PointF> tempP = new List<PointF>();
                         List<byte> tempT = new List<byte>();
                         tempP.Add(member.Path.PathPoints[i]);
-                        tempT.Add(0);
+                        tempT.Add((byte)PathPointType.Start);
                         int k;
                         // Walks backwards to the most recent start marker, which is the point the
                         // closing edge runs back to.
                         for (k = i; k >= 0; k--)
                         {
-                            if (member.Path.PathTypes[k] == 0)
+                            if (member.Path.PathTypes[k] == (byte)PathPointType.Start)
                             {
                                 tempP.Add(member.Path.PathPoints[k]);
-                                tempT.Add(1);
+                                tempT.Add((byte)PathPointType.Line);
                                 break;
                             }
                         }
@@ -121,7 +121,7 @@ namespace BeldeMex.Drawing.Tool
                         break;
                     }
                     // Type 131 marks a closing Bezier point; the piece simply ends here.
-                    if (member.Path.PathTypes[i] == 131)
+                    if (member.Path.PathTypes[i] == (byte)(PathPointType.Bezier3 | PathPointType.CloseSubpath))
                     {
                         break;
                     }
@@ -243,7 +243,7 @@ namespace BeldeMex.Drawing.Tool
                 }
                 // Types above 128 carry the close flag, so the edge from the last point back to
                 // point 0 is also a candidate.
-                if (member.Path.PathTypes[member.Path.PointCount-1]>128)
+                if (member.Path.PathTypes[member.Path.PointCount-1]>(byte)PathPointType.CloseSubpath)
                 {
                     if (tempDistance>GeometryTool.DistanceOfPointToLine(member.Path.PathPoints[member.Path.PointCount-1],
                         member.Path.PathPoints[0],pointAdd))
@@ -285,7 +285,7 @@ namespace BeldeMex.Drawing.Tool
                 if (tempAdd != member.Path.PointCount-1)
                 {
                     listPoint.Insert(tempAdd + 1, pointAdd);
-                    if (listType[tempAdd] == 0)
+                    if (listType[tempAdd] == (byte)PathPointType.Start)
                         listType.Insert(tempAdd + 1, listType[tempAdd + 1]);
                     else
                         listType.Insert(tempAdd, listType[tempAdd]);
@@ -423,7 +423,7 @@ namespace BeldeMex.Drawing.Tool
                 bool IsClose = false;
                 for (i = 0; i < member.Path.PointCount; i++)
                 {
-                    if (member.Path.PathTypes[i] > (byte)128)
+                    if (member.Path.PathTypes[i] > (byte)PathPointType.CloseSubpath)
                     {
                         IsClose = true;
                         break;
