@@ -458,11 +458,11 @@ namespace BeldeMex.Mathematics
                 // In GDI+ path types the 0x80 flag marks a closed subpath. If the last point
                 // carries it, the closing segment back to point 0 is tested too. Otherwise the
                 // open path ends there.
-                if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] > 128)
+                if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] > (byte)PathPointType.CloseSubpath)
                 {
                     pointB = path11.PathPoints[0];
                 }
-                else if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] <= 128)
+                else if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] <= (byte)PathPointType.CloseSubpath)
                 {
                     break;
                 }
@@ -474,11 +474,11 @@ namespace BeldeMex.Mathematics
                 { 
                     //取得折线上的一个离散点
                     pointC = path22.PathPoints[j];
-                    if (j == path22.PointCount - 1 && path22.PathTypes[path22.PointCount - 1] > 128)
+                    if (j == path22.PointCount - 1 && path22.PathTypes[path22.PointCount - 1] > (byte)PathPointType.CloseSubpath)
                     {
                         pointD = path22.PathPoints[0];
                     }
-                    else if (j == path22.PointCount - 1 && path22.PathTypes[path22.PointCount - 1] <= 128)
+                    else if (j == path22.PointCount - 1 && path22.PathTypes[path22.PointCount - 1] <= (byte)PathPointType.CloseSubpath)
                     {
                         break;
                     }
@@ -517,11 +517,11 @@ namespace BeldeMex.Mathematics
             {
                 //取得直线1上的一个离散点
                 pointA = path11.PathPoints[i];
-                if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] > 128)
+                if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] > (byte)PathPointType.CloseSubpath)
                 {
                     pointB = path11.PathPoints[0];
                 }
-                else if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] <= 128)
+                else if (i == path11.PointCount - 1 && path11.PathTypes[path11.PointCount - 1] <= (byte)PathPointType.CloseSubpath)
                 {
                     break;
                 }
