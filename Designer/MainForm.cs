@@ -103,7 +103,7 @@ namespace BeldeMex.Designer
             edit.DropDownItems.Add(new ToolStripMenuItem("Cut", null, (s, e) => Copy(true)) { ShortcutKeyDisplayString = "Ctrl+X" });
             edit.DropDownItems.Add(new ToolStripMenuItem("Copy", null, (s, e) => Copy(false)) { ShortcutKeyDisplayString = "Ctrl+C" });
             edit.DropDownItems.Add(new ToolStripMenuItem("Paste", null, (s, e) => Paste()) { ShortcutKeyDisplayString = "Ctrl+V" });
-            edit.DropDownItems.Add("Restyle", null, (s, e) => { Selector.ChangStyle(DrawPen); Canvas.Invalidate(); });
+            edit.DropDownItems.Add("Restyle", null, (s, e) => { Selector.ChangeStyle(DrawPen); Canvas.Invalidate(); });
             MainMenu.Items.Insert(0, edit);
             ToolStripMenuItem format = new ToolStripMenuItem("Format");
             format.DropDownItems.Add("Font...", null, (s, e) =>
@@ -337,7 +337,7 @@ namespace BeldeMex.Designer
         /// </summary>
         internal static object ParseInput(string text)
         {
-            string[] parts = text.Split(DrawGuide.POINT_SPLIY);
+            string[] parts = text.Split(DrawGuide.POINT_SPLIT);
             float x, y;
             decimal value;
             if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
@@ -588,7 +588,7 @@ namespace BeldeMex.Designer
             }
             if (Mode != "Fill" && Mode != "DelFill" && Mode != "SelectShape")
             {
-                Canvas.Cursor = Selector.SmartChangCursor(point);
+                Canvas.Cursor = Selector.SmartChangeCursor(point);
                 if (_inOper) { Selector.InOper(point); Canvas.Invalidate(); }
             }
         }

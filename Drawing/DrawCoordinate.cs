@@ -24,31 +24,30 @@ namespace BeldeMex.Drawing
         /// <summary>
         /// 将毫米坐标转化为像素坐标
         /// </summary>
-        /// <param name="pointPixel"></param>
+        /// <param name="pointMillimeter"></param>
         /// <returns></returns>
-        public PointF PointMillimeterToPixel(PointF pointPixel)
+        public PointF PointMillimeterToPixel(PointF pointMillimeter)
         {
-            PointF pointMillimiter = new PointF();
-            // This converts millimetres to pixels, whatever the parameter name suggests. For
-            // example, 25.4 mm at 96 dpi gives 96 px.
-            pointMillimiter.X = _setting.DpiX / 25.4f * pointPixel.X;
-            pointMillimiter.Y = _setting.DpiY / 25.4f * pointPixel.Y;
-            return pointMillimiter;
+            PointF pointPixel = new PointF();
+            // For example, 25.4 mm at 96 dpi gives 96 px.
+            pointPixel.X = _setting.DpiX / 25.4f * pointMillimeter.X;
+            pointPixel.Y = _setting.DpiY / 25.4f * pointMillimeter.Y;
+            return pointPixel;
         }
 
         /// <summary>
         /// 将像素坐标转化为毫米坐标
         /// </summary>
-        /// <param name="pointMillimeter"></param>
+        /// <param name="pointPixel"></param>
         /// <returns></returns>
-        public PointF PointPixelToMillimeter(PointF pointMillimeter)
+        public PointF PointPixelToMillimeter(PointF pointPixel)
         {
-            PointF pointPixel = new PointF();
-            // This converts pixels to millimetres. For example, 96 px at 96 dpi gives 25.4 mm. A
-            // DPI of zero yields infinity or NaN rather than an exception.
-            pointPixel.X = pointMillimeter.X * 25.4f / _setting.DpiX;
-            pointPixel.Y = pointMillimeter.Y * 25.4f / _setting.DpiY;
-            return pointPixel;
+            PointF pointMillimeter = new PointF();
+            // For example, 96 px at 96 dpi gives 25.4 mm. A DPI of zero yields infinity or NaN
+            // rather than an exception.
+            pointMillimeter.X = pointPixel.X * 25.4f / _setting.DpiX;
+            pointMillimeter.Y = pointPixel.Y * 25.4f / _setting.DpiY;
+            return pointMillimeter;
         }
 
         /// <summary>
@@ -171,7 +170,7 @@ namespace BeldeMex.Drawing
         /// 将存储数据转化为定义的单位坐标
         /// </summary>
         /// <param name="point"></param>
-        public PointF ChangPointToWant(PointF point)
+        public PointF ChangePointToWant(PointF point)
         {
             // Stored coordinates are always in pixels. Any unit other than Inch or Millimeter,
             // Pixel included, is returned unchanged.
@@ -191,7 +190,7 @@ namespace BeldeMex.Drawing
         /// <param name="point"></param>
         public PointF ChangePointToPixel(PointF point)
         {
-            // This is the inverse of ChangPointToWant, so a round trip returns the same point
+            // This is the inverse of ChangePointToWant, so a round trip returns the same point
             // apart from float rounding.
             if (_setting.Unit == GraphicsUnit.Inch)
             {

@@ -94,7 +94,7 @@ namespace BeldeMex.Drawing
         /// <summary>
         /// 辅助线
         /// </summary>
-        public AssistantLine AssisatantLine
+        public AssistantLine AssistantLine
         {
             get { return _assistantLine; }
         }

@@ -12,13 +12,13 @@ namespace BeldeMex.Drawing.Operation
     public class ClipboardPaster
     {
         private DrawUseObjects _useObject;
-        private ShapeMonitorInternal _sMoritor;
-        private TextMonitorInternal _tMoritor;
+        private ShapeMonitorInternal _shapeMonitor;
+        private TextMonitorInternal _textMonitor;
         public ClipboardPaster(DrawUseObjects useObject)
         {
             _useObject = useObject;
-            _sMoritor = new ShapeMonitorInternal();
-            _tMoritor = new TextMonitorInternal();
+            _shapeMonitor = new ShapeMonitorInternal();
+            _textMonitor = new TextMonitorInternal();
         }
         /// <summary>
         /// Data of any other type is ignored and no save point is recorded.
@@ -38,7 +38,7 @@ namespace BeldeMex.Drawing.Operation
                 {
                     _useObject.Container.Paths[i].Key = i;
                 }
-                _sMoritor.DrawSavePoint("Cut");
+                _shapeMonitor.DrawSavePoint("Cut");
             }
             else if (data is List<TextMember>)
             {
@@ -51,7 +51,7 @@ namespace BeldeMex.Drawing.Operation
                 {
                     _useObject.Container.Texts[i].Key = i;
                 }
-                _tMoritor.TextSavePoint("Cut");
+                _textMonitor.TextSavePoint("Cut");
             }
         }
         public void Paste(object data,PointF pointNow)
@@ -103,7 +103,7 @@ namespace BeldeMex.Drawing.Operation
                 m.Dispose();
                 // With an empty list the anchor stays at the origin and nothing is added, but a
                 // save point is still recorded.
-                _sMoritor.DrawSavePoint("Paste");
+                _shapeMonitor.DrawSavePoint("Paste");
             }
             else if (data is List<TextMember>)
             {
@@ -141,7 +141,7 @@ namespace BeldeMex.Drawing.Operation
                     text.Text = texts[i].Text;
                     _useObject.Container.Texts.Add(text);
                 }
-                _tMoritor.TextSavePoint("Paste");
+                _textMonitor.TextSavePoint("Paste");
             }
         }
     }

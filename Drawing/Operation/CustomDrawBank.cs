@@ -19,7 +19,7 @@ namespace BeldeMex.Drawing.Operation
 		/// coordinates.
 		/// </summary>
 		public const char ANNOUNCE_SPLIT = ':';
-		public const char POINT_SPLIY = ',';
+		public const char POINT_SPLIT = ',';
 		protected CustomDrawBank()
 		{
 		}

@@ -19,7 +19,7 @@ namespace BeldeMex.Drawing.Operation
     public partial class DrawGuide : IDisposable
     {
         public const char ANNOUNCE_SPLIT = ':';
-        public const char POINT_SPLIY = ',';
+        public const char POINT_SPLIT = ',';
 
         private CommandMessager _commandMessage;
         private DrawGuideHandle _startDrawHandle;
@@ -506,7 +506,7 @@ namespace BeldeMex.Drawing.Operation
         private float _lineAngel1;
         private LineStep _lineStep;
         private PointF _linePoint1 = PointF.Empty;
-        private PointF _linepoint2 = PointF.Empty;
+        private PointF _linePoint2 = PointF.Empty;
         private PointF[] _lineRefPoints1 = new PointF[2];
         private PointF[] _lineRefPoints2 = new PointF[2];
 
@@ -1015,7 +1015,7 @@ namespace BeldeMex.Drawing.Operation
               2.定义一个点1 */
             _operation = OperationType.Line;
             _linePoint1 = PointF.Empty;
-            _linepoint2 = PointF.Empty;
+            _linePoint2 = PointF.Empty;
             _lineAngel1 = 0;
             _lineStep = step;
             _lineRefPoints1 = new PointF[2];
@@ -1128,7 +1128,7 @@ namespace BeldeMex.Drawing.Operation
         {
             try
             {
-                _linepoint2 = (PointF)data;
+                _linePoint2 = (PointF)data;
             }
             catch
             {
@@ -1637,10 +1637,10 @@ namespace BeldeMex.Drawing.Operation
                 {
                     float addX = 0;
                     float addY = 0;
-                    if (pointNow.X < _linePoint1.X) addX = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addX = (drawPointNowX + drawPointNowY) / (float)2;
-                    if (pointNow.Y < _linePoint1.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addY = (drawPointNowX + drawPointNowY) / (float)2;
+                    if (pointNow.X < _linePoint1.X) addX = -(drawPointNowX + drawPointNowY) / 2;
+                    else addX = (drawPointNowX + drawPointNowY) / 2;
+                    if (pointNow.Y < _linePoint1.Y) addY = -(drawPointNowX + drawPointNowY) / 2;
+                    else addY = (drawPointNowX + drawPointNowY) / 2;
                     _path.AddLine(_linePoint1.X, _linePoint1.Y, _linePoint1.X + addX , _linePoint1.Y  + addY);
                 }
                 else if (drawPointNowX > drawPointNowY)
@@ -1662,8 +1662,8 @@ namespace BeldeMex.Drawing.Operation
         private void DrawNow_Line_PointToPoint2(PointF pointNow)
         {
             float drawPointNowX = 0; float drawPointNowY = 0;
-            drawPointNowX = Math.Abs(_linepoint2.X - _linePoint1.X);
-            drawPointNowY = Math.Abs(_linepoint2.Y - _linePoint1.Y);
+            drawPointNowX = Math.Abs(_linePoint2.X - _linePoint1.X);
+            drawPointNowY = Math.Abs(_linePoint2.Y - _linePoint1.Y);
 
             if (_specialKeyPress)
             {
@@ -1671,21 +1671,21 @@ namespace BeldeMex.Drawing.Operation
                 {
                     float addX = 0;
                     float addY = 0;
-                    if (_linepoint2.X < _linePoint1.X) addX = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addX = (drawPointNowX + drawPointNowY) / (float)2;
-                    if (_linepoint2.Y < _linePoint1.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addY = (drawPointNowX + drawPointNowY) / (float)2;
+                    if (_linePoint2.X < _linePoint1.X) addX = -(drawPointNowX + drawPointNowY) / 2;
+                    else addX = (drawPointNowX + drawPointNowY) / 2;
+                    if (_linePoint2.Y < _linePoint1.Y) addY = -(drawPointNowX + drawPointNowY) / 2;
+                    else addY = (drawPointNowX + drawPointNowY) / 2;
                     _path.AddLine(_linePoint1.X, _linePoint1.Y, _linePoint1.X + addX, _linePoint1.Y + addY);
                 }
                 else if (drawPointNowX > drawPointNowY)
                 {
-                    _path.AddLine(_linePoint1.X, _linePoint1.Y, _linepoint2.X, _linePoint1.Y);
+                    _path.AddLine(_linePoint1.X, _linePoint1.Y, _linePoint2.X, _linePoint1.Y);
                 }
                 else
-                    _path.AddLine(_linePoint1.X, _linePoint1.Y, _linePoint1.X, _linepoint2.Y);
+                    _path.AddLine(_linePoint1.X, _linePoint1.Y, _linePoint1.X, _linePoint2.Y);
             }
             else
-                _path.AddLine(_linePoint1, _linepoint2);
+                _path.AddLine(_linePoint1, _linePoint2);
 
             // Step 2 commits the line. _startOper and the keys are cleared so that a later
             // CancelOperation does not delete the finished line, and DrawSavePoint records it
@@ -1751,8 +1751,8 @@ namespace BeldeMex.Drawing.Operation
         private void DrawNow_Line_AngleToPoint3(System.Drawing.PointF pointNow)
         {
             float drawPointNowX = 0; float drawPointNowY = 0;
-            drawPointNowX = Math.Abs(_linepoint2.X - _linePoint1.X);
-            drawPointNowY = Math.Abs(_linepoint2.Y - _linePoint1.Y);
+            drawPointNowX = Math.Abs(_linePoint2.X - _linePoint1.X);
+            drawPointNowY = Math.Abs(_linePoint2.Y - _linePoint1.Y);
 
             // This repeats the projection of step 2 on the stored point 2, so the committed end
             // lies exactly on the line at the chosen angle.
@@ -1760,24 +1760,24 @@ namespace BeldeMex.Drawing.Operation
             float stepToPoint = GeometryTool.CalLineStep(slopeToPoint, _linePoint1);
             if (float.IsInfinity(slopeToPoint))
             {
-                _linepoint2.X = _linePoint1.X;
+                _linePoint2.X = _linePoint1.X;
             }
             else if (drawPointNowX > drawPointNowY)
             {
-                _linepoint2.Y = (slopeToPoint * _linepoint2.X) + stepToPoint;
+                _linePoint2.Y = (slopeToPoint * _linePoint2.X) + stepToPoint;
             }
             else
             {
                 if (slopeToPoint != 0)
                 {
-                    _linepoint2.X = (_linepoint2.Y - stepToPoint) / slopeToPoint;
+                    _linePoint2.X = (_linePoint2.Y - stepToPoint) / slopeToPoint;
                 }
                 else
                 {
-                    _linepoint2.Y = _linePoint1.Y;
+                    _linePoint2.Y = _linePoint1.Y;
                 }
             }
-            _path.AddLine(_linePoint1, _linepoint2);
+            _path.AddLine(_linePoint1, _linePoint2);
             _drawer.ChangeShape(_operKey, _path);
 
             _canDynaDraw = true;
@@ -2032,10 +2032,10 @@ namespace BeldeMex.Drawing.Operation
                 {
                     float addX = 0;
                     float addY = 0;
-                    if (pointNow.X < _recPoint1.X) addX = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addX = (drawPointNowX + drawPointNowY) / (float)2;
-                    if (pointNow.Y < _recPoint1.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addY = (drawPointNowX + drawPointNowY) / (float)2;
+                    if (pointNow.X < _recPoint1.X) addX = -(drawPointNowX + drawPointNowY) / 2;
+                    else addX = (drawPointNowX + drawPointNowY) / 2;
+                    if (pointNow.Y < _recPoint1.Y) addY = -(drawPointNowX + drawPointNowY) / 2;
+                    else addY = (drawPointNowX + drawPointNowY) / 2;
 
                     _path.AddLine(_recPoint1.X, _recPoint1.Y, _recPoint1.X + addX, _recPoint1.Y + addY);
                 }
@@ -2064,10 +2064,10 @@ namespace BeldeMex.Drawing.Operation
                 {
                     float addX = 0;
                     float addY = 0;
-                    if (pointNow.X < _recPoint2.X) addX = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addX = (drawPointNowX + drawPointNowY) / (float)2;
-                    if (pointNow.Y < _recPoint2.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addY = (drawPointNowX + drawPointNowY) / (float)2;
+                    if (pointNow.X < _recPoint2.X) addX = -(drawPointNowX + drawPointNowY) / 2;
+                    else addX = (drawPointNowX + drawPointNowY) / 2;
+                    if (pointNow.Y < _recPoint2.Y) addY = -(drawPointNowX + drawPointNowY) / 2;
+                    else addY = (drawPointNowX + drawPointNowY) / 2;
 
                     pointNow.X = _recPoint2.X + addX;
                     pointNow.Y = _recPoint2.Y + addY;
@@ -2114,10 +2114,10 @@ namespace BeldeMex.Drawing.Operation
                 {
                     float addX = 0;
                     float addY = 0;
-                    if (_recPoint3.X < _recPoint2.X) addX = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addX = (drawPointNowX + drawPointNowY) / (float)2;
-                    if (_recPoint3.Y < _recPoint2.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
-                    else addY = (drawPointNowX + drawPointNowY) / (float)2;
+                    if (_recPoint3.X < _recPoint2.X) addX = -(drawPointNowX + drawPointNowY) / 2;
+                    else addX = (drawPointNowX + drawPointNowY) / 2;
+                    if (_recPoint3.Y < _recPoint2.Y) addY = -(drawPointNowX + drawPointNowY) / 2;
+                    else addY = (drawPointNowX + drawPointNowY) / 2;
 
                     _recPoint3.X = _recPoint2.X + addX;
                     _recPoint3.Y = _recPoint2.Y + addY;
@@ -2818,7 +2818,7 @@ namespace BeldeMex.Drawing.Operation
                 case 1:
                     #region 画椭圆的参考線
                     //构造水平其他切线
-                    _width = (float)Math.Abs(_arcCenter.X - pointNow.X);
+                    _width = Math.Abs(_arcCenter.X - pointNow.X);
 
                     startPoint.X = _arcCenter.X - _width;
                     startPoint.Y = _arcCenter.Y;
@@ -2833,7 +2833,7 @@ namespace BeldeMex.Drawing.Operation
                     break;
                 case 2:
                     #region 画椭圆的参考線
-                    _width = (float)Math.Abs(_arcCenter.X - _arcPoint1.X);
+                    _width = Math.Abs(_arcCenter.X - _arcPoint1.X);
 
                     startPoint.X = _arcCenter.X - _width;
                     startPoint.Y = _arcCenter.Y;
@@ -2842,7 +2842,7 @@ namespace BeldeMex.Drawing.Operation
                     _decoratePath.AddLine(startPoint, endPoint);
                     _decoratePath.StartFigure();
                     //参考垂直线
-                    _height = (float)Math.Abs(_arcCenter.Y - pointNow.Y);
+                    _height = Math.Abs(_arcCenter.Y - pointNow.Y);
 
                     startPoint.X = _arcCenter.X;
                     startPoint.Y = _arcCenter.Y - _height;
@@ -2857,7 +2857,7 @@ namespace BeldeMex.Drawing.Operation
                     break;
                 case 3:
                     #region 画椭圆的参考線
-                    _width = (float)Math.Abs(_arcCenter.X - _arcPoint1.X);
+                    _width = Math.Abs(_arcCenter.X - _arcPoint1.X);
 
                     startPoint.X = _arcCenter.X - _width * 2;
                     startPoint.Y = _arcCenter.Y;
@@ -2866,7 +2866,7 @@ namespace BeldeMex.Drawing.Operation
                     _decoratePath.AddLine(startPoint, endPoint);
                     _decoratePath.StartFigure();
                     //参考垂直线
-                    _height = (float)Math.Abs(_arcCenter.Y - _arcPoint2.Y);
+                    _height = Math.Abs(_arcCenter.Y - _arcPoint2.Y);
 
                     startPoint.X = _arcCenter.X;
                     startPoint.Y = _arcCenter.Y - _height * 2;
@@ -2898,7 +2898,7 @@ namespace BeldeMex.Drawing.Operation
                     break;
                 case 4:
                     #region 画椭圆的参考線
-                    _width = (float)Math.Abs(_arcCenter.X - _arcPoint1.X);
+                    _width = Math.Abs(_arcCenter.X - _arcPoint1.X);
 
                     startPoint.X = _arcCenter.X - _width * 2;
                     startPoint.Y = _arcCenter.Y;
@@ -2907,7 +2907,7 @@ namespace BeldeMex.Drawing.Operation
                     _decoratePath.AddLine(startPoint, endPoint);
                     _decoratePath.StartFigure();
                     //参考垂直线
-                    _height = (float)Math.Abs(_arcCenter.Y - _arcPoint2.Y);
+                    _height = Math.Abs(_arcCenter.Y - _arcPoint2.Y);
 
                     startPoint.X = _arcCenter.X;
                     startPoint.Y = _arcCenter.Y - _height * 2;
@@ -2943,9 +2943,9 @@ namespace BeldeMex.Drawing.Operation
                     _drawer.ChangeShape(_operKey, _path);
                     break;
                 case 5:
-                    _width = (float)Math.Abs(_arcCenter.X - _arcPoint1.X);
+                    _width = Math.Abs(_arcCenter.X - _arcPoint1.X);
 
-                    _height = (float)Math.Abs(_arcCenter.Y - _arcPoint2.Y);
+                    _height = Math.Abs(_arcCenter.Y - _arcPoint2.Y);
                     if (_height == 0)
                     {
                         _height = 1;
@@ -3023,8 +3023,8 @@ namespace BeldeMex.Drawing.Operation
                 reverseSide[i] = PointF.Empty;
                 sameSide[i] = PointF.Empty;
             }
-            float drawPointNowX = (float)Math.Abs(_arcCenter.X - _arcPoint1.X);
-            float drawPointNowY = (float)Math.Abs(_arcCenter.Y - _arcPoint2.Y);
+            float drawPointNowX = Math.Abs(_arcCenter.X - _arcPoint1.X);
+            float drawPointNowY = Math.Abs(_arcCenter.Y - _arcPoint2.Y);
 
             //順時針
             refPoints[0].X = _arcCenter.X + drawPointNowX;
@@ -3192,9 +3192,9 @@ namespace BeldeMex.Drawing.Operation
             float startangle = 0;
             float width = 0, height = 0;
             PointF refPoint = PointF.Empty;
-            width = (float)Math.Abs(_arcCenter.X - _arcPoint1.X);
+            width = Math.Abs(_arcCenter.X - _arcPoint1.X);
 
-            height = (float)Math.Abs(_arcCenter.Y - _arcPoint2.Y);
+            height = Math.Abs(_arcCenter.Y - _arcPoint2.Y);
             if (height == 0)
             {
                 height = 1;
@@ -3645,10 +3645,10 @@ namespace BeldeMex.Drawing.Operation
                         {
                             float addX = 0;
                             float addY = 0;
-                            if (pointNow.X < _mirrorPoint1.X) addX = -(drawPointNowX + drawPointNowY) / (float)2;
-                            else addX = (drawPointNowX + drawPointNowY) / (float)2;
-                            if (pointNow.Y < _mirrorPoint1.Y) addY = -(drawPointNowX + drawPointNowY) / (float)2;
-                            else addY = (drawPointNowX + drawPointNowY) / (float)2;
+                            if (pointNow.X < _mirrorPoint1.X) addX = -(drawPointNowX + drawPointNowY) / 2;
+                            else addX = (drawPointNowX + drawPointNowY) / 2;
+                            if (pointNow.Y < _mirrorPoint1.Y) addY = -(drawPointNowX + drawPointNowY) / 2;
+                            else addY = (drawPointNowX + drawPointNowY) / 2;
 
                             _decoratePath.AddLine(_mirrorPoint1.X, _mirrorPoint1.Y, _mirrorPoint1.X + addX, _mirrorPoint1.Y + addY);
                         }
@@ -4474,7 +4474,7 @@ namespace BeldeMex.Drawing.Operation
                 case 1:
                     #region 画椭圆的参考線
                     //构造水平其他切线
-                    _width = (float)Math.Abs(_pieCenter.X - pointNow.X);
+                    _width = Math.Abs(_pieCenter.X - pointNow.X);
 
                     startPoint.X = _pieCenter.X - _width;
                     startPoint.Y = _pieCenter.Y;
@@ -4489,7 +4489,7 @@ namespace BeldeMex.Drawing.Operation
                     break;
                 case 2:
                     #region 画椭圆的参考線
-                    _width = (float)Math.Abs(_pieCenter.X - _piePoint1.X);
+                    _width = Math.Abs(_pieCenter.X - _piePoint1.X);
 
                     startPoint.X = _pieCenter.X - _width;
                     startPoint.Y = _pieCenter.Y;
@@ -4498,7 +4498,7 @@ namespace BeldeMex.Drawing.Operation
                     _decoratePath.AddLine(startPoint, endPoint);
                     _decoratePath.StartFigure();
                     //参考垂直线
-                    _height = (float)Math.Abs(_pieCenter.Y - pointNow.Y);
+                    _height = Math.Abs(_pieCenter.Y - pointNow.Y);
 
                     startPoint.X = _pieCenter.X;
                     startPoint.Y = _pieCenter.Y - _height;
@@ -4513,7 +4513,7 @@ namespace BeldeMex.Drawing.Operation
                     break;
                 case 3:
                     #region 画椭圆的参考線
-                    _width = (float)Math.Abs(_pieCenter.X - _piePoint1.X);
+                    _width = Math.Abs(_pieCenter.X - _piePoint1.X);
 
                     startPoint.X = _pieCenter.X - _width * 2;
                     startPoint.Y = _pieCenter.Y;
@@ -4522,7 +4522,7 @@ namespace BeldeMex.Drawing.Operation
                     _decoratePath.AddLine(startPoint, endPoint);
                     _decoratePath.StartFigure();
                     //参考垂直线
-                    _height = (float)Math.Abs(_pieCenter.Y - _piePoint2.Y);
+                    _height = Math.Abs(_pieCenter.Y - _piePoint2.Y);
 
                     startPoint.X = _pieCenter.X;
                     startPoint.Y = _pieCenter.Y - _height * 2;
@@ -4551,7 +4551,7 @@ namespace BeldeMex.Drawing.Operation
                     break;
                 case 4:
                     #region 画椭圆的参考線
-                    _width = (float)Math.Abs(_pieCenter.X - _piePoint1.X);
+                    _width = Math.Abs(_pieCenter.X - _piePoint1.X);
 
                     startPoint.X = _pieCenter.X - _width * 2;
                     startPoint.Y = _pieCenter.Y;
@@ -4560,7 +4560,7 @@ namespace BeldeMex.Drawing.Operation
                     _decoratePath.AddLine(startPoint, endPoint);
                     _decoratePath.StartFigure();
                     //参考垂直线
-                    _height = (float)Math.Abs(_pieCenter.Y - _piePoint2.Y);
+                    _height = Math.Abs(_pieCenter.Y - _piePoint2.Y);
 
                     startPoint.X = _pieCenter.X;
                     startPoint.Y = _pieCenter.Y - _height * 2;
@@ -4594,9 +4594,9 @@ namespace BeldeMex.Drawing.Operation
                     _drawer.ChangeShape(_operKey, _path);
                     break;
                 case 5:
-                    _width = (float)Math.Abs(_pieCenter.X - _piePoint1.X);
+                    _width = Math.Abs(_pieCenter.X - _piePoint1.X);
 
-                    _height = (float)Math.Abs(_pieCenter.Y - _piePoint2.Y);
+                    _height = Math.Abs(_pieCenter.Y - _piePoint2.Y);
                     if (_height == 0)
                     {
                         _height = 1;

@@ -821,15 +821,15 @@ namespace BeldeMex.Drawing.Operation
         /// </summary>
         public List<PathMember> OnlySelectShape(PointF pointAt)
         {
-            List<PathMember> Pmembers = new List<PathMember>();
+            List<PathMember> members = new List<PathMember>();
             for (int i = 0; i < _useObject.Container.Paths.Count; i++)
             {
                 if (_useObject.Container.Paths[i].Path.IsOutlineVisible(pointAt, _selectPen))
                 {
-                    Pmembers.Add(_useObject.Container.Paths[i]);
+                    members.Add(_useObject.Container.Paths[i]);
                 }
             }
-            return Pmembers;
+            return members;
         }
 
         public void InChangeRotateRefPoint(PointF pointNow)
@@ -865,7 +865,7 @@ namespace BeldeMex.Drawing.Operation
         /// Priority order: vertex (Cross), then outline (SizeNWSE), then interior (Hand). A single
         /// line uses Hand on its outline. A miss gives SizeWE.
         /// </summary>
-        public Cursor SmartChangCursor(PointF pointNow)
+        public Cursor SmartChangeCursor(PointF pointNow)
         {
             if (_unitMembers.Count == 0)
             {
@@ -935,7 +935,7 @@ namespace BeldeMex.Drawing.Operation
         /// Each shape gets its own clone, so later changes to the passed pen or to one shape do not
         /// affect the others.
         /// </summary>
-        public void ChangStyle(Pen pen)
+        public void ChangeStyle(Pen pen)
         {
 
             for (int i = 0; i < _unitMembers.Count; i++)

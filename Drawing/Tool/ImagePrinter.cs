@@ -90,9 +90,9 @@ namespace BeldeMex.Drawing.Tool
 
             if (_imageSetting.PrintAssistantLine)
             {
-                if (_useObject.AssisatantLine != null)
+                if (_useObject.AssistantLine != null)
                 {
-                    _useObject.AssisatantLine.InnerDisplay(g);
+                    _useObject.AssistantLine.InnerDisplay(g);
                 }
             }
 
@@ -137,11 +137,11 @@ namespace BeldeMex.Drawing.Tool
             if (_imageSetting.PrintText)
             {
                 //所有字符
-                Brush strBrusha = null;
+                Brush textBrush = null;
                 for (int i = 0; i < _useObject.Container.Texts.Count; i++)
                 {
                     // A new brush is created for each text and disposed once it is drawn.
-                    strBrusha = new SolidBrush(_useObject.Container.Texts[i].Color);
+                    textBrush = new SolidBrush(_useObject.Container.Texts[i].Color);
                     if (_useObject.Container.Texts[i].Angle != 0)
                     {
                         // Rotated text is drawn at the origin after moving to its anchor point, so
@@ -149,14 +149,14 @@ namespace BeldeMex.Drawing.Tool
                         // had before.
                         g.TranslateTransform(_useObject.Container.Texts[i].At.X, _useObject.Container.Texts[i].At.Y);
                         g.RotateTransform(_useObject.Container.Texts[i].Angle);
-                        g.DrawString(_useObject.Container.Texts[i].Text, _useObject.Container.Texts[i].Font, strBrusha, 0, 0);
+                        g.DrawString(_useObject.Container.Texts[i].Text, _useObject.Container.Texts[i].Font, textBrush, 0, 0);
                         g.ResetTransform();
                     }
                     else
                     {
-                        g.DrawString(_useObject.Container.Texts[i].Text, _useObject.Container.Texts[i].Font, strBrusha, _useObject.Container.Texts[i].At);
+                        g.DrawString(_useObject.Container.Texts[i].Text, _useObject.Container.Texts[i].Font, textBrush, _useObject.Container.Texts[i].At);
                     }
-                    strBrusha.Dispose();
+                    textBrush.Dispose();
                 }
             }
 

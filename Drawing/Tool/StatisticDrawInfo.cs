@@ -30,7 +30,7 @@ namespace BeldeMex.Drawing.Tool
         {
             // The point is converted to the display unit and then divided by Scale, which removes
             // the zoom. With Scale 2, a stored pixel value of 200 is reported as 100.
-            point = _useObject.Coordinate.ChangPointToWant(point);
+            point = _useObject.Coordinate.ChangePointToWant(point);
             point.X = point.X / _setting.Scale;
             point.Y = point.Y / _setting.Scale;
             return " Point(X:" + point.X.ToString() + ",Y:" + point.Y.ToString() + ") ";
@@ -194,7 +194,7 @@ namespace BeldeMex.Drawing.Tool
         {
             // Text entries are placed last, after paths and regions, with blank-line separators.
             // Each section starts with its tag even when it is empty.
-            return GetAllPathInfo() + "\r\n" + GetAllRegionInfo() + "\r\n" + GetAllTestInfo();
+            return GetAllPathInfo() + "\r\n" + GetAllRegionInfo() + "\r\n" + GetAllTextInfo();
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace BeldeMex.Drawing.Tool
         /// 获取所有文字信息
         /// </summary>
         /// <returns></returns>
-        public string GetAllTestInfo()
+        public string GetAllTextInfo()
         {
             string ret = "TEXTS ";
             for (int i = 0; i < _useObject.Container.Texts.Count; i++)
