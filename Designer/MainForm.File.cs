@@ -58,7 +58,7 @@ namespace BeldeMex.Designer
                 dialog.Document = PrintDocument();
                 if (dialog.ShowDialog(this) == DialogResult.OK) dialog.Document.Print();
             });
-            file.DropDownItems.Add("Save selection as shape", null, (s, e) => SaveShape("Shape" + (CustomShapeBank.CustomeShape.Count + 1)));
+            file.DropDownItems.Add("Save selection as shape", null, (s, e) => SaveShape("Shape" + (CustomShapeBank.CustomShape.Count + 1)));
             file.DropDownItems.Add(_shapes);
             MainMenu.Items.Insert(0, file);
             ShowFileLists();
@@ -144,7 +144,7 @@ namespace BeldeMex.Designer
                 _recent.DropDownItems.Add(project.Key + "  " + path, null, (s, e) => OpenProject(path));
             }
             _shapes.DropDownItems.Clear();
-            foreach (string name in CustomShapeBank.CustomeShape.Keys)
+            foreach (string name in CustomShapeBank.CustomShape.Keys)
             {
                 string n = name;
                 _shapes.DropDownItems.Add(n, null, (s, e) => PlaceShape(n));
@@ -190,7 +190,7 @@ namespace BeldeMex.Designer
             data.Data.Add(CustomShapeBank.GetPaths(Selector.UnitMembers));
             data.Data.Add(new SizeF(Setting.NowWidth, Setting.NowHeight));
             io.Save(data, Path.Combine(CustomShapeBank.StartUpPath, relative));
-            CustomShapeBank.CustomeShape[name] = relative;
+            CustomShapeBank.CustomShape[name] = relative;
             ShowFileLists();
         }
 

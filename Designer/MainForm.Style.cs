@@ -37,12 +37,12 @@ namespace BeldeMex.Designer
             }
             foreach (string file in Directory.GetFiles(Path.Combine(root, "Resources", "Lines")))
             {
-                LineStyleBank.CustomeLine[Path.GetFileNameWithoutExtension(file)] = Path.Combine("Resources", "Lines", Path.GetFileName(file));
+                LineStyleBank.CustomLine[Path.GetFileNameWithoutExtension(file)] = Path.Combine("Resources", "Lines", Path.GetFileName(file));
             }
             Directory.CreateDirectory(Path.Combine(root, "Resources", "Shapes"));
             foreach (string file in Directory.GetFiles(Path.Combine(root, "Resources", "Shapes"), "*.shape"))
             {
-                CustomShapeBank.CustomeShape[Path.GetFileNameWithoutExtension(file)] = Path.Combine("Resources", "Shapes", Path.GetFileName(file));
+                CustomShapeBank.CustomShape[Path.GetFileNameWithoutExtension(file)] = Path.Combine("Resources", "Shapes", Path.GetFileName(file));
             }
         }
 
@@ -97,7 +97,7 @@ namespace BeldeMex.Designer
                 style.DropDownItems.Add("Line caps " + v, null, (s, e) => SetPen(LineManager.SetStartCap(v).SetEndCap(v)));
             }
             style.DropDownItems.Add("Line CustomLine", null, (s, e) => SetPen(LineManager.SetPattern(LinePattern.CustomLine).SetCustomLinePattern(new float[] { 1, 0.5f, 0.25f, 0.5f })));
-            foreach (string key in LineStyleBank.CustomeLine.Keys)
+            foreach (string key in LineStyleBank.CustomLine.Keys)
             {
                 string k = key;
                 style.DropDownItems.Add("Line CustomTexture " + k, null, (s, e) => SetPen(LineManager.SetPattern(LinePattern.CustomTexture).SetTexture(k)));

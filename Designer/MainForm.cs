@@ -139,7 +139,7 @@ namespace BeldeMex.Designer
             foreach (int interval in new[] { 1, 2, 5 })
             {
                 int i = interval;
-                view.DropDownItems.Add("Assistant interval " + i, null, (s, e) => { Assistant.Inverval = i; Canvas.Invalidate(); });
+                view.DropDownItems.Add("Assistant interval " + i, null, (s, e) => { Assistant.Interval = i; Canvas.Invalidate(); });
             }
             MainMenu.Items.Insert(2, view);
             BuildStyleMenus();
@@ -315,7 +315,7 @@ namespace BeldeMex.Designer
             {
                 // The prompts name keys: a and b pick the arc's side, c turns the bisector.
                 if (text == "a" || text == "b") Guide.Direction = text == "a" ? ArcDirection.Obtuse : ArcDirection.Shape;
-                else if (text == "c") Guide.ChangeBiscetorAngel();
+                else if (text == "c") Guide.ChangeBisectorAngle();
                 else Guide.NextOne(ParseInput(text));
                 Guide.DrawNow(LastPoint);
                 Canvas.Invalidate();

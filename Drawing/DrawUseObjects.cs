@@ -138,7 +138,7 @@ namespace BeldeMex.Drawing
         Brush _rotatePointBrush;
         PointF _rotateRefPoint;
         List<TextMember> _textRect;
-        PathMember _refferencePath;
+        PathMember _referencePath;
         Pen _pickPen;
         PointF _pickPoint = PointF.Empty;
         RectangleF _selectScale;
@@ -203,10 +203,10 @@ namespace BeldeMex.Drawing
         /// <summary>
         /// 绘制参考路径时使用的路径
         /// </summary>
-        internal PathMember RefferencePath
+        internal PathMember ReferencePath
         {
-            get { return _refferencePath; }
-            set { _refferencePath = value; }
+            get { return _referencePath; }
+            set { _referencePath = value; }
         }
         /// <summary>
         /// 绘制点选征时使用的线条画笔
@@ -482,9 +482,9 @@ namespace BeldeMex.Drawing
             {
                 g.DrawEllipse(_pickPen, _pickPoint.X - 3.0f, _pickPoint.Y - 3.0f, 6.0f, 6.0f);
             }
-            if (_displaySetting.PrintReferencePath && _refferencePath != null)
+            if (_displaySetting.PrintReferencePath && _referencePath != null)
             {
-                g.DrawPath(_refferencePath.Pen, _refferencePath.Path);
+                g.DrawPath(_referencePath.Pen, _referencePath.Path);
             }
             // An empty rectangle means no zoom selection is in progress. A zero-size rectangle at
             // a non-zero location still counts as non-empty here.

@@ -503,7 +503,7 @@ namespace BeldeMex.Drawing.Operation
         private bool _canDynaDraw;
         private ArcDirection _direction = ArcDirection.Shape;
 
-        private float _lineAngel1;
+        private float _lineAngle1;
         private LineStep _lineStep;
         private PointF _linePoint1 = PointF.Empty;
         private PointF _linePoint2 = PointF.Empty;
@@ -560,7 +560,7 @@ namespace BeldeMex.Drawing.Operation
         /// <summary>
         /// 删除所有操作相关
         /// </summary>
-        private void _AllInitalize()
+        private void _AllInitialize()
         {
             // Starting a new operation while one is running first removes the unfinished preview
             // shapes. Otherwise the old preview would stay on the canvas with no key left to
@@ -694,7 +694,7 @@ namespace BeldeMex.Drawing.Operation
         public Type NextOne(object data)
         {
             // An empty step list means no operation is set up, because every Draw method fills the
-            // list through _AllInitalize and then adds its steps. Null tells the caller there is
+            // list through _AllInitialize and then adds its steps. Null tells the caller there is
             // nothing to feed.
             if (_steps.Count <= 0)
             {
@@ -922,11 +922,11 @@ namespace BeldeMex.Drawing.Operation
         /// <summary>
         /// 改变角平分线的方向
         /// </summary>
-        public void ChangeBiscetorAngel()
+        public void ChangeBisectorAngle()
         {
             // Each call turns the bisector direction by -90 degrees. C# % keeps the sign of the
             // dividend, so 30 becomes -60, and -300 becomes -390 % 360 = -30.
-            _lineAngel1 = (_lineAngel1 - 90) % 360;
+            _lineAngle1 = (_lineAngle1 - 90) % 360;
         }
         #endregion
         #region 获取相应的画图信息
@@ -1010,13 +1010,13 @@ namespace BeldeMex.Drawing.Operation
         /// </summary>
         public Type DrawLine(LineStep step, ref int unitKey)
         {
-            _AllInitalize();/* 分别定义线
+            _AllInitialize();/* 分别定义线
               1.到了点转到运动状态，从上一个定义的点到现在的点，此点为鼠标点（0）//发送实线渲染命令
               2.定义一个点1 */
             _operation = OperationType.Line;
             _linePoint1 = PointF.Empty;
             _linePoint2 = PointF.Empty;
-            _lineAngel1 = 0;
+            _lineAngle1 = 0;
             _lineStep = step;
             _lineRefPoints1 = new PointF[2];
             _lineRefPoints2 = new PointF[2];
@@ -1066,7 +1066,7 @@ namespace BeldeMex.Drawing.Operation
                     _returnType.Add(null);
                     break;
                 case LineStep.Parallel:
-                    _steps.Add(DrawFindParallerRefLine);
+                    _steps.Add(DrawFindParallelRefLine);
                     _announceText.Add("请选择参考图形" + ANNOUNCE_SPLIT);
                     _returnType.Add(typeof(PointF));
                     _steps.Add(DrawLinePoint1);
@@ -1140,7 +1140,7 @@ namespace BeldeMex.Drawing.Operation
         {
             try
             {
-                _lineAngel1 = (float)Convert.ToDecimal(data);
+                _lineAngle1 = (float)Convert.ToDecimal(data);
             }
             catch
             {
@@ -1224,7 +1224,7 @@ namespace BeldeMex.Drawing.Operation
                         }
                         // Only the angle of the line perpendicular to the chosen edge is kept. The
                         // next steps build the new line at this angle from point 1.
-                        _lineAngel1 = GeometryTool.CalPosAngle(slope);
+                        _lineAngle1 = GeometryTool.CalPosAngle(slope);
 
                         return;
                     }
@@ -1239,7 +1239,7 @@ namespace BeldeMex.Drawing.Operation
                 _canNextStep = false;
             }
         }
-        private void DrawFindParallerRefLine(object data)
+        private void DrawFindParallelRefLine(object data)
         {
             try
             {
@@ -1300,7 +1300,7 @@ namespace BeldeMex.Drawing.Operation
                         }
                         // Only the angle of the chosen edge is kept, so the line drawn next runs
                         // parallel to that edge through point 1.
-                        _lineAngel1 = GeometryTool.CalPosAngle(slope);
+                        _lineAngle1 = GeometryTool.CalPosAngle(slope);
 
                         return;
                     }
@@ -1334,7 +1334,7 @@ namespace BeldeMex.Drawing.Operation
                         && _useObject.Container.Paths[i].Key != _decorateKey
                         && _useObject.Container.Paths[i].Path.IsOutlineVisible(pointNow, _selectPen))
                     {
-                        _lineAngel1 = GeometryTool.CalPosAngle(GeometryTool.TangentSlopCloseTo(_useObject.Container.Paths[i].Path, 
+                        _lineAngle1 = GeometryTool.CalPosAngle(GeometryTool.TangentSlopCloseTo(_useObject.Container.Paths[i].Path, 
                             pointNow, _selectPen.Width));
                         // A tangent has no separate "point 1" step. The clicked point on the
                         // reference shape becomes the start of the line.
@@ -1498,7 +1498,7 @@ namespace BeldeMex.Drawing.Operation
                         // chosen edges, and the line starts at the intersection.
                         PointF far1 = GeometryTool.TwoPointDistance(origin, _lineRefPoints1[0]) > GeometryTool.TwoPointDistance(origin, _lineRefPoints1[1]) ? _lineRefPoints1[0] : _lineRefPoints1[1];
                         PointF far2 = GeometryTool.TwoPointDistance(origin, _lineRefPoints2[0]) > GeometryTool.TwoPointDistance(origin, _lineRefPoints2[1]) ? _lineRefPoints2[0] : _lineRefPoints2[1];
-                        _lineAngel1 = GeometryTool.CalPosAngle(GeometryTool.SlopeOfAngleBisector(origin, far1, far2));
+                        _lineAngle1 = GeometryTool.CalPosAngle(GeometryTool.SlopeOfAngleBisector(origin, far1, far2));
                         _linePoint1 = origin;
                         return;
                     }
@@ -1720,7 +1720,7 @@ namespace BeldeMex.Drawing.Operation
             // line follows the cursor's Y and a flat one its X. For example, with slope 1 and
             // intercept 0, a cursor at (50,20) has dx larger than dy, so the point becomes
             // (50,50).
-            float slopeToPoint = GeometryTool.CalPosSlope(_lineAngel1);
+            float slopeToPoint = GeometryTool.CalPosSlope(_lineAngle1);
             float stepToPoint = GeometryTool.CalLineStep(slopeToPoint, _linePoint1);
             // A vertical line has an infinite slope, so only the X is fixed to point 1.
             if (float.IsInfinity(slopeToPoint))
@@ -1756,7 +1756,7 @@ namespace BeldeMex.Drawing.Operation
 
             // This repeats the projection of step 2 on the stored point 2, so the committed end
             // lies exactly on the line at the chosen angle.
-            float slopeToPoint = GeometryTool.CalPosSlope(_lineAngel1);
+            float slopeToPoint = GeometryTool.CalPosSlope(_lineAngle1);
             float stepToPoint = GeometryTool.CalLineStep(slopeToPoint, _linePoint1);
             if (float.IsInfinity(slopeToPoint))
             {
@@ -1796,7 +1796,7 @@ namespace BeldeMex.Drawing.Operation
         /// </summary>
         public Type DrawRectangle(RectangleStep step, ref int unitKey)
         {
-            _AllInitalize();
+            _AllInitialize();
             _operation = OperationType.Rectangle;
             _recPoint1 = PointF.Empty;
             _recPoint2 = PointF.Empty;
@@ -1893,13 +1893,13 @@ namespace BeldeMex.Drawing.Operation
                     switch (_nowStep)
                     {
                         case 1:
-                            DrawNow_Rec_Parallelogam1(pointNow);
+                            DrawNow_Rec_Parallelogram1(pointNow);
                             break;
                         case 2:
-                            DrawNow_Rec_Parallelogam2(pointNow);
+                            DrawNow_Rec_Parallelogram2(pointNow);
                             break;
                         case 3:
-                            DrawNow_Rec_Parallelogam3(pointNow);
+                            DrawNow_Rec_Parallelogram3(pointNow);
                             break;
                         default:
                             _drawer.ChangeShape(_operKey, _path);
@@ -2020,7 +2020,7 @@ namespace BeldeMex.Drawing.Operation
             _canDynaDraw = true;
             _operation = OperationType.NoDraw;
         }
-        private void DrawNow_Rec_Parallelogam1(System.Drawing.PointF pointNow)
+        private void DrawNow_Rec_Parallelogram1(System.Drawing.PointF pointNow)
         {
             float drawPointNowX = 0; float drawPointNowY = 0;
             drawPointNowX = Math.Abs(pointNow.X - _recPoint1.X);
@@ -2051,7 +2051,7 @@ namespace BeldeMex.Drawing.Operation
             _canDynaDraw = true;
             _drawer.ChangeShape(_operKey, _path);
         }
-        private void DrawNow_Rec_Parallelogam2(System.Drawing.PointF pointNow)
+        private void DrawNow_Rec_Parallelogram2(System.Drawing.PointF pointNow)
         {
             // The special key snaps the side from point 2 to 45 degrees, horizontal or vertical,
             // with the same 50-unit rule used for lines.
@@ -2103,7 +2103,7 @@ namespace BeldeMex.Drawing.Operation
             _canDynaDraw = true;
             _drawer.ChangeShape(_operKey, _path);
         }
-        private void DrawNow_Rec_Parallelogam3(System.Drawing.PointF pointNow)
+        private void DrawNow_Rec_Parallelogram3(System.Drawing.PointF pointNow)
         {
             if (_specialKeyPress)
             {
@@ -2163,7 +2163,7 @@ namespace BeldeMex.Drawing.Operation
         /// <param name="step">CenterAndRadius-------圆心和半径；PointToPoint--------选择两点画椭圆；CenterAndTangent-------圆心和切点</param>
         public Type DrawEllipse(EllipseStep step, ref int unitKey)
         {
-            _AllInitalize();
+            _AllInitialize();
             _operation = OperationType.Ellipse;
             _ellCenter = PointF.Empty;
             _ellPoint1 = PointF.Empty;
@@ -2653,7 +2653,7 @@ namespace BeldeMex.Drawing.Operation
         /// </summary>
         public Type DrawArc(ArcStep step, ref int unitKey)
         {
-            _AllInitalize();/*分别定义圆弧
+            _AllInitialize();/*分别定义圆弧
              1.圆心 三点定弧形的顶点确定大小和起始点(采用画椭圆的办法画出圆弧)*/
             _operation = OperationType.Arc;
             _arcCenter = PointF.Empty;
@@ -3243,7 +3243,7 @@ namespace BeldeMex.Drawing.Operation
         {
             // Polyline, polygon, curve and closed curve start with a single step that keeps adding
             // itself. The figure stays open until "f" is typed.
-            _AllInitalize();
+            _AllInitialize();
             _operation = OperationType.Polyline;
             _polyPoints = new List<PointF>();
             _finishPoly = false;
@@ -3384,7 +3384,7 @@ namespace BeldeMex.Drawing.Operation
         #region 绘制多边形
         public Type DrawPolygon(PolygonStep step, ref int unitKey)
         {
-            _AllInitalize();
+            _AllInitialize();
             _operation = OperationType.Polygon;
             _polyPoints = new List<PointF>();
             _finishPoly = false;
@@ -3449,7 +3449,7 @@ namespace BeldeMex.Drawing.Operation
         #region 绘制曲线
         public Type DrawCurve(CurveStep step, ref int unitKey)
         {
-            _AllInitalize();
+            _AllInitialize();
             _operation = OperationType.Curve;
             _polyPoints = new List<PointF>();
             _finishPoly = false;
@@ -3500,7 +3500,7 @@ namespace BeldeMex.Drawing.Operation
         #region 绘制闭合曲线
         public Type DrawCloseCurve(CloseCurveStep step, ref int unitKey)
         {
-            _AllInitalize();
+            _AllInitialize();
             _operation = OperationType.CloseCurve;
             _polyPoints = new List<PointF>();
             _finishPoly = false;
@@ -3581,7 +3581,7 @@ namespace BeldeMex.Drawing.Operation
                 return null;
             }
 
-            _AllInitalize();
+            _AllInitialize();
 
             _operation = OperationType.Mirror;
             _mirrorMember = mirrorMember;
@@ -3735,7 +3735,7 @@ namespace BeldeMex.Drawing.Operation
 
             // Mirror members are stored by reference. They are read again when the copies are made
             // in step 3.
-            _AllInitalize();
+            _AllInitialize();
 
             _operation = OperationType.RoundMirror;
             _mirrorMember = mirrorMember;
@@ -3885,7 +3885,7 @@ namespace BeldeMex.Drawing.Operation
         {
             // The steps are side count, centre, radius and start position. The side count is an
             // int, while the other steps are points, with an optional typed radius.
-            _AllInitalize();
+            _AllInitialize();
 
             _operation = OperationType.RegularPolygon;
             _finishPoly = false;
@@ -4013,11 +4013,11 @@ namespace BeldeMex.Drawing.Operation
                 case 3:
                     #region 占位参考圆
                     startPoint = PointF.Empty;
-                    float drawPoygonRadius = GeometryTool.TwoPointDistance(_rplPoint2, _rplPoint1);
-                    startPoint.X = _rplPoint1.X - drawPoygonRadius;
-                    startPoint.Y = _rplPoint1.Y - drawPoygonRadius;
-                    _decoratePath.AddEllipse(startPoint.X, startPoint.Y, drawPoygonRadius * 2, drawPoygonRadius * 2);
-                    RegularPolygonArithmetic(_rplPoint1, drawPoygonRadius, pointNow);
+                    float drawPolygonRadius = GeometryTool.TwoPointDistance(_rplPoint2, _rplPoint1);
+                    startPoint.X = _rplPoint1.X - drawPolygonRadius;
+                    startPoint.Y = _rplPoint1.Y - drawPolygonRadius;
+                    _decoratePath.AddEllipse(startPoint.X, startPoint.Y, drawPolygonRadius * 2, drawPolygonRadius * 2);
+                    RegularPolygonArithmetic(_rplPoint1, drawPolygonRadius, pointNow);
                     _drawer.ChangeShape(_decorateKey, _decoratePath);
 
                     #endregion
@@ -4142,13 +4142,13 @@ namespace BeldeMex.Drawing.Operation
             {
                 return null;
             }
-            // The custom shape is set up before _AllInitalize, so it already has the pen, the undo
+            // The custom shape is set up before _AllInitialize, so it already has the pen, the undo
             // callback and the modifier state when the first step is announced.
             _customShape.SetSelectPen(_selectPen);
             _customShape.SetUndoHandle(UndoOne);
             _customShape.SetSpecialKeyPress(_specialKeyPress);
 
-            _AllInitalize();
+            _AllInitialize();
 
             _operation = OperationType.Custom;
 
@@ -4230,7 +4230,7 @@ namespace BeldeMex.Drawing.Operation
                 }
             }
 
-            _AllInitalize();
+            _AllInitialize();
 
             _operation = OperationType.CustomShape;
 
@@ -4316,7 +4316,7 @@ namespace BeldeMex.Drawing.Operation
         {
             // A pie collects its points the same way an arc does. Its angles come from the pie's
             // own helpers, which measure the sweep clockwise.
-            _AllInitalize();
+            _AllInitialize();
 
             _operation = OperationType.Pie;
             _pieCenter = PointF.Empty;

@@ -103,9 +103,9 @@ namespace BeldeMex.Drawing.Operation
                     _useObject.Container.Texts[i].At.Y * offsetPercent / old);
                 _writer.ChangeSizeText(_useObject.Container.Texts[i]);
             }
-            if (_useObject.RefferencePath != null)
+            if (_useObject.ReferencePath != null)
             {                 
-                _useObject.RefferencePath.Path.Transform(matrix);
+                _useObject.ReferencePath.Path.Transform(matrix);
             }
             // The stored rotation points are in the drawing's coordinates, so they follow the
             // scale too and Rerotate turns the shapes back about the same places.
@@ -146,9 +146,9 @@ namespace BeldeMex.Drawing.Operation
                 _useObject.Container.Texts[i].At = GeometryTool.EqualdistancePointAfterRoateAngle(refPoint,
                     _useObject.Container.Texts[i].At, angle);
             }
-            if (_useObject.RefferencePath != null)
+            if (_useObject.ReferencePath != null)
             {
-                _useObject.RefferencePath.Path.Transform(matrix);
+                _useObject.ReferencePath.Path.Transform(matrix);
             }
             
         }
@@ -182,9 +182,9 @@ namespace BeldeMex.Drawing.Operation
                         _useObject.Setting.RotatePoints[_useObject.Setting.RotatePoints.Count - 1],
                         _useObject.Container.Texts[i].At, -_useObject.Setting.Angles[_useObject.Setting.Angles.Count - 1]);
                 }
-                if (_useObject.RefferencePath != null)
+                if (_useObject.ReferencePath != null)
                 {
-                    _useObject.RefferencePath.Path.Transform(matrix);
+                    _useObject.ReferencePath.Path.Transform(matrix);
                 }
                 _useObject.Setting.Angles.RemoveAt(_useObject.Setting.Angles.Count - 1);
                 _useObject.Setting.RotatePoints.RemoveAt(_useObject.Setting.RotatePoints.Count - 1);

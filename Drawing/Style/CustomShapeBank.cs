@@ -14,7 +14,7 @@ namespace BeldeMex.Drawing.Style
     {
         private static Dictionary<string, string> _CustomShape = new Dictionary<string, string>();
 
-        public static Dictionary<string, string> CustomeShape
+        public static Dictionary<string, string> CustomShape
         {
             get { return CustomShapeBank._CustomShape; }
             set { CustomShapeBank._CustomShape = value; }

@@ -16,7 +16,7 @@ namespace BeldeMex.Drawing.Style
         //无特殊类型的属性
         private HatchStyle _HatchStyle = HatchStyle.Cross;
 
-        private RectangleF _GradualRectangel;
+        private RectangleF _GradualRectangle;
         private Color _HatchForeColor = Color.White;
         private Color _HatchBackColor = Color.White;
         private ColorBlend _colorBlend;
@@ -59,7 +59,7 @@ namespace BeldeMex.Drawing.Style
         public FillStyleManager SetLinearGradual(RectangleF rectangle, ColorBlend colorBlend, LinearGradientMode mode)
         {
             _FillStyle = FillStyle.LinearGradual;
-            _GradualRectangel = rectangle;
+            _GradualRectangle = rectangle;
             _colorBlend = colorBlend;
             _LinearGradientMode = mode;
             return this;
@@ -150,12 +150,12 @@ namespace BeldeMex.Drawing.Style
             switch (_FillStyle)
             {
                 case FillStyle.LinearGradual:
-                    if (_GradualRectangel.Width == 0 || _GradualRectangel.Height == 0)
+                    if (_GradualRectangle.Width == 0 || _GradualRectangle.Height == 0)
                     {
                         result = null;
                         break;
                     }
-                    LinearGradientBrush linearGradientBrush = new LinearGradientBrush(_GradualRectangel, Color.Black, Color.White, _LinearGradientMode);
+                    LinearGradientBrush linearGradientBrush = new LinearGradientBrush(_GradualRectangle, Color.Black, Color.White, _LinearGradientMode);
                     // A missing ColorBlend, or one with fewer than two positions, is not applied,
                     // so the brush keeps its black-to-white gradient across the rectangle.
                     if (_colorBlend != null && _colorBlend.Positions.Length>1)

@@ -12,7 +12,7 @@ namespace BeldeMex.Drawing.Style
         /// <summary>
         /// Maps a texture key to a file name relative to StartUpPath.
         /// </summary>
-        public static Dictionary<string, string> CustomeLine
+        public static Dictionary<string, string> CustomLine
         {
             get { return LineStyleBank._CustomLine; }
             set { LineStyleBank._CustomLine = value; }

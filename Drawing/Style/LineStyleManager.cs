@@ -22,7 +22,7 @@ namespace BeldeMex.Drawing.Style
         /// <summary>
         /// 系统提供线型样式
         /// </summary>
-        private DashStyle _SysemLineStyle;
+        private DashStyle _SystemLineStyle;
 
         /// <summary>
         /// 设置自定义虚线样式的初始偏移量
@@ -93,7 +93,7 @@ namespace BeldeMex.Drawing.Style
             {
                 pen = new Pen(_Color, _Width);
                 pen.Alignment = PenAlignment.Center;
-                pen.DashStyle = _SysemLineStyle;
+                pen.DashStyle = _SystemLineStyle;
             }
             else if (_Pattern == LinePattern.CustomLine)
             {
@@ -115,7 +115,7 @@ namespace BeldeMex.Drawing.Style
                 if (image == null) throw new CustomTextureException();
                 Brush brush = new TextureBrush(image, _TextureWrapMode);
                 pen = new Pen(brush, _Width);
-                pen.DashStyle = _SysemLineStyle;
+                pen.DashStyle = _SystemLineStyle;
                 pen.Alignment = PenAlignment.Center;
             }
             else if (_Pattern == LinePattern.Merge)
@@ -127,7 +127,7 @@ namespace BeldeMex.Drawing.Style
                 Brush brush = new TextureBrush(image, _TextureWrapMode);
                 pen = new Pen(brush, _Width);
                 pen.Alignment = PenAlignment.Center;
-                pen.DashStyle = _SysemLineStyle;
+                pen.DashStyle = _SystemLineStyle;
                 pen.DashOffset = _CustomLineOffset;
                 if (_CustomLinePattern != null)
                 {
@@ -181,7 +181,7 @@ namespace BeldeMex.Drawing.Style
         {
             // Only keys already registered in LineStyleBank are accepted; any other key throws and
             // keeps the earlier texture.
-            if (LineStyleBank.CustomeLine.ContainsKey(key))
+            if (LineStyleBank.CustomLine.ContainsKey(key))
             {
                 _TexturePath = key;
             }
@@ -206,19 +206,19 @@ namespace BeldeMex.Drawing.Style
         /// <summary>
         /// 设置自定义虚线个体及空隙长度
         /// </summary>
-        /// <param name="lineParrern"></param>
+        /// <param name="linePattern"></param>
         /// <returns></returns>
-        public LineStyleManager SetCustomLinePattern(float[] lineParrern)
+        public LineStyleManager SetCustomLinePattern(float[] linePattern)
         {
             // Each dash entry must lie in [0, 1]; null is allowed and is stored as it is.
-            if (lineParrern != null)
+            if (linePattern != null)
             {
-                for (int i = 0; i < lineParrern.Length; i++)
+                for (int i = 0; i < linePattern.Length; i++)
                 {
-                    if (lineParrern[i] > 1 || lineParrern[i] < 0) throw new PartternValueException();
+                    if (linePattern[i] > 1 || linePattern[i] < 0) throw new PartternValueException();
                 }
             }
-            this._CustomLinePattern = lineParrern;
+            this._CustomLinePattern = linePattern;
             return this;
         }
 
@@ -240,7 +240,7 @@ namespace BeldeMex.Drawing.Style
         /// <returns></returns>
         public LineStyleManager SetSystemLineStyle(DashStyle style)
         {
-            this._SysemLineStyle = style;
+            this._SystemLineStyle = style;
             return this;
         }
 

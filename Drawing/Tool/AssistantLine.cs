@@ -79,7 +79,7 @@ namespace BeldeMex.Drawing.Tool
        /// <summary>
        /// 辅助线间隔
        /// </summary>
-       public int Inverval
+       public int Interval
        {
            get { return _interval; }
            set { _interval = value; _setting.AssistantLineInterval = _interval; }

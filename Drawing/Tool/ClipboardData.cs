@@ -26,5 +26,5 @@ namespace BeldeMex.Drawing.Tool
     /// <summary>
     /// Raised when the clipboard contents change.
     /// </summary>
-    public delegate void ClipboradUpdateHandle();
+    public delegate void ClipboardUpdateHandle();
 }

@@ -128,9 +128,9 @@ namespace BeldeMex.Drawing.Tool
 
             if (_imageSetting.PrintReferencePath)
             {
-                if (_useObject.RefferencePath != null)
+                if (_useObject.ReferencePath != null)
                 {
-                    g.DrawPath(_useObject.RefferencePath.Pen, _useObject.RefferencePath.Path);
+                    g.DrawPath(_useObject.ReferencePath.Pen, _useObject.ReferencePath.Path);
                 }
             }
 
@@ -217,9 +217,9 @@ namespace BeldeMex.Drawing.Tool
             }
 
             //参考路径
-            if (_useObject.RefferencePath != null)
+            if (_useObject.ReferencePath != null)
             {
-                _useObject.RefferencePath.Path.Transform(mx);
+                _useObject.ReferencePath.Path.Transform(mx);
             }
         }
 

@@ -16,11 +16,11 @@ namespace BeldeMex.Drawing.Tool
         /// Multicast delegate behind onClipBoardUpdate; it is raised after every add, cut-read and
         /// Clear, and stays null until a handler subscribes.
         /// </summary>
-        static ClipboradUpdateHandle h;
+        static ClipboardUpdateHandle h;
         /// <summary>
         /// 剪贴板数据更新响应事件
         /// </summary>
-        public static event ClipboradUpdateHandle onClipBoardUpdate
+        public static event ClipboardUpdateHandle onClipBoardUpdate
         {
             // Synchronized on a static accessor locks the type, so concurrent subscribe and
             // unsubscribe cannot lose a handler. The list operations themselves take no lock.

@@ -51,7 +51,7 @@ namespace BeldeMex.Drawing.Tool
             i = -1;
             while (i < points.Count)
             {
-                List<PointF> newPonits = new List<PointF>();
+                List<PointF> newPoints = new List<PointF>();
                 List<byte> newTypes = new List<byte>();
                 while (i < points.Count)
                 {
@@ -60,13 +60,13 @@ namespace BeldeMex.Drawing.Tool
                     {
                         break;
                     }
-                    newPonits.Add(member.Path.PathPoints[i]);
+                    newPoints.Add(member.Path.PathPoints[i]);
                     newTypes.Add(member.Path.PathTypes[i]);
                     // A start marker (type 0) after other points opens a new figure, so it is
                     // pushed back out and the current piece ends before it.
-                    if (member.Path.PathTypes[i] == (byte)PathPointType.Start && newPonits.Count > 1)
+                    if (member.Path.PathTypes[i] == (byte)PathPointType.Start && newPoints.Count > 1)
                     {
-                        newPonits.RemoveAt(newPonits.Count - 1);
+                        newPoints.RemoveAt(newPoints.Count - 1);
                         newTypes.RemoveAt(newTypes.Count - 1);
                         break;
                     }
@@ -76,11 +76,11 @@ namespace BeldeMex.Drawing.Tool
                     {
                         // If the piece already has more than one point, the line point ends it as
                         // it stands without adding a predecessor.
-                        if (newPonits.Count != 1)
+                        if (newPoints.Count != 1)
                         {
                             break;
                         }
-                        newPonits.Insert(0, member.Path.PathPoints[i - 1]);
+                        newPoints.Insert(0, member.Path.PathPoints[i - 1]);
                         newTypes.Insert(0, member.Path.PathTypes[i - 1]);
                         break;
                     }
@@ -88,11 +88,11 @@ namespace BeldeMex.Drawing.Tool
                     // the closing edge back to the figure start is built separately.
                     if (member.Path.PathTypes[i] == (byte)(PathPointType.Line | PathPointType.CloseSubpath))
                     {
-                        if (newPonits.Count != 1)
+                        if (newPoints.Count != 1)
                         {
                             break;
                         }
-                        newPonits.Insert(0, member.Path.PathPoints[i - 1]);
+                        newPoints.Insert(0, member.Path.PathPoints[i - 1]);
                         newTypes.Insert(0, member.Path.PathTypes[i - 1]);
                         List<PointF> tempP = new List<PointF>();
                         List<byte> tempT = new List<byte>();
@@ -127,9 +127,9 @@ namespace BeldeMex.Drawing.Tool
                     }
                 }
                 // Single-point pieces are dropped, as one point cannot form a visible path.
-                if (newPonits.Count > 1)
+                if (newPoints.Count > 1)
                 {
-                    GraphicsPath gp3 = new GraphicsPath(newPonits.ToArray(), newTypes.ToArray());
+                    GraphicsPath gp3 = new GraphicsPath(newPoints.ToArray(), newTypes.ToArray());
                     graphPaths.Add(gp3);
                 }
             }
