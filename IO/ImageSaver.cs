@@ -101,7 +101,7 @@ namespace BeldeMex.IO
                     for (int j = setting.Angles.Count - 1; j >= 0; j--)
                     {
                         angle -= setting.Angles[j];
-                        at = GeometryTool.EqualdistancePointAfterRoateAngle(setting.RotatePoints[j], at, -setting.Angles[j]);
+                        at = GeometryTool.EqualdistancePointAfterRotateAngle(setting.RotatePoints[j], at, -setting.Angles[j]);
                     }
                     at = new PointF(at.X * 1 / setting.Scale, at.Y * 1 / setting.Scale);
                     // Rotated text is drawn at the origin of a transform moved to its anchor and

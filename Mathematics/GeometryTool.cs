@@ -191,7 +191,7 @@ namespace BeldeMex.Mathematics
             return pointAfterSymmetry;
         }
         //求两条直线的交点
-        public static PointF TwoLineIntersetPoint(PointF point11, PointF point12, PointF point21, PointF point22)
+        public static PointF TwoLineIntersectPoint(PointF point11, PointF point12, PointF point21, PointF point22)
         {
             float slope1 = LineSlope(point11, point12);
             float slope2 = LineSlope(point21, point22);
@@ -239,7 +239,7 @@ namespace BeldeMex.Mathematics
         /// Same as the point-based version, but lines come as slope and intercept. For a vertical
         /// line, its step holds the X it sits on.
         /// </summary>
-        public static PointF TwoLineIntersetPoint(float slope1, float slope2, float step1, float step2)
+        public static PointF TwoLineIntersectPoint(float slope1, float slope2, float step1, float step2)
         {            
             PointF pointRes = PointF.Empty;
 
@@ -296,13 +296,13 @@ namespace BeldeMex.Mathematics
 
         /// <summary>
         /// Crossing of two bounded segments, rounded to whole pixels. Collinear overlapping
-        /// segments pass the test, but TwoLineIntersetPoint then returns Empty for equal slopes.
+        /// segments pass the test, but TwoLineIntersectPoint then returns Empty for equal slopes.
         /// </summary>
-        public static PointF TwoLimitLineIntersetPoint(PointF point11, PointF point12, PointF point21, PointF point22)
+        public static PointF TwoLimitLineIntersectPoint(PointF point11, PointF point12, PointF point21, PointF point22)
         {
             if (intersect(point11, point12, point21, point22))
             {
-                PointF pointInter = TwoLineIntersetPoint(point11, point12, point21, point22);
+                PointF pointInter = TwoLineIntersectPoint(point11, point12, point21, point22);
                 // A crossing that rounds to the origin keeps the (0.1, 0.1) mark, so that it is
                 // not taken for "no crossing".
                 if (!pointInter.IsEmpty && Convert.ToInt32(pointInter.X) == 0 && Convert.ToInt32(pointInter.Y) == 0)
@@ -316,11 +316,11 @@ namespace BeldeMex.Mathematics
             return PointF.Empty;
         }
         //求有线与线段的交点
-        public static PointF LineAndLimitLineIntersecPoint(PointF pointNormal1, PointF pointNormal2, PointF pointLimit1, PointF pointLimit2)
+        public static PointF LineAndLimitLineIntersectPoint(PointF pointNormal1, PointF pointNormal2, PointF pointLimit1, PointF pointLimit2)
         {
             // The crossing is rounded before the range check, so a point just past a segment end
             // can round back inside, with up to half a pixel of slack.
-            PointF pointInter = TwoLineIntersetPoint(pointNormal1, pointNormal2, pointLimit1, pointLimit2);
+            PointF pointInter = TwoLineIntersectPoint(pointNormal1, pointNormal2, pointLimit1, pointLimit2);
             //对坐标取整
             pointInter.X = Convert.ToInt32(pointInter.X);
             pointInter.Y = Convert.ToInt32(pointInter.Y);
@@ -334,19 +334,19 @@ namespace BeldeMex.Mathematics
             }
             return pointInter;
         }
-        public static PointF LineAndLimitLineIntersecPoint(float normalSlope, float normalStep, PointF pointLimit1, PointF pointLimit2)
+        public static PointF LineAndLimitLineIntersectPoint(float normalSlope, float normalStep, PointF pointLimit1, PointF pointLimit2)
         {
             //计算出两条线的斜率
-            float slopLimit = LineSlope(pointLimit1, pointLimit2);
+            float slopeLimit = LineSlope(pointLimit1, pointLimit2);
 
             // CalLineStep gives PositiveInfinity for a vertical segment. The intercept convention
             // for verticals is the line's X, so it is replaced here.
-            float stepLimit = CalLineStep(slopLimit, pointLimit1);
+            float stepLimit = CalLineStep(slopeLimit, pointLimit1);
             if (float.IsInfinity(stepLimit))
             {
                 stepLimit = pointLimit1.X;
             }
-            PointF pointInter = TwoLineIntersetPoint(normalSlope, slopLimit, normalStep, stepLimit);
+            PointF pointInter = TwoLineIntersectPoint(normalSlope, slopeLimit, normalStep, stepLimit);
             //对坐标取整
             pointInter.X = Convert.ToInt32(pointInter.X);
             pointInter.Y = Convert.ToInt32(pointInter.Y);
@@ -487,7 +487,7 @@ namespace BeldeMex.Mathematics
                         pointD = path22.PathPoints[j + 1];
                     }                                 
                     //验证两个直线是否相交                  
-                    pointE = GeometryTool.TwoLimitLineIntersetPoint(pointA, pointB, pointC, pointD);
+                    pointE = GeometryTool.TwoLimitLineIntersectPoint(pointA, pointB, pointC, pointD);
                     if (!pointE.IsEmpty)
                     {
                         pointLst.Add(pointE);
@@ -538,7 +538,7 @@ namespace BeldeMex.Mathematics
                     stepAL = pointA.X;
                 }
                 //验证两个直线是否相交                  
-                pointE = GeometryTool.TwoLineIntersetPoint(slope, slopeAL, step, stepAL);
+                pointE = GeometryTool.TwoLineIntersectPoint(slope, slopeAL, step, stepAL);
                 // The crossing and the segment ends are rounded to whole pixels before the range
                 // check, so float noise on axis-aligned edges does not drop a hit. The unrounded
                 // point is what gets stored.
@@ -653,7 +653,7 @@ namespace BeldeMex.Mathematics
         /// Rotates refpoint about rotatepoint by angle degrees, using a GDI+ transform on a
         /// two-point path. The distance to rotatepoint stays the same.
         /// </summary>
-        public static PointF EqualdistancePointAfterRoateAngle(PointF rotatepoint,PointF refpoint,float angle)
+        public static PointF EqualdistancePointAfterRotateAngle(PointF rotatepoint,PointF refpoint,float angle)
         {
             GraphicsPath path = new GraphicsPath();
             path.AddLine(rotatepoint, refpoint);
@@ -728,7 +728,7 @@ namespace BeldeMex.Mathematics
                 for (int i = 1; i < splitNum; i++)
                 {
                     float nv = CalLineStep(slopex, new PointF(point1.X + 10 * i, point1.Y));                    
-                    pointRes.Add(TwoLineIntersetPoint(slope, slopex, step, nv));
+                    pointRes.Add(TwoLineIntersectPoint(slope, slopex, step, nv));
                 }
                 return pointRes;
             }
@@ -736,7 +736,7 @@ namespace BeldeMex.Mathematics
             for (int i = 1; i < splitNum; i++)
             {
                 float nv = CalLineStep(slopey, new PointF(point1.X, point1.Y + 10 * i));
-                pointRes.Add(TwoLineIntersetPoint(slope,slopey,step, nv));
+                pointRes.Add(TwoLineIntersectPoint(slope,slopey,step, nv));
             }
             return pointRes;
         }
@@ -747,7 +747,7 @@ namespace BeldeMex.Mathematics
         /// <param name="pointNow"></param>
         /// <param name="closeWidth"></param>
         /// <returns></returns>
-        public static float TangentSlopCloseTo(GraphicsPath path, PointF pointNow, float closeWidth)
+        public static float TangentSlopeCloseTo(GraphicsPath path, PointF pointNow, float closeWidth)
         {
             GraphicsPath pathIn = new GraphicsPath();
             pathIn.AddEllipse(pointNow.X - closeWidth, pointNow.Y - closeWidth

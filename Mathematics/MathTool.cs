@@ -113,11 +113,11 @@ namespace BeldeMex.Mathematics
         {
             // Negative discriminant gives null. A zero discriminant gives two equal roots. Here a
             // is never 0 when called from IntersectInLineAndRound.
-            float deletaValue = b * b - 4 * a * c;
-            if (deletaValue < 0) { return null; }
+            float deltaValue = b * b - 4 * a * c;
+            if (deltaValue < 0) { return null; }
             float[] nValue = new float[2];
-            nValue[0] = (float)(-b + Math.Sqrt(deletaValue)) / (2 * a);
-            nValue[1] = (float)(-b - Math.Sqrt(deletaValue)) / (2 * a); 
+            nValue[0] = (float)(-b + Math.Sqrt(deltaValue)) / (2 * a);
+            nValue[1] = (float)(-b - Math.Sqrt(deltaValue)) / (2 * a); 
             return nValue;
         }
     }

@@ -1334,7 +1334,7 @@ namespace BeldeMex.Drawing.Operation
                         && _useObject.Container.Paths[i].Key != _decorateKey
                         && _useObject.Container.Paths[i].Path.IsOutlineVisible(pointNow, _selectPen))
                     {
-                        _lineAngle1 = GeometryTool.CalPosAngle(GeometryTool.TangentSlopCloseTo(_useObject.Container.Paths[i].Path, 
+                        _lineAngle1 = GeometryTool.CalPosAngle(GeometryTool.TangentSlopeCloseTo(_useObject.Container.Paths[i].Path, 
                             pointNow, _selectPen.Width));
                         // A tangent has no separate "point 1" step. The clicked point on the
                         // reference shape becomes the start of the line.
@@ -1485,7 +1485,7 @@ namespace BeldeMex.Drawing.Operation
                         {
                             slope_2_step = _lineRefPoints2[0].X;
                         }
-                        PointF origin = GeometryTool.TwoLineIntersetPoint(slope_1, slope_2, slope_1_step, slope_2_step);
+                        PointF origin = GeometryTool.TwoLineIntersectPoint(slope_1, slope_2, slope_1_step, slope_2_step);
                         // An empty intersection, as for parallel edges, rejects the second pick,
                         // and the same prompt is shown again.
                         if (origin.IsEmpty)
@@ -2091,7 +2091,7 @@ namespace BeldeMex.Drawing.Operation
             {
                 slope_2_step = _recPoint1.X;
             }
-            PointF origin = GeometryTool.TwoLineIntersetPoint(slope_1, slope_2, slope_1_step, slope_2_step);
+            PointF origin = GeometryTool.TwoLineIntersectPoint(slope_1, slope_2, slope_1_step, slope_2_step);
             PointF[] pointRecs = new PointF[4];
             pointRecs[0] = _recPoint1;
             pointRecs[1] = _recPoint2;
@@ -2137,7 +2137,7 @@ namespace BeldeMex.Drawing.Operation
             {
                 slope_2_step = _recPoint1.X;
             }
-            PointF origin = GeometryTool.TwoLineIntersetPoint(slope_1, slope_2, slope_1_step, slope_2_step);
+            PointF origin = GeometryTool.TwoLineIntersectPoint(slope_1, slope_2, slope_1_step, slope_2_step);
             PointF[] pointRecs = new PointF[4];
             pointRecs[0] = _recPoint1;
             pointRecs[1] = _recPoint2;
@@ -2334,7 +2334,7 @@ namespace BeldeMex.Drawing.Operation
                                 _useObject.Container.Paths[i].Path.PathPoints[1]);
                             float stepOnLine = GeometryTool.CalLineStep(slopeOnLine,
                                 _useObject.Container.Paths[i].Path.PathPoints[0]);
-                            PointF center = GeometryTool.TwoLineIntersetPoint(slopeVertical, slopeOnLine, stepVertical, stepOnLine);
+                            PointF center = GeometryTool.TwoLineIntersectPoint(slopeVertical, slopeOnLine, stepVertical, stepOnLine);
                             _ellPoint1 = center;
                             // A line has only one tangent point, so the inner/outer choice step is
                             // skipped by moving the counter forward one more step.
@@ -3042,8 +3042,8 @@ namespace BeldeMex.Drawing.Operation
             // belong to each side.
             if (_arcPoint3.X > _arcCenter.X && _arcPoint3.Y < _arcCenter.Y)
             {
-                intersect1 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[0], refPoints[1]);
-                intersect2 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[0], refPoints[3]);
+                intersect1 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[0], refPoints[1]);
+                intersect2 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[0], refPoints[3]);
                 if (intersect1.Y < refPoints[0].Y)
                 {
                     reverseSide[0] = intersect1;
@@ -3071,8 +3071,8 @@ namespace BeldeMex.Drawing.Operation
             }
             else if (_arcPoint3.X < _arcCenter.X && _arcPoint3.Y  < _arcCenter.Y)
             {
-                intersect1 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[0], refPoints[1]);
-                intersect2 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[1], refPoints[2]);
+                intersect1 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[0], refPoints[1]);
+                intersect2 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[1], refPoints[2]);
                 if (intersect1.Y  < refPoints[1].Y )
                 {
                     reverseSide[0] = intersect1;
@@ -3100,8 +3100,8 @@ namespace BeldeMex.Drawing.Operation
             }
             else if (_arcPoint3.X < _arcCenter.X && _arcPoint3.Y > _arcCenter.Y)
             {
-                intersect1 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[2], refPoints[3]);
-                intersect2 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[1], refPoints[2]);
+                intersect1 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[2], refPoints[3]);
+                intersect2 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[1], refPoints[2]);
                 if (intersect1.Y > refPoints[2].Y)
                 {
                     reverseSide[0] = intersect1;
@@ -3129,8 +3129,8 @@ namespace BeldeMex.Drawing.Operation
             }
             else
             {
-                intersect1 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[2], refPoints[3]);
-                intersect2 = GeometryTool.TwoLineIntersetPoint(_arcPoint3, symPoint, refPoints[0], refPoints[3]);
+                intersect1 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[2], refPoints[3]);
+                intersect2 = GeometryTool.TwoLineIntersectPoint(_arcPoint3, symPoint, refPoints[0], refPoints[3]);
                 if (intersect1.Y > refPoints[3].Y)
                 {
                     reverseSide[0] = intersect1;
@@ -3693,7 +3693,7 @@ namespace BeldeMex.Drawing.Operation
                             {
                                 stepLine = center.X;
                             }
-                            PointF origin = GeometryTool.TwoLineIntersetPoint(slopeVertical, slopeLine, stepVertical, stepLine);
+                            PointF origin = GeometryTool.TwoLineIntersectPoint(slopeVertical, slopeLine, stepVertical, stepLine);
                             mirrorPoints[j] = GeometryTool.SymmetryPoint(origin, center);
                             // The path point types are copied unchanged, so curves, closing marks
                             // and sub-figures survive the mirroring.

@@ -143,7 +143,7 @@ namespace BeldeMex.Drawing.Operation
                 // Text is turned by updating its angle and rotating its anchor about the same
                 // reference point.
                 _useObject.Container.Texts[i].Angle += angle;
-                _useObject.Container.Texts[i].At = GeometryTool.EqualdistancePointAfterRoateAngle(refPoint,
+                _useObject.Container.Texts[i].At = GeometryTool.EqualdistancePointAfterRotateAngle(refPoint,
                     _useObject.Container.Texts[i].At, angle);
             }
             if (_useObject.ReferencePath != null)
@@ -178,7 +178,7 @@ namespace BeldeMex.Drawing.Operation
                 for (int i = 0; i < _useObject.Container.Texts.Count; i++)
                 {
                     _useObject.Container.Texts[i].Angle -= _useObject.Setting.Angles[_useObject.Setting.Angles.Count - 1];
-                    _useObject.Container.Texts[i].At = GeometryTool.EqualdistancePointAfterRoateAngle(
+                    _useObject.Container.Texts[i].At = GeometryTool.EqualdistancePointAfterRotateAngle(
                         _useObject.Setting.RotatePoints[_useObject.Setting.RotatePoints.Count - 1],
                         _useObject.Container.Texts[i].At, -_useObject.Setting.Angles[_useObject.Setting.Angles.Count - 1]);
                 }

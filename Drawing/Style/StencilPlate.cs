@@ -131,7 +131,7 @@ namespace BeldeMex.Drawing.Style
 				{
 					verticalDistance = pointTemp.X;
 				}
-				PointF interset = GeometryTool.TwoLineIntersetPoint(linearslope,verticalslope,linearDistance,verticalDistance);
+				PointF interset = GeometryTool.TwoLineIntersectPoint(linearslope,verticalslope,linearDistance,verticalDistance);
 				points[i] = GeometryTool.SymmetryPoint(interset,pointTemp);
 				types[i] = path.PathTypes[i];
 			}

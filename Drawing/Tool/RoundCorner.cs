@@ -375,8 +375,8 @@ namespace BeldeMex.Drawing.Tool {
             if (float.IsInfinity(nextYStep)) {
                 nextYStep = pointIntersect.X;
             }
-            PointF lastIntersectPoint = GeometryTool.LineAndLimitLineIntersecPoint(lastSlope, lastYStep, pointFind, pointLast);//垂线与线交点原点
-            PointF nextIntersectPoint = GeometryTool.LineAndLimitLineIntersecPoint(nextSlope, nextYStep, pointFind, pointNext);
+            PointF lastIntersectPoint = GeometryTool.LineAndLimitLineIntersectPoint(lastSlope, lastYStep, pointFind, pointLast);//垂线与线交点原点
+            PointF nextIntersectPoint = GeometryTool.LineAndLimitLineIntersectPoint(nextSlope, nextYStep, pointFind, pointNext);
             //获取混合点
             PointF transitPoint = PointF.Empty;
             float transitStart = 0f;

@@ -54,8 +54,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 			
 			// L1 and L2 are where the Tmid–Lmid line meets two lines through LT. Those lines use
 			// the slopes for INCLUDED_ANGLE and 60, so the two points differ only by the angle used.
-			PointF L1=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle,con_Tmid_Lmid_step,LT_conangle_step);
-			PointF L2=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle2,con_Tmid_Lmid_step,LT_conangle2_step);
+			PointF L1=GeometryTool.TwoLineIntersectPoint(con_Tmid_Lmid,LT_conangle,con_Tmid_Lmid_step,LT_conangle_step);
+			PointF L2=GeometryTool.TwoLineIntersectPoint(con_Tmid_Lmid,LT_conangle2,con_Tmid_Lmid_step,LT_conangle2_step);
 			// R1 mirrors L1 across the vertical centre line, x' = 2*Con.X - x. For example, with
 			// Width 200, Con.X is 100, so L1.X = 40 gives R1.X = 160 and the same Y.
 			PointF R1=new PointF(Con.X*2-L1.X,L1.Y);
@@ -251,8 +251,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 			float LT_conangle2=GeometryTool.CalPosSlope(pos_con_sl+15f);
 			float LT_conangle2_step=GeometryTool.CalLineStep(LT_conangle2,LT);
 			
-			PointF L1=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle,con_Tmid_Lmid_step,LT_conangle_step);
-			PointF L2=GeometryTool.TwoLineIntersetPoint(con_Tmid_Lmid,LT_conangle2,con_Tmid_Lmid_step,LT_conangle2_step);
+			PointF L1=GeometryTool.TwoLineIntersectPoint(con_Tmid_Lmid,LT_conangle,con_Tmid_Lmid_step,LT_conangle_step);
+			PointF L2=GeometryTool.TwoLineIntersectPoint(con_Tmid_Lmid,LT_conangle2,con_Tmid_Lmid_step,LT_conangle2_step);
 			// Same mirror as in DrawStencil: the X coordinate is reflected about Con.X and Y is
 			// kept.
 			PointF R1=new PointF(Con.X*2-L1.X,L1.Y);

@@ -41,7 +41,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             // inner point.
             float s2 = GeometryTool.CalPosSlope(0 - INCLUDED_ANGLE / 2);
             float p2 = GeometryTool.CalLineStep(s2, leftPt);
-            PointF midUpPt1 = GeometryTool.TwoLineIntersetPoint(s1, s2, p1, p2);
+            PointF midUpPt1 = GeometryTool.TwoLineIntersectPoint(s1, s2, p1, p2);
             // Mirrors midUpPt1 across the vertical line through topPt. The result lies as far
             // right of the centre column as midUpPt1 lies left of it, at the same height.
             PointF midUpPt2 = new PointF(topPt.X * 2 - midUpPt1.X, midUpPt1.Y);
@@ -100,7 +100,7 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             float p1 = GeometryTool.CalLineStep(s1, topPt);
             float s2 = GeometryTool.CalPosSlope(0 - INCLUDED_ANGLE / 2);
             float p2 = GeometryTool.CalLineStep(s2, leftPt);
-            PointF midUpPt1 = GeometryTool.TwoLineIntersetPoint(s1, s2, p1, p2);
+            PointF midUpPt1 = GeometryTool.TwoLineIntersectPoint(s1, s2, p1, p2);
             PointF midUpPt2 = new PointF(topPt.X * 2 - midUpPt1.X, midUpPt1.Y);
             PointF midDownPt1 = GeometryTool.SymmetryPoint(centerPt, midUpPt2);
             PointF midDownPt2 = GeometryTool.SymmetryPoint(centerPt, midUpPt1);

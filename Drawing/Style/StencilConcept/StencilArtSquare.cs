@@ -30,8 +30,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 
             PointF triangle1p1 = new PointF(useObject.Setting.Width * SPLIT_TRIANGLE, 0);
             PointF triangle1p2 = new PointF(0, useObject.Setting.Height * SPLIT_TRIANGLE);
-            PointF triangle1p3 = GeometryTool.TwoLineIntersetPoint(line13Slope, float.PositiveInfinity, line13Step, useObject.Setting.Width * SPLIT_TRIANGLE);
-            PointF triangle1p4 = GeometryTool.TwoLineIntersetPoint(line13Slope, 0, line13Step, GeometryTool.CalLineStep(0, triangle1p2));
+            PointF triangle1p3 = GeometryTool.TwoLineIntersectPoint(line13Slope, float.PositiveInfinity, line13Step, useObject.Setting.Width * SPLIT_TRIANGLE);
+            PointF triangle1p4 = GeometryTool.TwoLineIntersectPoint(line13Slope, 0, line13Step, GeometryTool.CalLineStep(0, triangle1p2));
             
             GraphicsPath p1ring = new GraphicsPath();
             p1ring.AddRectangle(new RectangleF(0, 0, useObject.Setting.Width * SPLIT_TRIANGLE, useObject.Setting.Height * SPLIT_TRIANGLE));
@@ -78,8 +78,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 
             PointF triangle1p1 = new PointF(width * SPLIT_TRIANGLE, 0);
             PointF triangle1p2 = new PointF(0, height * SPLIT_TRIANGLE);
-            PointF triangle1p3 = GeometryTool.TwoLineIntersetPoint(line13Slope, float.PositiveInfinity, line13Step, width * SPLIT_TRIANGLE);
-            PointF triangle1p4 = GeometryTool.TwoLineIntersetPoint(line13Slope, 0, line13Step, GeometryTool.CalLineStep(0, triangle1p2));
+            PointF triangle1p3 = GeometryTool.TwoLineIntersectPoint(line13Slope, float.PositiveInfinity, line13Step, width * SPLIT_TRIANGLE);
+            PointF triangle1p4 = GeometryTool.TwoLineIntersectPoint(line13Slope, 0, line13Step, GeometryTool.CalLineStep(0, triangle1p2));
 
             GraphicsPath p1ring = new GraphicsPath();
             p1ring.AddRectangle(new RectangleF(0, 0, width * SPLIT_TRIANGLE, height * SPLIT_TRIANGLE));

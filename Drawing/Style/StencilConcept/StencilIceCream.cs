@@ -68,8 +68,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             PointF point5SB = new PointF(0, (float)(pointB.Y * (2 + Math.Sqrt(2))));
             // point5B and point5D are where the diagonal meets the vertical and horizontal edges
             // through pointC4 and pointD4. They close the pentagon path7.
-            PointF point5B = GeometryTool.TwoLineIntersetPoint(point5SA, point5SB, pointB4, pointC4);
-            PointF point5D = GeometryTool.TwoLineIntersetPoint(point5SA, point5SB, pointA4, pointD4);
+            PointF point5B = GeometryTool.TwoLineIntersectPoint(point5SA, point5SB, pointB4, pointC4);
+            PointF point5D = GeometryTool.TwoLineIntersectPoint(point5SA, point5SB, pointA4, pointD4);
             GraphicsPath path7 = new GraphicsPath();
             path7.AddPolygon(new PointF[] { pointC, pointD4, point5D, point5B, pointC4 });
             AddMember(useObject, path7);
@@ -114,8 +114,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             PointF point6B4 = new PointF(point5SA.X, useObject.Setting.Height);
             // pointS and pointG are where those outer lines cross the line from pointA5 to
             // pointE5.
-            PointF pointS = GeometryTool.TwoLineIntersetPoint(point5SB, point6B4, pointA5, pointE5);
-            PointF pointG = GeometryTool.TwoLineIntersetPoint(point5SA, point6A5, pointA5, pointE5);
+            PointF pointS = GeometryTool.TwoLineIntersectPoint(point5SB, point6B4, pointA5, pointE5);
+            PointF pointG = GeometryTool.TwoLineIntersectPoint(point5SA, point6A5, pointA5, pointE5);
             // pointO2 and pointS2 use the slope and intercept form instead of the two-point
             // overload. The slope from point5SB to point6B4 tends toward infinity as the canvas
             // narrows, so very small or degenerate sizes can produce extreme float values here.
@@ -127,8 +127,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             float step2 = GeometryTool.CalLineStep(slope2, point6B4);
             float slope3 = GeometryTool.LineSlope(point5SA, point6A5);
             float step3 = GeometryTool.CalLineStep(slope3, point6A5);
-            PointF pointO2 = GeometryTool.TwoLineIntersetPoint(slope1, slope2, step1, step2);
-            PointF pointS2 = GeometryTool.TwoLineIntersetPoint(slope1, slope3, step1, step3);
+            PointF pointO2 = GeometryTool.TwoLineIntersectPoint(slope1, slope2, step1, step2);
+            PointF pointS2 = GeometryTool.TwoLineIntersectPoint(slope1, slope3, step1, step3);
             GraphicsPath path16 = new GraphicsPath();
             // boundPoints[1], [2] and [3] are used as the top-right, bottom-left and bottom-right
             // canvas corners. boundPoints[0] is used as the origin. These regions depend on
@@ -214,8 +214,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
 
             PointF point5SA = new PointF((float)(pointA.X * (2 + Math.Sqrt(2))), 0);
             PointF point5SB = new PointF(0, (float)(pointB.Y * (2 + Math.Sqrt(2))));
-            PointF point5B = GeometryTool.TwoLineIntersetPoint(point5SA, point5SB, pointB4, pointC4);
-            PointF point5D = GeometryTool.TwoLineIntersetPoint(point5SA, point5SB, pointA4, pointD4);
+            PointF point5B = GeometryTool.TwoLineIntersectPoint(point5SA, point5SB, pointB4, pointC4);
+            PointF point5D = GeometryTool.TwoLineIntersectPoint(point5SA, point5SB, pointA4, pointD4);
 
             GraphicsPath path6 = new GraphicsPath();
             path6.AddPolygon(new PointF[] { pointC, pointD4, point5D, point5B, pointC4 });
@@ -254,8 +254,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             g.DrawPath(_drawPen, path14);
 
             PointF point6A5 = new PointF(width, point5SB.Y), point6B4 = new PointF(point5SA.X, height);
-            PointF pointS = GeometryTool.TwoLineIntersetPoint(point5SB, point6B4, pointA5, pointE5);
-            PointF pointG = GeometryTool.TwoLineIntersetPoint(point5SA, point6A5, pointA5, pointE5);
+            PointF pointS = GeometryTool.TwoLineIntersectPoint(point5SB, point6B4, pointA5, pointE5);
+            PointF pointG = GeometryTool.TwoLineIntersectPoint(point5SA, point6A5, pointA5, pointE5);
 
             float slope1 = GeometryTool.LineSlope(pointA5, pointE5);
             float step1 = GeometryTool.CalLineStep(slope1, point5SE);
@@ -263,8 +263,8 @@ namespace BeldeMex.Drawing.Style.StencilConcept
             float step2 = GeometryTool.CalLineStep(slope2, point6B4);
             float slope3 = GeometryTool.LineSlope(point5SA, point6A5);
             float step3 = GeometryTool.CalLineStep(slope3, point6A5);
-            PointF pointO2 = GeometryTool.TwoLineIntersetPoint(slope1, slope2, step1, step2);
-            PointF pointS2 = GeometryTool.TwoLineIntersetPoint(slope1, slope3, step1, step3);
+            PointF pointO2 = GeometryTool.TwoLineIntersectPoint(slope1, slope2, step1, step2);
+            PointF pointS2 = GeometryTool.TwoLineIntersectPoint(slope1, slope3, step1, step3);
             GraphicsPath path15 = new GraphicsPath();
             path15.AddPolygon(new PointF[] { boundPoints[2], point5SB, point6B4 });
             g.DrawPath(_drawPen, path15);
