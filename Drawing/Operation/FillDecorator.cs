@@ -644,7 +644,7 @@ namespace BeldeMex.Drawing.Operation
             }
         }
 
-        internal int Fill2(PointF pointNow, Brush brush)
+        internal int FillByOutlineBand(PointF pointNow, Brush brush)
         {
             Region cRegion=null;
             string relation = "";
@@ -741,7 +741,7 @@ namespace BeldeMex.Drawing.Operation
             cRelation = "";
             return null;
         }
-        #region 测试3  根据角度区间进行确定(同时可与其他两种方法结合,用以确定区域在abs侧(左上\右下)
+        #region 根据角度区间进行确定(同时可与其他两种方法结合,用以确定区域在abs侧(左上\右下)
         /// <summary>
         /// 扫描的分辨率
         /// </summary>
@@ -761,7 +761,7 @@ namespace BeldeMex.Drawing.Operation
         /// nearest path crossing on each ray becomes a polygon vertex. For example, an interval of
         /// 1 gives 360 rays. A zero interval throws on the division.
         /// </summary>
-        internal int Fill3(PointF pointNow, Brush brush)
+        internal int FillByRays(PointF pointNow, Brush brush)
         {
             //对角度进行分隔扫描
             int Times = 360 / _scanInterval;
@@ -895,7 +895,7 @@ namespace BeldeMex.Drawing.Operation
         /// collects the black border pixels reachable from the click through non-black neighbours.
         /// Bitmap, graphics and buffers are released before returning.
         /// </summary>
-        internal int Fill4(PointF pointNow, Brush brush)
+        internal int FillByPixelBorder(PointF pointNow, Brush brush)
         {
             _borderX = Convert.ToInt32(_useObject.Setting.Width);
             _borderY = Convert.ToInt32(_useObject.Setting.Height); 
